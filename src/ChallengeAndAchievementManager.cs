@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class ChallengeInformation
+{
+    public ChallengesTypes Type;
+    public bool Completed;
+    public int RewardAmount;
+    public int CurrentAmount;
+    public int TargetAmount;
+}
+
+[Serializable]
+public class ChallengeContainer
+{
+    public List<ChallengeInformation> Challenges = new List<ChallengeInformation>();
+}
+
+public class ChallengeAndAchievementManager : MonoBehaviour
+{
+    public bool ForceNewData = false;
+    public ChallengeData Data;
+    public ChallengeContainer Container;
+
+    private DateTime today;
+    private DateTime lastDate;
+
+    public void Start()
+    {
+        Initialize();
+    }
+
+    private void Initialize()
+    {
+        today = WelbeVel.TimeTools.ProtectedTime.GetUTCTime();
+
+        if (ForceNewData)
+        {
+            CreateNewChallenges();
+        }
+        else
+        {
+            if (ZPlayerPrefs.GetInt("ChallengesSet", 0, true) == 1)
+            {
+                lastDate = WelbeVel.Serialize.SerializeToString.XmlDeserializeFromString<System.DateTime>(ZPlayerPrefs.GetString("ChallengesLastDate"));
+
+                if (today.Date == lastDate.Date)
+                {
+                    LoadCreatedChallenges();
+                }
+                else
+                {
+                    CreateNewChallenges();
+                }
+            }
+            else
+            {
+                CreateNewChallenges();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Fills Container with AmountOfChallengesPerDay entries, at most two per type, then sets
+    /// targets and rewards and saves them with today's date.
+    /// </summary>
+    private void CreateNewChallenges()
+    {
+        for (int i = 0; i < Data.AmountOfChallengesPerDay; i++)
+        {
+            ChallengeInformation tempChallenge = new ChallengeInformation();
+
+            // Range with int arguments excludes 5, so types 0 to 4 are drawn.
+            tempChallenge.Type = (ChallengesTypes)UnityEngine.Random.Range(0, 5);
+            int amountChallengesTypeCount = 0;
+
+            for (int j = 0; j < Container.Challenges.Count; j++)
+            {
+                if (Container.Challenges[j].Type == tempChallenge.Type)
+                {
+                    amountChallengesTypeCount++;
+
+                    // A third pick of a type already held twice throws the whole list away and
+                    // starts over by recursion; more challenges per day than twice the five types
+                    // would never finish.
+                    if (amountChallengesTypeCount == 2)
+                    {
+                        Container.Challenges.Clear();
+                        CreateNewChallenges();
+                        return;
+                    }
+                }
+            }
+
+            Container.Challenges.Add(tempChallenge);
+        }
+
+        for (int i = 0; i < Container.Challenges.Count; i++)
+        {
+            int percentage = 0;
+
+            switch (Container.Challenges[i].Type)
+            {
+                case ChallengesTypes.KillChallenge:
+
+                    Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.minAmountOfKills, Data.MaxAmountOfKills + 1);
+                    // Integer division comes first: MaxAmountOfKills 30 gives 100/30 = 3, and a
+                    // target of 30 gives 90 percent, not 100.
+                    percentage = (100 / Data.MaxAmountOfKills) * Container.Challenges[i].TargetAmount;
+                    // MaxRewardAmount 250 gives 250/100 = 2, times 90 = 180, then clamped to the
+                    // min and max reward.
+                    Container.Challenges[i].RewardAmount = Mathf.Clamp((Data.MaxRewardAmount / 100) * percentage, Data.MinRewardAmount, Data.MaxRewardAmount);
+
+                    break;
+                case ChallengesTypes.MissionChallenge:
+
+                    Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.minAmountOfHealth, Data.MaxAmountOfHealth + 1);
+                    percentage = (100 / Data.MaxAmountOfHealth) * Container.Challenges[i].TargetAmount;
+                    Container.Challenges[i].RewardAmount = Mathf.Clamp((Data.MaxRewardAmount / 100) * percentage, Data.MinRewardAmount, Data.MaxRewardAmount);
+
+                    break;
+                case ChallengesTypes.PlayNumberOfMissionsChallenge:
+
+                    Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.MinAmountOfMissions, Data.MaxAmountOfMissions + 1);
+                    // Percentage here is taken against MaxAmountOfHealth although the target comes
+                    // from the mission range.
+                    percentage = (100 / Data.MaxAmountOfHealth) * Container.Challenges[i].TargetAmount;
+                    Container.Challenges[i].RewardAmount = Mathf.Clamp((Data.MaxRewardAmount / 100) * percentage, Data.MinRewardAmount, Data.MaxRewardAmount);
+
+                    break;
+                case ChallengesTypes.UpgradeChallangeMenu:
+
+                    Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.MinAmountOfMenuUpgrades, Data.MaxAmountOfMenuUpgrades + 1);
+                    percentage = (100 / Data.MaxAmountOfMenuUpgrades) * Container.Challenges[i].TargetAmount;
+                    Container.Challenges[i].RewardAmount = Mathf.Clamp((Data.MaxRewardAmount / 100) * percentage, Data.MinRewardAmount, Data.MaxRewardAmount);
+
+                    break;
+                case ChallengesTypes.UpgradeChallengeInGame:
+
+                    // The upper bound and the percentage use the menu-upgrade maximum.
+                    Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.MinAmountOfInGameUpgrades, Data.MaxAmountOfMenuUpgrades + 1);
+                    percentage = (100 / Data.MaxAmountOfMenuUpgrades) * Container.Challenges[i].TargetAmount;
+                    Container.Challenges[i].RewardAmount = Mathf.Clamp((Data.MaxRewardAmount / 100) * percentage, Data.MinRewardAmount, Data.MaxRewardAmount);
+
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        // Date and data are saved together so that Initialize reloads this list only on the same
+        // UTC day.
+        ZPlayerPrefs.SetInt("ChallengesSet", 1);
+        ZPlayerPrefs.SetString("ChallengesLastDate", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(today));
+        ZPlayerPrefs.SetString("ChallengesData", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(Container));
+    }
+
+    private void LoadCreatedChallenges()
+    {
+        Container = WelbeVel.Serialize.SerializeToString.XmlDeserializeFromString<ChallengeContainer>(ZPlayerPrefs.GetString("ChallengesData"));
+    }
+}
