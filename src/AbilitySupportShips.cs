@@ -75,7 +75,7 @@ public class AbilitySupportShips : AbilityBasis
 	public override void FireAbility(GameObject prefab, Vector3 startPos, Vector3 endPos, System.Collections.Generic.List<GameObject> enemies)
 	{
 		// Locks the ability until UnitsAreDead reopens it.
-		EventManager.SupportsShipsAvalibe(avalibe: false);
+		EventManager.SupportsShipsAvalibe(value: false);
 		RangeSupportships.transform.position = endPos;
 		SpawnPos = endPos;
 		tower = Object.Instantiate(DocksTower, SpawnPos, Quaternion.identity);
@@ -89,7 +89,7 @@ public class AbilitySupportShips : AbilityBasis
 	/// </summary>
 	public void UnitsAreDead()
 	{
-		EventManager.SupportsShipsAvalibe(avalibe: true);
+		EventManager.SupportsShipsAvalibe(value: true);
 		Object.Destroy(tower);
 	}
 }

@@ -91,8 +91,8 @@ public class AudioManager : MonoBehaviour
 
             if (ZenmerexAudio != null)
             {
-                ZenmerexAudio.SetVolume(WelbeVel.Audio.SoundType.FX, sfxlvl);
-                ZenmerexAudio.SetVolume(WelbeVel.Audio.SoundType.UI, sfxlvl);
+                ZenmerexAudio.SetVolume(SoundType.FX, sfxlvl);
+                ZenmerexAudio.SetVolume(SoundType.UI, sfxlvl);
             }
 
         }
@@ -110,7 +110,7 @@ public class AudioManager : MonoBehaviour
 
             if (ZenmerexAudio != null)
             {
-                ZenmerexAudio.SetVolume(WelbeVel.Audio.SoundType.Music, musiclvl);
+                ZenmerexAudio.SetVolume(SoundType.Music, musiclvl);
             }
 
         }

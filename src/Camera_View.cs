@@ -1,14 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 
-public enum CameraPos
-{
-    BuildView,
-    ActionMiddle,
-    ActionLeft,
-    ActionRight
-}
-
 public class ChangeCameraView : MonoBehaviour
 {
     private bool IsOnActionView = true;
@@ -79,7 +71,7 @@ public class ChangeCameraView : MonoBehaviour
     {
         // Swipes only rotate in an action view and with single-finger input; in the build view a
         // drag does nothing here.
-        if (IsOnActionView && InputManager.CurrentInputAssignment == CurrentInput.SinglefingerInput)
+        if (IsOnActionView && InputManager.CurrentInputAssignment == InputAssignment.None)
         {
             // A swipe fires at most once per touch only while a tween runs; once it finishes, a
             // still-held finger past the threshold can rotate again.

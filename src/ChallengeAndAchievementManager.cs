@@ -44,7 +44,7 @@ public class ChallengeAndAchievementManager : MonoBehaviour
         {
             if (ZPlayerPrefs.GetInt("ChallengesSet", 0, true) == 1)
             {
-                lastDate = WelbeVel.Serialize.SerializeToString.XmlDeserializeFromString<System.DateTime>(ZPlayerPrefs.GetString("ChallengesLastDate"));
+                lastDate = XMLDATA.Serialize.SerializeToString.XmlDeserializeFromString<System.DateTime>(ZPlayerPrefs.GetString("ChallengesLastDate"));
 
                 if (today.Date == lastDate.Date)
                 {
@@ -153,12 +153,12 @@ public class ChallengeAndAchievementManager : MonoBehaviour
         // Date and data are saved together so that Initialize reloads this list only on the same
         // UTC day.
         ZPlayerPrefs.SetInt("ChallengesSet", 1);
-        ZPlayerPrefs.SetString("ChallengesLastDate", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(today));
-        ZPlayerPrefs.SetString("ChallengesData", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(Container));
+        ZPlayerPrefs.SetString("ChallengesLastDate", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(today));
+        ZPlayerPrefs.SetString("ChallengesData", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(Container));
     }
 
     private void LoadCreatedChallenges()
     {
-        Container = WelbeVel.Serialize.SerializeToString.XmlDeserializeFromString<ChallengeContainer>(ZPlayerPrefs.GetString("ChallengesData"));
+        Container = XMLDATA.Serialize.SerializeToString.XmlDeserializeFromString<ChallengeContainer>(ZPlayerPrefs.GetString("ChallengesData"));
     }
 }

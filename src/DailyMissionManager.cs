@@ -85,7 +85,7 @@ public class DailyMissionManager : MonoBehaviour
         // Missions stored under a different UTC date are replaced by a new set.
         if (ZPlayerPrefs.GetInt("DailyMissionsSet", 0, true) == 1)
         {
-            lastDate = WelbeVel.Serialize.SerializeToString.XmlDeserializeFromString<System.DateTime>(ZPlayerPrefs.GetString("DailyMissionsLastDate"));
+            lastDate = XMLDATA.Serialize.SerializeToString.XmlDeserializeFromString<System.DateTime>(ZPlayerPrefs.GetString("DailyMissionsLastDate"));
 
             if (today.Date == lastDate.Date)
             {
@@ -143,8 +143,8 @@ public class DailyMissionManager : MonoBehaviour
         Missions = missions;
         Missions.RefreshedByAdCounter = 0;
         ZPlayerPrefs.SetInt("DailyMissionsSet", 1);
-        ZPlayerPrefs.SetString("DailyMissionsLastDate", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(today));
-        ZPlayerPrefs.SetString("DailyMissionsData", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(missions));
+        ZPlayerPrefs.SetString("DailyMissionsLastDate", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(today));
+        ZPlayerPrefs.SetString("DailyMissionsData", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(missions));
 
         firstInitDone = true;
         playerReachedMinimumLevel = true;
@@ -162,7 +162,7 @@ public class DailyMissionManager : MonoBehaviour
     private void LoadCreatedMissions()
     {
 
-        Missions = WelbeVel.Serialize.SerializeToString.XmlDeserializeFromString<DailyMissions>(ZPlayerPrefs.GetString("DailyMissionsData"));
+        Missions = XMLDATA.Serialize.SerializeToString.XmlDeserializeFromString<DailyMissions>(ZPlayerPrefs.GetString("DailyMissionsData"));
 
         firstInitDone = true;
         playerReachedMinimumLevel = true;
@@ -190,7 +190,7 @@ public class DailyMissionManager : MonoBehaviour
             }
         }
 
-        ZPlayerPrefs.SetString("DailyMissionsData", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(Missions));
+        ZPlayerPrefs.SetString("DailyMissionsData", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(Missions));
 
     }
 
@@ -228,7 +228,7 @@ public class DailyMissionManager : MonoBehaviour
         }
         // Saved before the caller increments RefreshedByAdCounter, so the stored counter lags by
         // one swap.
-        ZPlayerPrefs.SetString("DailyMissionsData", WelbeVel.Serialize.SerializeToString.XmlSerializeToString(Missions));
+        ZPlayerPrefs.SetString("DailyMissionsData", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(Missions));
         UI.Initialize();
 
     }

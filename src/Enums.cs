@@ -1,5 +1,4 @@
 using System;
-using ArabicSupport;
 using Quaternion = UnityEngine.Quaternion;
 using Random = UnityEngine.Random;
 using Vector3 = UnityEngine.Vector3;
@@ -40,7 +39,8 @@ public enum CurrentMenu
     TowerUpgrades,
     Tutorial,
     Options,
-    DailySpin
+    DailySpin,
+    Play
 }
 
 [Serializable]
@@ -203,7 +203,8 @@ public enum SoundType
 public enum SpecialLocation
 {
     Endless,
-    DailyMissions
+    DailyMissions,
+    Mystery
 }
 
 [Serializable]

@@ -133,7 +133,7 @@ public class FeedBackManager : MonoBehaviour
 
     private static GameObject createBoosterFeedbackObject(Vector3 _position, Transform _parent, Sprite _sprite, FeedBackInfo _feedbackInfo)
     {
-        GameObject obj = (_pool.Pop(_position, Quaternion.identity, doSetActive:true) as FeedBackObject).gameObject;
+        GameObject obj = (_pool.Pop(_position, Quaternion.identity, handleAutomatic:true) as FeedBackObject).gameObject;
         obj.transform.SetParent(_parent);
         obj.GetComponent<Image>().sprite = _sprite;
         obj.transform.localScale = new Vector3(2,2,1);
@@ -144,7 +144,7 @@ public class FeedBackManager : MonoBehaviour
     
     private static GameObject createCurrencyFeedbackObject(Vector3 _position, Transform _parent, Sprite _sprite, FeedBackInfo _feedbackInfo)
     {
-        GameObject obj = (_pool.Pop(_position, Quaternion.identity, doSetActive:true) as FeedBackObject).gameObject;
+        GameObject obj = (_pool.Pop(_position, Quaternion.identity, handleAutomatic:true) as FeedBackObject).gameObject;
         obj.transform.SetParent(_parent);
         obj.GetComponent<Image>().sprite = _sprite;
         obj.transform.localScale = new Vector3(1,1,1);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyMathsStuff;
 
 [System.Serializable]
 public class FlagShipData : ScriptableObject

@@ -242,15 +242,3 @@ public class LevelManager : MonoBehaviour
 
 	}
 }
-
-public enum LoadType
-{
-	None,
-	StartMenu,
-	MainMenu,
-	Levels,
-	ReloadCurrentLevel,
-	NextLevel,
-    Endless,
-	Tutorial
-}

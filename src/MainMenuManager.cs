@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using ArabicSupport;
 using Firebase.Analytics;
 using GooglePlayGames;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sydalor.Mono;
 
 /// <summary>
 /// Without this attribute Unity neither saves nor shows these nested materials.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.Audio;
-using WelbeVel.Serialize;
+using XMLDATA.Serialize;
 
 namespace WelbeVel.Audio
 {

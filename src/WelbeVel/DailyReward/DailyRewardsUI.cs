@@ -3,7 +3,7 @@ using DG.Tweening;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
-using WelbeVel.Serialize;
+using XMLDATA.Serialize;
 using WelbeVel.TimeTools;
 using WelbeVel.UI;
 

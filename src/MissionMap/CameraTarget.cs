@@ -1,0 +1,8 @@
+namespace MissionMap
+{
+    public enum CameraTarget
+    {
+        None,
+        MoveToTarget
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+[Serializable]
+public enum WallType
+{
+    None,
+    Side,
+    Corner,
+    FrontConnection,
+    RearConnection,
+    TurretBase
+}

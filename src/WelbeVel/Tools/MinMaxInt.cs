@@ -1,0 +1,11 @@
+using System;
+
+namespace WelbeVel.Tools
+{
+    [Serializable]
+    public struct MinMaxInt
+    {
+        public int Min;
+        public int Max;
+    }
+}

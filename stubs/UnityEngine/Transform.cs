@@ -1,0 +1,179 @@
+// Stand-in for the Unity engine's Transform and RectTransform: a real parent/child hierarchy with
+// local and world positions, rotations and scales.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World, Self }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parentTr;
+        internal readonly List<Transform> children = new List<Transform>();
+        Vector3 localPos;
+        Quaternion localRot = Quaternion.identity;
+        Vector3 localScl = Vector3.one;
+        public bool hasChanged { get; set; }
+
+        public Vector3 localPosition { get { return localPos; } set { localPos = value; hasChanged = true; } }
+        public Quaternion localRotation { get { return localRot; } set { localRot = value; hasChanged = true; } }
+        public Vector3 localScale { get { return localScl; } set { localScl = value; hasChanged = true; } }
+        public Vector3 position
+        {
+            get { return parentTr == null ? localPos : parentTr.TransformPoint(localPos); }
+            set { localPosition = parentTr == null ? value : parentTr.InverseTransformPoint(value); }
+        }
+        public Quaternion rotation
+        {
+            get { return parentTr == null ? localRot : parentTr.rotation * localRot; }
+            set { localRotation = parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value; }
+        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+        public Vector3 lossyScale { get { return parentTr == null ? localScl : Vector3.Scale(parentTr.lossyScale, localScl); } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+        public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+
+        public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
+        public Transform root { get { var t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
+        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
+        public int GetSiblingIndex() { return parentTr == null ? 0 : parentTr.children.IndexOf(this); }
+        public void SetSiblingIndex(int index)
+        {
+            if (parentTr == null) return;
+            parentTr.children.Remove(this);
+            parentTr.children.Insert(Mathf.Clamp(index, 0, parentTr.children.Count), this);
+        }
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentTr) if (t == p) return true; return false; }
+        public Transform Find(string n)
+        {
+            var t = this;
+            foreach (var part in n.Split('/'))
+            {
+                Transform found = null;
+                foreach (var c in t.children) if (c.go.name == part) { found = c; break; }
+                if (found == null) return null;
+                t = found;
+            }
+            return t;
+        }
+        public void DetachChildren() { foreach (var c in new List<Transform>(children)) c.SetParent(null, true); }
+
+        public void SetParent(Transform p) { SetParent(p, true); }
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == parentTr) return;
+            var pos = position; var rot = rotation; var scl = lossyScale;
+            if (parentTr != null) parentTr.children.Remove(this);
+            else Engine.RemoveRoot(go);
+            parentTr = p;
+            if (p != null) p.children.Add(this);
+            else Engine.AddRoot(go, null);
+            if (worldPositionStays)
+            {
+                position = pos; rotation = rot;
+                var ps = p == null ? Vector3.one : p.lossyScale;
+                localScale = new Vector3(ps.x == 0 ? scl.x : scl.x / ps.x, ps.y == 0 ? scl.y : scl.y / ps.y, ps.z == 0 ? scl.z : scl.z / ps.z);
+            }
+            Engine.ParentChanged(go);
+        }
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            var v = localPos + localRot * Vector3.Scale(localScl, p);
+            return parentTr == null ? v : parentTr.TransformPoint(v);
+        }
+        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            if (parentTr != null) p = parentTr.InverseTransformPoint(p);
+            var v = Quaternion.Inverse(localRot) * (p - localPos);
+            return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
+        }
+        static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+        public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
+        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+        public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
+        public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
+
+        public void Translate(Vector3 t) { Translate(t, Space.Self); }
+        public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.World ? t : TransformDirection(t); }
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
+        public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo == null ? t : relativeTo.TransformDirection(t); }
+        public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
+        {
+            var q = Quaternion.Euler(euler);
+            if (relativeTo == Space.Self) localRotation = localRot * q;
+            else rotation = q * rotation;
+        }
+        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
+        {
+            if (relativeTo == Space.Self) localRotation = localRot * Quaternion.AngleAxis(angle, axis);
+            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+        }
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            var q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
+        public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
+        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            var d = worldPosition - position;
+            if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
+        }
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
+        public Vector2 pivot = new Vector2(0.5f, 0.5f);
+        public Vector2 sizeDelta = new Vector2(100, 100);
+        public Vector2 anchoredPosition
+        {
+            get { return new Vector2(localPosition.x, localPosition.y); }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+        public Vector2 offsetMin
+        {
+            get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
+            set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
+        }
+        public Vector2 offsetMax
+        {
+            get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
+            set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
+        }
+        public Rect rect { get { var r = ScreenRect(); return new Rect(-r.width * pivot.x, -r.height * pivot.y, r.width, r.height); } }
+
+        // The rectangle this element covers on the screen, from its anchors within its parent's.
+        public Rect ScreenRect()
+        {
+            var pr = parent as RectTransform;
+            var p = pr == null ? new Rect(0, 0, Screen.width, Screen.height) : pr.ScreenRect();
+            var amin = new Vector2(p.x + p.width * anchorMin.x, p.y + p.height * anchorMin.y);
+            var amax = new Vector2(p.x + p.width * anchorMax.x, p.y + p.height * anchorMax.y);
+            var size = amax - amin + sizeDelta;
+            var piv = amin + Vector2.Scale(amax - amin, pivot) + anchoredPosition;
+            return new Rect(piv.x - size.x * pivot.x, piv.y - size.y * pivot.y, size.x, size.y);
+        }
+        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
+        {
+            if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y); else sizeDelta = new Vector2(sizeDelta.x, size);
+        }
+        public enum Axis { Horizontal, Vertical }
+    }
+}
