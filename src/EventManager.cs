@@ -103,8 +103,7 @@ public class EventManager : MonoBehaviour
     public static event SingleEvent OnIAPCurrencyChanged;
     
     /// <summary>
-    /// Each raise method invokes its event directly, so at least one handler must be subscribed
-    /// first; with none the event is null and the call throws NullReferenceException. Handlers run
+    /// Each raise method invokes its event only when a handler is subscribed. Handlers run
     /// synchronously in subscription order, and an exception in one skips the rest and propagates
     /// to the caller.
     /// </summary>
@@ -114,7 +113,7 @@ public class EventManager : MonoBehaviour
         // nothing is raised. The same holds for every GameObject check below.
         if (obj != null)
         {
-            OnObjectClicked(obj);
+            OnObjectClicked?.Invoke(obj);
         }
     }
 
@@ -122,7 +121,7 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnTileClicked(obj);
+            OnTileClicked?.Invoke(obj);
         }
     }
 
@@ -130,7 +129,7 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnTowerClicked(obj);
+            OnTowerClicked?.Invoke(obj);
         }
     }
 
@@ -141,7 +140,7 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnHQClicked(obj, value);
+            OnHQClicked?.Invoke(obj, value);
         }
     }
 
@@ -149,7 +148,7 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnEnemyClicked(obj);
+            OnEnemyClicked?.Invoke(obj);
         }
     }
 
@@ -157,7 +156,7 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnWallClicked(obj);
+            OnWallClicked?.Invoke(obj);
         }
     }
 
@@ -165,20 +164,20 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnPropClicked(obj);
+            OnPropClicked?.Invoke(obj);
         }
     }
 
     public static void NullClicked()
     {
-        OnNullClicked();
+        OnNullClicked?.Invoke();
     }
 
     public static void FlagShipClicked(GameObject obj)
     {
         if (obj != null)
         {
-            OnFlagShipClicked(obj);
+            OnFlagShipClicked?.Invoke(obj);
         }
     }
 
@@ -187,28 +186,28 @@ public class EventManager : MonoBehaviour
     /// </summary>
     public static void MapPinch(Touch value1, Touch Value2)
     {
-        OnMapPinch(value1, Value2);
+        OnMapPinch?.Invoke(value1, Value2);
     }
 
     public static void MapDrag(Vector3 value1, Vector3 Value2)
     {
-        OnMapDrag(value1, Value2);
+        OnMapDrag?.Invoke(value1, Value2);
     }
 
     public static void MapTouch(Vector3 value)
     {
-        OnMapTouch(value);
+        OnMapTouch?.Invoke(value);
     }
 
     public static void MapRelease(Vector3 value)
     {
-        OnMapRelease(value);
+        OnMapRelease?.Invoke(value);
     }
 
     // Ui
     public static void OpenMenu(MenuType value)
     {
-        OnOpenMenu(value);
+        OnOpenMenu?.Invoke(value);
     }
     /// <summary>
     /// Separate from OpenMenu: raising one never raises the other, so a listener that needs both
@@ -216,34 +215,34 @@ public class EventManager : MonoBehaviour
     /// </summary>
     public static void OpenMenuString(string value)
     {
-        OnOpenMenuString(value);
+        OnOpenMenuString?.Invoke(value);
     }
     public static void CloseMenu(MenuType value)
     {
-        OnCloseMenu(value);
+        OnCloseMenu?.Invoke(value);
     }
     public static void CloseMenuString(string value)
     {
-        OnCloseMenuString(value);
+        OnCloseMenuString?.Invoke(value);
     }
     public static void IsGamePaused(bool value)
     {
-        OnIsGamePaused(value);
+        OnIsGamePaused?.Invoke(value);
     }
 
     public static void NextWaveButtonActive(bool value)
     {
-        OnNextWaveButtonActive(value);
+        OnNextWaveButtonActive?.Invoke(value);
     }
 
     public static void ShowIAPScreen()
     {
-        OnShowIAPScreen();
+        OnShowIAPScreen?.Invoke();
     }
 
     public static void ShowTileStatus(bool value)
     {
-        OnShowTileStatus(value);
+        OnShowTileStatus?.Invoke(value);
     }
 
     /// <summary>
@@ -254,7 +253,7 @@ public class EventManager : MonoBehaviour
     {
         if (value != null)
         {
-            OnEnemyDied(value);
+            OnEnemyDied?.Invoke(value);
         }
     }
 
@@ -263,56 +262,56 @@ public class EventManager : MonoBehaviour
     /// </summary>
     public static void CurrencySpent(float value)
     {
-        OnCurrencySpent(value);
+        OnCurrencySpent?.Invoke(value);
     }
 
     // Cutain
     public static void GameStarted()
     {
-        OnGameStarted();
+        OnGameStarted?.Invoke();
     }
 
     // Summory
     public static void GameWon(int value, float value2, int value3)
     {
-        OnGameWon(value, value2, value3);
+        OnGameWon?.Invoke(value, value2, value3);
     }
     public static void GameDefeat(int value, float value2, int value3)
     {
-        OnGameDefeat(value, value2, value3);
+        OnGameDefeat?.Invoke(value, value2, value3);
     }
     public static void EndlessEnded(int value, float value2, int value3)
     {
-        OnEndlessEnded(value, value2, value3);
+        OnEndlessEnded?.Invoke(value, value2, value3);
     }
 
     public static void TutorialEnded(int value, float value2, int value3)
     {
-        OnTutorialEnded(value, value2, value3);
+        OnTutorialEnded?.Invoke(value, value2, value3);
     }
 
     public static void TutorialLost(int value, float value2, int value3)
     {
-        OnTutorialLost(value, value2, value3);
+        OnTutorialLost?.Invoke(value, value2, value3);
     }
 
     public static void DailyWon(int value, float value2, int value3)
     {
-        OnDailyWon(value, value2, value3);
+        OnDailyWon?.Invoke(value, value2, value3);
     }
     public static void DailyDefeat(int value, float value2, int value3)
     {
-        OnDailyDefeat(value, value2, value3);
+        OnDailyDefeat?.Invoke(value, value2, value3);
     }
 
     // Building
     public static void ShowGrid()
     {
-        OnShowGrid();
+        OnShowGrid?.Invoke();
     }
     public static void HideGrid()
     {
-        OnHideGrid();
+        OnHideGrid?.Invoke();
     }
 
     /// <summary>
@@ -325,14 +324,14 @@ public class EventManager : MonoBehaviour
         {
             if  (TDGameManager.instance.CurrentEnemies.Count > 0)
             {
-                OnMapUpdated();
+                OnMapUpdated?.Invoke();
             }
         }
     }
 
     public static void SpawnerInitialized()
     {
-        OnSpawnerInitialized();
+        OnSpawnerInitialized?.Invoke();
     }
 
     // Camera
@@ -340,38 +339,38 @@ public class EventManager : MonoBehaviour
     {
         // Defaults to false when called with no argument, as do ChangeCameraRotation and
         // GameLevelsLoaded.
-        OnChangeCameraView(value);
+        OnChangeCameraView?.Invoke(value);
     }
     public static void CameraFront(bool value)
     {
-        OnCameraFront(value);
+        OnCameraFront?.Invoke(value);
     }
     public static void ChangeCameraRotation(bool value = false)
     {
-        OnChangeCameraRotation(value);
+        OnChangeCameraRotation?.Invoke(value);
     }
 
     // Endless Mode
     public static void EndlessMode()
     {
-        OnEndlessMode();
+        OnEndlessMode?.Invoke();
     }
 
     public static void EndlessPause(int value, float value2, int value3, int value4)
     {
-        OnEndlessPause(value, value2, value3, value4);
+        OnEndlessPause?.Invoke(value, value2, value3, value4);
     }
 
     // Tutorial
     public static void NextTutorialStep(int value)
     {
-        OnNextTutorialStep(value);
+        OnNextTutorialStep?.Invoke(value);
     }
 
     // towers
     public static void BuildTower(TowerType value)
     {
-        OnBuildTower(value);
+        OnBuildTower?.Invoke(value);
     }
     /// <summary>
     /// As with enemies, the tower, HQ and game manager raise methods filter out null, so those
@@ -381,14 +380,14 @@ public class EventManager : MonoBehaviour
     {
         if (value != null)
         {
-            OnNewTower(value);
+            OnNewTower?.Invoke(value);
         }
     }
     public static void DeleteTower(TowerBasis value)
     {
         if (value != null)
         {
-            OnDeleteTower(value);
+            OnDeleteTower?.Invoke(value);
         }
     }
 
@@ -396,27 +395,27 @@ public class EventManager : MonoBehaviour
     {
         if (value != null)
         {
-            OnWallDestroyed(value);
+            OnWallDestroyed?.Invoke(value);
         }
     }
 
     public static void SpawnHQ()
     {
-        OnSpawnHQ();
+        OnSpawnHQ?.Invoke();
     }
 
     public static void HQSpawned(HQTower value)
     {
         if (value != null)
         {
-            OnHQSpawned(value);
+            OnHQSpawned?.Invoke(value);
         }
     }
     public static void SellTower(TowerBasis value)
     {
         if (value != null)
         {
-            OnSellTower(value);
+            OnSellTower?.Invoke(value);
         }
     }
 
@@ -424,27 +423,27 @@ public class EventManager : MonoBehaviour
     {
         if (value != null)
         {
-            OnUpgradeTower(value);
+            OnUpgradeTower?.Invoke(value);
         }
     }
     public static void BuildFreeTower()
     {
-        OnBuildFreeTower();
+        OnBuildFreeTower?.Invoke();
     }
 
     public static void AbilityDocksTower()
     {
-        OnAbilityDocksTower();
+        OnAbilityDocksTower?.Invoke();
     }
 
     public static void StopPlacingTower(bool value)
     {
-        OnStopPlacingTower(value);
+        OnStopPlacingTower?.Invoke(value);
     }
     // Ability
     public static void ActivateAbility(Ability value)
     {
-        OnActivateAbility(value);
+        OnActivateAbility?.Invoke(value);
     }
 
     /// <summary>
@@ -453,63 +452,63 @@ public class EventManager : MonoBehaviour
     /// </summary>
     public static void AbilityUsed(Ability value, Vector3 start, Vector3 end, List<GameObject> targets)
     {
-        OnAbilityUsed(value, start, end, targets);
+        OnAbilityUsed?.Invoke(value, start, end, targets);
     }
 
     public static void GetAbilityRange(Ability value)
     {
-        OnGetAbilityRange(value);
+        OnGetAbilityRange?.Invoke(value);
     }
     public static void SetAbilityRange(float value)
     {
-        OnSetAbilityRange(value);
+        OnSetAbilityRange?.Invoke(value);
     }
 
     public static void SupportsShipsAvalibe(bool value)
     {
-        OnSupportsShipsAvalibe(value);
+        OnSupportsShipsAvalibe?.Invoke(value);
     }
 
     public static void GameManagerLoaded(TDGameManager value)
     {
         if (value != null)
         {
-            OnGameManagerLoaded(value);
+            OnGameManagerLoaded?.Invoke(value);
         }
     }
 
     public static void TransferScreenReady()
     {
-        OnTransferScreenReady();
+        OnTransferScreenReady?.Invoke();
     }
 
     public static void GameLevelsLoaded(bool value = false)
     {
-        OnGameLevelsLoaded(value);
+        OnGameLevelsLoaded?.Invoke(value);
     }
 
     public static void TransferScreenIsFinished()
     {
-        OnTransferScreenIsFinished();
+        OnTransferScreenIsFinished?.Invoke();
     }
     public static void TransferScreenRestart()
     {
-        OnTransferScreenRestart();
+        OnTransferScreenRestart?.Invoke();
     }
 
     public static void RestartLevel()
     {
-        OnRestartLevel();
+        OnRestartLevel?.Invoke();
     }
 
     public static void InGameCurrencyChanged()
     {
-        OnInGameCurrencyChanged();
+        OnInGameCurrencyChanged?.Invoke();
     }
 
     public static void IAPCurrencyChanged()
     {
-        OnIAPCurrencyChanged();
+        OnIAPCurrencyChanged?.Invoke();
     }
 
 }

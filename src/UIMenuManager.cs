@@ -30,6 +30,7 @@ public class UIMenuManager : MonoBehaviour
         if (!instance)
         {
             instance = this;
+            UpdateMenuData();
         }
         else
         {

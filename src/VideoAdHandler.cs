@@ -122,9 +122,9 @@ public class VideoAdHandler : MonoBehaviour {
     }
     void OnInterstitalStartCallback(string value)
     {
-        if (interstitialCallBack != null)
-            interstitialCallBack();
-        interstitialCallBack = null;
+        if (interstitialStartCallback != null)
+            interstitialStartCallback();
+        interstitialStartCallback = null;
     }
     /// <summary>
     /// All three slots are cleared so a later event cannot replay this show's callbacks.

@@ -1,7 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using WelbeVel.Audio;
 using WelbeVel.LoadingScreen;
+using WelbeVel.PushNotificationRewards;
 using static Start.Build;
 
 namespace Start
@@ -12,16 +16,42 @@ namespace Start
     {
         public static void Register()
         {
+            Resources.Register("WelbeVel/" + ZenmerexAudioManager.FileName, Data.Audio());
             SceneManager.Register("StartMenu", StartMenu);
+            SceneManager.Register("MainMenu", MainMenu);
         }
 
+        // The title screen, and the objects that live across scenes.
         static void StartMenu()
         {
             Add<EventSystem>("EventSystem");
             Add<Account>("Account");
             Add<LevelManager>("LevelManager");
+            Data.Difficulty(Add<LevelDifficulty>("LevelDifficulty"));
+            Data.Fill(Add<Database>("Database"));
+
+            var ads = Obj("Ads");
+            ads.AddComponent<ChiefMediationHandler>();
+            ads.AddComponent<VideoAdHandler>();
+            ads.AddComponent<AdMobHandler>();
+            Add<FCMBridge>("FCMBridge");
+            Add<PushNotificationRewardManager>("PushNotificationRewardManager");
+
+            Add<ZenmerexAudioManager>("ZenmerexAudioManager").MasterMixer = Data.Mixer;
+            var audio = Obj("AudioManager");
+            var audioCanvas = Canvas("AudioCanvas", audio.transform, 50);
+            var options = Panel("AudioOptions", audioCanvas.transform, false);
+            var manager = audio.AddComponent<AudioManager>();
+            manager.MasterMixer = Data.Mixer;
+            manager.MusicSlider = Slider("MusicSlider", options);
+            manager.SFXSlider = Slider("SFXSlider", options);
+            manager.MusicSlider.onValueChanged.AddListener(manager.SetMusicLevel);
+            manager.SFXSlider.onValueChanged.AddListener(manager.SetSfxLevel);
+            foreach (UISounds s in System.Enum.GetValues(typeof(UISounds)))
+                manager.UIclips.Add(new SoundClipsUI { Type = s, Clip = Clip(s.ToString()) });
 
             var loading = Obj("LoadingScreen");
+            loading.AddComponent<ShowAdWhenLoaded>();
             var loadingCanvas = Canvas("LoadingCanvas", loading.transform, 100);
             var overlay = Panel("OverLay", loadingCanvas.transform);
             var black = Panel("BlackOverLay", loadingCanvas.transform);
@@ -31,11 +61,22 @@ namespace Start
             screen.OverLay = overlay.gameObject;
             screen.BlackOverLay = black.gameObject;
             screen.loadingBar = Image("LoadingBar", overlay);
+            screen.SceneDelay = 0.5f;
+            var bar = loading.AddComponent<ProgressBar>();
+            bar.Bar = screen.loadingBar;
+            bar.Text = Text("LoadingProgress", overlay);
+            Text("TipLabel", overlay, "Tip").gameObject.AddComponent<LoadingScreenTips>().text = Text("Tip", overlay);
+            var loadingText = overlay.gameObject.AddComponent<LoadingText>();
+            loadingText.textComponent = Text("LoadingText", overlay, "Loading");
+            loadingText.TipText = Text("LoadingTip", overlay);
+            loadingText.screenText.Add("Walls make the ships sail round them.");
+            loadingText.screenText.Add("Upgrade your towers between waves.");
+            Add<StartFakeLoading>("StartFakeLoading");
 
             var canvas = Canvas("StartCanvas");
             var menu = canvas.gameObject.AddComponent<StartMenu>();
             menu.StartButton = Button("StartButton", canvas.transform, "");
-            menu.StartButtonText = menu.StartButton.GetComponentInChildren<UnityEngine.UI.Text>(true);
+            menu.StartButtonText = menu.StartButton.GetComponentInChildren<Text>(true);
             Button("QuitButton", canvas.transform, menu.Quit, "Quit");
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the GoogleMobileAds ad service (GoogleMobileAds.Api): no network. A load succeeds
-// on the next frame, Show opens the ad and closes it on the frame after, and a rewarded video
+// at once, Show opens the ad and closes it on the frame after, and a rewarded video
 // rewards before it closes. Each shown ad is printed.
 using System;
 using System.Collections.Generic;
@@ -63,7 +63,7 @@ namespace GoogleMobileAds.Api
         public AdPosition Position;
         public bool Visible { get; private set; }
         public BannerView(string adUnitId, AdSize size, AdPosition position) { AdUnitId = adUnitId; Position = position; }
-        public void LoadAd(AdRequest request) { Engine.Post(() => { Visible = true; Loaded(); }); }
+        public void LoadAd(AdRequest request) { Visible = true; Loaded(); }
         public void Show() { Visible = true; Debug.Log("Ads: banner shown"); }
         public void Hide() { Visible = false; }
         public void Destroy() { Visible = false; loaded = false; }
@@ -75,7 +75,7 @@ namespace GoogleMobileAds.Api
         public static int Shown;
         public readonly string AdUnitId;
         public InterstitialAd(string adUnitId) { AdUnitId = adUnitId; }
-        public void LoadAd(AdRequest request) { Engine.Post(Loaded); }
+        public void LoadAd(AdRequest request) { Loaded(); }
         public void Show()
         {
             if (!loaded) return;
@@ -93,7 +93,7 @@ namespace GoogleMobileAds.Api
         public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
         public event EventHandler<EventArgs> OnAdStarted, OnAdCompleted;
         public event EventHandler<Reward> OnAdRewarded;
-        public void LoadAd(AdRequest request, string adUnitId) { Engine.Post(Loaded); }
+        public void LoadAd(AdRequest request, string adUnitId) { Loaded(); }
         public void Show()
         {
             if (!loaded) return;

@@ -63,7 +63,7 @@ namespace WelbeVel.LoadingScreen
     {
       isVideoAdPlaying = false;
       OverLay.SetActive(true);
-      if (ZPlayerPrefs.GetInt("DisableADS") == 0)
+      if (ZPlayerPrefs.GetInt("CanShowAd", 1) == 1)
       {
         if(ChiefMediationHandler.Instance != null)
         {
@@ -171,8 +171,6 @@ namespace WelbeVel.LoadingScreen
           Debug.Log("Show black overlay!");
           isFakeLoading = false;
           BlackOverLay.SetActive(true);
-          // Nothing named ShowAdInvoked appears among the methods shown, so Invoke finds no method
-          // to call.
           Invoke("ShowAdInvoked", 0.2f);
         }
       }
@@ -214,6 +212,14 @@ namespace WelbeVel.LoadingScreen
       }
     }
       
+    }
+
+    void ShowAdInvoked()
+    {
+      if (ad != null)
+        ad.Show();
+      else
+        HideLoadingScreen();
     }
 
     // This method shows the black screen and ad, pauses the current scene and calls the cb after ad hides

@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using MissionMap;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using static Start.Build;
+
+namespace Start
+{
+    public static partial class Scenes
+    {
+        // Each tab of the main menu, as MenuManager's CurrentMenu numbers it.
+        static readonly CurrentMenu[] Tabs = { CurrentMenu.Play, CurrentMenu.Shop, CurrentMenu.FlagShip, CurrentMenu.TowerUpgrades, CurrentMenu.Options, CurrentMenu.DailySpin, CurrentMenu.Tutorial };
+
+        static void MainMenu()
+        {
+            Add<EventSystem>("EventSystem");
+            var cameraObject = Obj("MenuCamera");
+            cameraObject.tag = "MainCamera";
+            cameraObject.AddComponent<Camera>();
+            cameraObject.transform.position = new Vector3(0, 300, -100);
+            cameraObject.transform.eulerAngles = new Vector3(60, 0, 0);
+            var menuCamera = cameraObject.AddComponent<MenuCamera>();
+            menuCamera.StartPos = new Vector3(0, 300, -200);
+            menuCamera.EndPos = new Vector3(0, 300, 400);
+
+            var canvas = Canvas("MenuCanvas");
+            var ui = Obj("UIMenuManager").AddComponent<UIMenuManager>();
+            var manager = canvas.gameObject.AddComponent<MenuManager>();
+            manager.MCamera = menuCamera;
+            manager.BtnTextSelectedColor = new Color32(255, 200, 0, 255);
+            var select = canvas.gameObject.AddComponent<MissionSelectUI>();
+            var currency = canvas.gameObject.AddComponent<MenuCurrencyInfo>();
+            currency.InGameCurrenctText = Text("Currency", canvas.transform);
+
+            var tabBar = Panel("Tabs", canvas.transform, false);
+            var pages = new Dictionary<CurrentMenu, RectTransform>();
+            foreach (var tab in Tabs)
+            {
+                var page = Panel(tab + "Menu", canvas.transform);
+                pages[tab] = page;
+                var button = Button(tab + "Tab", tabBar, tab.ToString());
+                int number = (int)tab;
+                if (tab != CurrentMenu.Tutorial) button.onClick.AddListener(() => manager.ChangeMenu(number));
+                manager.Menus.Add(new MenuObjects
+                {
+                    Menu = tab, MenuObject = page.gameObject, MenuButton = button, BtnText = button.GetComponentInChildren<Text>(),
+                    Selected = Image(tab + "Selected", button.transform), UnSelected = Image(tab + "UnSelected", button.transform)
+                });
+            }
+            manager.CloseTutorial = manager.Menus.Find(m => m.Menu == CurrentMenu.Tutorial).MenuButton;
+            select.MapButton = manager.Menus[0].MenuButton.image;
+            select.AbilityShop = manager.Menus[1].MenuButton.image;
+            select.FlagShipButton = manager.Menus[2].MenuButton.image;
+            select.TowerUpgradeButton = manager.Menus[3].MenuButton.image;
+            manager.Menus[0].MenuButton.onClick.AddListener(select.ColorMapButton);
+            manager.Menus[1].MenuButton.onClick.AddListener(select.ColorAbilityButton);
+            manager.Menus[2].MenuButton.onClick.AddListener(select.ColorFlagShipButton);
+            manager.Menus[3].MenuButton.onClick.AddListener(select.ColorTowerButton);
+            ui.MenuDataInspector.Add(new UIMenuManager.Menu { Type = MenuType.MainMenu, MenuSceneObject = canvas.gameObject });
+            manager.HouseAdsWindow = Panel("HouseAds", canvas.transform).gameObject;
+            manager.HouseAdsWindow.SetActive(false);
+
+            manager.MissionManager = MissionMap(pages[CurrentMenu.Play], menuCamera, manager);
+            menuCamera.MissionManager = manager.MissionManager;
+
+            var options = pages[CurrentMenu.Options];
+            Button("StartMenuButton", options, manager.LoadStartMenu, "Title screen");
+            var tester = Obj("TesterMode", options);
+            tester.AddComponent<TesterMode>().ModeText = Text("TesterModeText", tester.transform);
+            tester.SetActive(false);
+            Button("TestModeButton", options, () => tester.SetActive(true), "Test mode");
+            var unlock = options.gameObject.AddComponent<ChangeUnlockedLevels>();
+            unlock.Lvl4 = Button("UnlockLevel4", options, "4");
+            unlock.Lvl5 = Button("UnlockLevel5", options, "5");
+            unlock.Lvl10 = Button("UnlockLevel10", options, "10");
+            unlock.Lvl20 = Button("UnlockLevel20", options, "20");
+            unlock.Lvl30 = Button("UnlockLevel30", options, "30");
+            var reset = Obj("ResetPlayerPrefs").AddComponent<ResetPlayerPrefs>();
+            Button("ResetPlayerPrefsButton", options, () => reset.ResetPP = true, "Reset");
+
+            Transition(canvas.transform);
+        }
+
+        // The curtains that open when the menu has loaded.
+        static void Transition(Transform parent)
+        {
+            var screen = Panel("TransitionScreen", parent);
+            var curtain = screen.gameObject.AddComponent<TransitionScreen>();
+            curtain.Screen = screen.gameObject;
+            curtain.WaitTime = 1f;
+            curtain.LeftSide = Curtain("LeftCurtain", screen, new Vector3(-1500, 0, 0), new Vector3(-480, 0, 0));
+            curtain.RightSide = Curtain("RightCurtain", screen, new Vector3(1500, 0, 0), new Vector3(480, 0, 0));
+        }
+
+        static MenuAnim Curtain(string name, Transform parent, Vector3 open, Vector3 closed)
+        {
+            var rt = Panel(name, parent, false);
+            rt.gameObject.AddComponent<Image>().raycastTarget = false;
+            var anim = rt.gameObject.AddComponent<MenuAnim>();
+            anim.menu = rt;
+            anim.startPos = open;
+            anim.endPos = closed;
+            anim.speed = 0.2f;
+            anim.InButton = Obj(name + "In", rt);
+            anim.OutButton = Obj(name + "Out", rt);
+            return anim;
+        }
+
+        // The mission map: a button for each mission, the Arena and Daily Missions locations, and
+        // the info box with Play.
+        static MenuMissionManager MissionMap(Transform page, MenuCamera camera, MenuManager menu)
+        {
+            var islands = Obj("Islands");
+            var map = page.gameObject.AddComponent<MenuMissionManager>();
+            map.MenuCamera = camera;
+            map.LevelUnlockedColor = Color.green;
+            map.LevelLockedColor = Color.grey;
+            for (int i = 1; i <= Data.Missions; i++)
+            {
+                var island = Obj("Island" + i, islands.transform);
+                island.transform.position = new Vector3((i % 5) * 60 - 120, 0, (i / 5) * 60);
+                camera.islandPositions.Add(island.transform);
+                var button = Button("Mission" + i, page, i.ToString());
+                int level = i;
+                button.onClick.AddListener(() => map.SelectLevel(level));
+                map.LevelButtons.Add(button);
+            }
+            var arena = Obj("ArenaIsland", islands.transform);
+            arena.transform.position = new Vector3(-200, 0, 100);
+            var daily = Obj("DailyMissionsIsland", islands.transform);
+            daily.transform.position = new Vector3(200, 0, 100);
+            camera.SpecialPositions.Add(arena.transform);
+            camera.SpecialPositions.Add(daily.transform);
+            var arenaButton = Button("Arena", page, "Arena");
+            arenaButton.onClick.AddListener(map.SelectEndless);
+            var dailyButton = Button("DailyMissions", page, "Daily Missions");
+            dailyButton.onClick.AddListener(map.SelectDailyMissions);
+            map.SpecialLevelButtons.Add(arenaButton);
+            map.SpecialLevelButtons.Add(dailyButton);
+
+            map.MissionMenu = Panel("MissionMenu", page).gameObject;
+            var box = Panel("MissionInfoBox", page, false);
+            box.sizeDelta = new Vector2(400, 600);
+            map.MissionInfoBox = box;
+            map.MissionName = Text("MissionName", box);
+            map.RewardObj = Text("RewardLabel", box, "Reward").gameObject;
+            map.MissionReward = Text("MissionReward", box);
+            map.RewardAmountObj = map.MissionReward.gameObject;
+            map.EndlessInfoObj = Text("EndlessInfo", box, "Survive as many waves as you can").gameObject;
+            map.EndlessInfoObj.SetActive(false);
+            Button("PlayButton", box, menu.LoadGame, "Play");
+            Button("CloseMissionButton", box, () => map.CloseMenu(), "Close");
+            box.gameObject.SetActive(false);
+            map.DailyMissionsBox = Panel("DailyMissionsBox", page, false);
+            map.DailyMissionsBox.gameObject.SetActive(false);
+            return map;
+        }
+    }
+}

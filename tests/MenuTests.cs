@@ -1,0 +1,48 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class MenuTests
+    {
+        // J1: a first start makes the save and grants 500, then the main menu loads; a second run
+        // offers Continue and keeps the save.
+        [Fact]
+        public void NewGameMakesTheSaveAndContinueKeepsIt()
+        {
+            using (var game = new Game())
+            {
+                game.Boot();
+                ZPlayerPrefs.SetInt("LevelTutorialCompleted", 1);
+                Assert.Contains("text StartButtonText: New Game", game.Run("show"));
+                var run = game.Run("click StartButton", "wait 3", "show");
+                Assert.Contains("text Currency: 500", run);
+                Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+                Assert.DoesNotContain("Exception", game.Output);
+
+                game.Restart();
+                Assert.Contains("text StartButtonText: Continue", game.Run("show"));
+                Assert.Contains("text Currency: 500", game.Run("click StartButton", "wait 3", "show"));
+            }
+        }
+
+        // J3: a tab opens its own menu and no other; the currency shown is the account's.
+        [Fact]
+        public void TabOpensItsMenuAndCurrencyIsTheAccounts()
+        {
+            using (var game = new Game())
+            {
+                game.Boot();
+                ZPlayerPrefs.SetInt("LevelTutorialCompleted", 1);
+                game.Run("click StartButton", "wait 3");
+                Assert.True(GameObject.Find("FlagShipMenu") != null);
+                game.Run("click ShopTab");
+                Assert.True(GameObject.Find("ShopMenu") != null);
+                Assert.Null(GameObject.Find("FlagShipMenu"));
+                Account.instance.InGameCurrency = 42;
+                EventManager.InGameCurrencyChanged();
+                Assert.Contains("text Currency: 42", game.Run("show"));
+            }
+        }
+    }
+}
