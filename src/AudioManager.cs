@@ -50,15 +50,6 @@ public class AudioManager : MonoBehaviour
         ZenmerexAudio = ZenmerexAudioManager.Instance;
         Avalues = Account.instance.audioValues;
 
-        if (MusicSlider != null)
-        {
-            MusicSlider.value = Avalues.MusicVolumeSlider;
-        }
-        if (SFXSlider != null)
-        {
-            SFXSlider.value = Avalues.SFXVolumeSlider;
-        }
-
         // On first run, both volumes and both sliders default to 0.8, and the flag is stored so
         // this happens only once.
         if (ZPlayerPrefs.GetInt("MusicInitilizedFistTime") == 0)
@@ -69,6 +60,15 @@ public class AudioManager : MonoBehaviour
             Avalues.SFXVolumeSlider = 0.8f;
 
             ZPlayerPrefs.SetInt("MusicInitilizedFistTime", 1);
+        }
+
+        if (MusicSlider != null)
+        {
+            MusicSlider.value = Avalues.MusicVolumeSlider;
+        }
+        if (SFXSlider != null)
+        {
+            SFXSlider.value = Avalues.SFXVolumeSlider;
         }
 
         SetSfxLevel(Avalues.SFXVolume);

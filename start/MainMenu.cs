@@ -3,6 +3,7 @@ using MissionMap;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using WelbeVel.Audio;
 using static Start.Build;
 
 namespace Start
@@ -42,6 +43,7 @@ namespace Start
                 var button = Button(tab + "Tab", tabBar, tab.ToString());
                 int number = (int)tab;
                 if (tab != CurrentMenu.Tutorial) button.onClick.AddListener(() => manager.ChangeMenu(number));
+                button.onClick.AddListener(() => manager.PlayUISound((int)UISounds.Click));
                 manager.Menus.Add(new MenuObjects
                 {
                     Menu = tab, MenuObject = page.gameObject, MenuButton = button, BtnText = button.GetComponentInChildren<Text>(),
@@ -64,7 +66,21 @@ namespace Start
             manager.MissionManager = MissionMap(pages[CurrentMenu.Play], menuCamera, manager);
             menuCamera.MissionManager = manager.MissionManager;
 
+            AbilityShop(pages[CurrentMenu.Shop]);
+            FlagShipShop(pages[CurrentMenu.FlagShip]);
+
             var options = pages[CurrentMenu.Options];
+            AudioSettings(options);
+            var loader = canvas.gameObject.AddComponent<MainMenuManager>();
+            Button("TestLevelButton", options, loader.LoadTestLevel, "Test level");
+            var testLoader = Obj("LoadInSceneForTest", options);
+            testLoader.SetActive(false);
+            testLoader.AddComponent<LoadInSceneForTest>();
+            Button("TestSceneButton", options, () => testLoader.SetActive(true), "Test scene");
+            var tutorialLoader = Obj("LoadInTutorial", options);
+            tutorialLoader.SetActive(false);
+            tutorialLoader.AddComponent<LoadInTutorial>().scenename = "TutorialScene";
+            Button("TutorialSceneButton", options, () => tutorialLoader.SetActive(true), "Tutorial scene");
             Button("StartMenuButton", options, manager.LoadStartMenu, "Title screen");
             var tester = Obj("TesterMode", options);
             tester.AddComponent<TesterMode>().ModeText = Text("TesterModeText", tester.transform);
@@ -80,6 +96,95 @@ namespace Start
             Button("ResetPlayerPrefsButton", options, () => reset.ResetPP = true, "Reset");
 
             Transition(canvas.transform);
+        }
+
+        static List<MenuShopShowStats> StatBars(Transform parent, params StatToShow[] stats)
+        {
+            var list = new List<MenuShopShowStats>();
+            foreach (var stat in stats)
+            {
+                var bars = Panel(stat + "Bars", parent, false).gameObject.AddComponent<MenuShopShowStats>();
+                bars.Stat = stat;
+                for (int i = 0; i < 5; i++) bars.Bars.Add(Image(stat + "Bar" + i, bars.transform));
+                list.Add(bars);
+            }
+            return list;
+        }
+
+        static void AbilityShop(Transform page)
+        {
+            var shop = page.gameObject.AddComponent<MenuShopAbility>();
+            shop.AbilitySelectedColor = new Color32(255, 200, 0, 255);
+            var abilities = new[] { (Ability.Artillery, "Artillery", 100, "Shells rain on the ships in the marked circle."), (Ability.Mines, "Mines", 150, "Mines sink the ships that sail onto them."), (Ability.SupportShips, "Support ships", 200, "Boats from a dock hold and hit the ships.") };
+            foreach (var (ability, label, cost, info) in abilities)
+            {
+                var button = Button(ability + "Ability", page, label);
+                shop.AbilitysData.Add(new AbilityPurchaseObject
+                {
+                    ability = ability, AbilityButton = button, Cost = cost, AbilityName = label, AbilityInformation = info,
+                    Selected = Image(ability + "Selected", button.transform), UnSelected = Image(ability + "UnSelected", button.transform),
+                    AbilityImage = button.image, AbilityInfo = button.gameObject
+                });
+            }
+            shop.AbilityStats = StatBars(page, StatToShow.Damage, StatToShow.Range);
+            shop.AbilityName = Text("AbilityName", page);
+            shop.AbilityInformationScreen = Text("AbilityInformation", page);
+            shop.AbilityPrice = Text("AbilityPrice", page);
+            shop.AbilityAmountOwned = Text("AbilityOwned", page);
+            shop.PurchaseButton = Button("BuyAbility", page, "Buy");
+            shop.PrevBtn = Button("PrevAbility", page, "<");
+            shop.NextBtn = Button("NextAbility", page, ">");
+        }
+
+        static void FlagShipShop(Transform page)
+        {
+            var shop = page.gameObject.AddComponent<MenuShopFlagShip>();
+            var models = Obj("FlagShipModels");
+            models.transform.position = new Vector3(0, -500, 0);
+            var ships = new[] { (SelectedFlagship.AirShip, "Airship", 400, "Flies over walls and bombs the ships below."), (SelectedFlagship.Submarine, "Submarine", 800, "Dives under the waves and torpedoes the ships."), (SelectedFlagship.PirateShip, "Pirate ship", 1200, "Boards the ships with its cannons blazing.") };
+            foreach (var (ship, label, cost, info) in ships)
+            {
+                var button = Button(ship + "Ship", page, label);
+                shop.FlagShipData.Add(new FlagShipPurchaseObject
+                {
+                    FlagShip = ship, FlagShipButton = button, Cost = cost, FlagShipName = label, FlagShipInformation = info,
+                    Selected = Image(ship + "Selected", button.transform), UnSelected = Image(ship + "UnSelected", button.transform),
+                    FlagShipInfo = Obj(ship + "Model", models.transform)
+                });
+            }
+            shop.FlagShipData[0].FlagShipButton.onClick.AddListener(shop.AirShipSelected);
+            shop.FlagShipData[1].FlagShipButton.onClick.AddListener(shop.SubmarineSelected);
+            shop.FlagShipData[2].FlagShipButton.onClick.AddListener(shop.PirateShipSelected);
+            shop.FlagShipStats = StatBars(page, StatToShow.Damage, StatToShow.Range, StatToShow.Health);
+            shop.FlagShipName = Text("FlagShipName", page);
+            shop.FlagShipInformationScreen = Text("FlagShipInformation", page);
+            shop.FlagShipPrice = Text("FlagShipPrice", page);
+            shop.PurchaseButton = Button("BuyFlagShip", page, "Buy");
+            shop.SelectButton = Button("SelectFlagShip", page, "Select");
+            shop.PrevBtn = Button("PrevFlagShip", page, "<");
+            shop.NextBtn = Button("NextFlagShip", page, ">");
+
+            var rotator = Obj("ModelTurntable", models.transform).AddComponent<ObjectRotator>();
+            rotator.target = models.transform;
+            rotator.speed = new Vector3(0, 0.5f, 0);
+            var shopCamera = Obj("ShopCamera", page);
+            shopCamera.AddComponent<Camera>();
+            var orbit = shopCamera.AddComponent<ShopCamera>();
+            orbit.Target = models;
+            orbit.CurrentCameraSettings = new CameraSetting { PositionOffset = new Vector3(0, 5, 0), RotationOffset = new Vector3(20, 0, 0), Offset = 30f };
+            var panel = Panel("ShopTouchPanel", page).gameObject;
+            panel.AddComponent<Image>().color = Color.clear;
+            panel.AddComponent<CameraTouchPanel>().ShopCamera = orbit;
+            panel.transform.SetAsFirstSibling();
+        }
+
+        static void AudioSettings(Transform page)
+        {
+            var settings = Panel("AudioSettings", page).gameObject.AddComponent<WelbeVel.Audio.UI.AudioSettingsUI>();
+            var types = (SoundType[])System.Enum.GetValues(typeof(SoundType));
+            settings.AudioSliders = new WelbeVel.Audio.UI.AudioSettingsUI.AudioSlider[types.Length];
+            for (int i = 0; i < types.Length; i++)
+                settings.AudioSliders[i] = new WelbeVel.Audio.UI.AudioSettingsUI.AudioSlider { SoundType = types[i], Slider = Slider(types[i] + "Volume", settings.transform), AudioClip = Clip(types[i] + "Preview") };
         }
 
         // The curtains that open when the menu has loaded.
@@ -151,6 +256,12 @@ namespace Start
             map.EndlessInfoObj.SetActive(false);
             Button("PlayButton", box, menu.LoadGame, "Play");
             Button("CloseMissionButton", box, () => map.CloseMenu(), "Close");
+            var sound = Obj("OpenSound", box);
+            sound.AddComponent<AudioSource>();
+            var onEnable = sound.AddComponent<PlaySoundOnEnable>();
+            onEnable.SoundType = SoundType.UI;
+            onEnable.PlayType = PlayType.InOrder;
+            onEnable.AudioClips = new[] { Clip("MissionOpen") };
             box.gameObject.SetActive(false);
             map.DailyMissionsBox = Panel("DailyMissionsBox", page, false);
             map.DailyMissionsBox.gameObject.SetActive(false);

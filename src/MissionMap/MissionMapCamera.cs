@@ -139,6 +139,7 @@ namespace MissionMap
 
             // dragFactor acts as a velocity; targetPos integrates it.
             targetPos += dragFactor * unscaledDeltaTime;
+            _transform.position = new Vector3(targetPos.x, _transform.position.y, targetPos.z);
 
             // Decay per frame is 10 * dt. At 60 fps about 17% of the velocity is removed each
             // frame.

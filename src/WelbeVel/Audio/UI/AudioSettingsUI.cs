@@ -37,7 +37,7 @@ namespace WelbeVel.Audio.UI
 
                 // Each listener gets its index from this per-iteration copy.
                 var tempIndex = i;
-                slider.Slider.onValueChanged.AddListener(v => OnValueChanged(i, tempIndex));
+                slider.Slider.onValueChanged.AddListener(v => OnValueChanged(v, tempIndex));
             }
         }
 

@@ -1,0 +1,96 @@
+using UnityEngine;
+using WelbeVel.Audio;
+using Xunit;
+
+namespace Tests
+{
+    public class ShopTests
+    {
+        static Game MainMenu()
+        {
+            var game = new Game();
+            game.Boot();
+            ZPlayerPrefs.SetInt("LevelTutorialCompleted", 1);
+            game.Run("click StartButton", "wait 3");
+            return game;
+        }
+
+        // J4: a locked mission can't be picked; an open one shows its name and reward.
+        [Fact]
+        public void LockedMissionIsOffAndOpenOneShowsItsReward()
+        {
+            using (var game = MainMenu())
+            {
+                var run = game.Run("click PlayTab", "click Mission2", "click Mission1", "wait 1", "show");
+                Assert.Contains("Mission2 is not interactable", run);
+                Assert.Contains("text MissionName: Mission 1", run);
+                Assert.Contains("text MissionReward: 100", run);
+                Assert.Equal(1, LevelDifficulty.instance.CurrentLevel);
+            }
+        }
+
+        // J5: a charge costs its price and is there after a reload; short of currency the IAP
+        // screen is asked for and nothing is bought.
+        [Fact]
+        public void AbilityChargeCostsItsPriceAndIsKept()
+        {
+            using (var game = MainMenu())
+            {
+                bool iap = false;
+                EventManager.OnShowIAPScreen += () => iap = true;
+                Assert.Contains("text AbilityOwned: 1", game.Run("click ShopTab", "click BuyAbility", "show"));
+                Assert.Equal(400, Account.instance.InGameCurrency);
+                game.Run("click BuyAbility", "click BuyAbility", "click BuyAbility", "click BuyAbility");
+                Assert.Equal(0, Account.instance.InGameCurrency);
+                Assert.False(iap);
+                game.Run("click BuyAbility");
+                Assert.True(iap);
+                Assert.Equal(5, Account.instance.AbilityData.ArtilleryAmount);
+                game.Restart();
+                Assert.Equal(5, Account.instance.AbilityData.ArtilleryAmount);
+                Assert.Equal(0, Account.instance.InGameCurrency);
+            }
+        }
+
+        // J6: a flagship bought, upgraded and selected is saved; one dearer than the balance is not bought.
+        [Fact]
+        public void FlagShipBoughtUpgradedAndSelectedIsKept()
+        {
+            using (var game = MainMenu())
+            {
+                Account.instance.InGameCurrency = 1000;
+                var run = game.Run("click BuyFlagShip", "click NextFlagShip", "click PrevFlagShip", "click BuyFlagShip", "click SelectFlagShip", "show");
+                Assert.Contains("text BuyFlagShipText: Upgrade", run);
+                Assert.Contains("button SelectFlagShip (off)", run);
+                Assert.Equal(200, Account.instance.InGameCurrency);
+                run = game.Run("click SubmarineShip", "click BuyFlagShip");
+                Assert.Contains("BuyFlagShip is not interactable", run);
+                game.Restart();
+                Assert.Equal(2, Account.instance.flagshipLevels.AirshipLevel);
+                Assert.Equal(0, Account.instance.flagshipLevels.SubmarineLevel);
+                Assert.Equal(1, Account.instance.SelectedFlagShip);
+                Assert.Equal(200, Account.instance.InGameCurrency);
+            }
+        }
+
+        // J7: a moved volume slider sets the mixer, and is saved and read back; the sound-effects
+        // slider of AudioManager sets the FX and UI channels.
+        [Fact]
+        public void VolumeIsSetSavedAndReadBack()
+        {
+            using (var game = MainMenu())
+            {
+                Assert.Equal(0.8f, GameObject.Find("SFXSlider").GetComponent<UnityEngine.UI.Slider>().value, 3);
+                Assert.Equal(0.8f, Account.instance.audioValues.SFXVolumeSlider, 3);
+                game.Run("click OptionsTab", "slide VoiceVolume 0.3", "slide SFXSlider 0.4", "click PlayTab");
+                Assert.Equal(0.3f, ZenmerexAudioManager.Instance.GetVolume(SoundType.Voice), 3);
+                Assert.True(ZenmerexAudioManager.Instance.MasterMixer.GetFloat("Voice", out var db) && db < 0 && db > -80);
+                game.Restart();
+                game.Run("wait 0.1");
+                Assert.Equal(0.3f, ZenmerexAudioManager.Instance.GetVolume(SoundType.Voice), 3);
+                Assert.Equal(0.4f, ZenmerexAudioManager.Instance.GetVolume(SoundType.FX), 3);
+                Assert.Equal(0.4f, GameObject.Find("SFXSlider").GetComponent<UnityEngine.UI.Slider>().value, 3);
+            }
+        }
+    }
+}
