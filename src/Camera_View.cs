@@ -140,7 +140,7 @@ public class ChangeCameraView : MonoBehaviour
 
         // Every state except ActionMiddle goes to the build view, so from the left or right action
         // view a toggle goes up, not across.
-        if (currentPos == CameraPos.BuildView || currentPos == CameraPos.ActionLeft || currentPos == CameraPos.ActionRight)
+        if (currentPos == CameraPos.ActionMiddle || currentPos == CameraPos.ActionLeft || currentPos == CameraPos.ActionRight)
         {
             RotationTo = new Vector3(90, 0,0);
             MoveTo = TopDownPos;

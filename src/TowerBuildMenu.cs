@@ -99,6 +99,7 @@ public class TowerBuildMenu : MonoBehaviour
         EventManager.OnGameManagerLoaded += OnGameManagerLoaded;
         EventManager.OnSpawnHQ += SpawnHQ;
         EventManager.OnBuildFreeTower += OnBuildFreeTower;
+        EventManager.OnBuildTower += OnBuildTowerEvent;
     }
 
     private void OnDisable()
@@ -107,6 +108,7 @@ public class TowerBuildMenu : MonoBehaviour
         EventManager.OnGameManagerLoaded -= OnGameManagerLoaded;
         EventManager.OnSpawnHQ -= SpawnHQ;
         EventManager.OnBuildFreeTower -= OnBuildFreeTower;
+        EventManager.OnBuildTower -= OnBuildTowerEvent;
     }
     /// <summary>
     /// Spawns the H Q.
@@ -558,25 +560,24 @@ public class TowerBuildMenu : MonoBehaviour
         LastTrueY = trueY;
 
         // Snaps trueX/trueY toward the input one grid step at a time, so they always stay whole
-        // multiples of the step away from where they began. With a scale of 2, trueX at 4 and
-        // input x at 9.3, trueX goes to 6 and then 8 and stops, because 9.3 is not greater than 8
-        // + 2.
-        while (inputPos.x > trueX + mapScaleSize)
+        // multiples of the step away from where they began, on the tile nearest the input. With a
+        // scale of 2, trueX at 4 and input x at 9.3, trueX goes to 6, 8 and then 10.
+        while (inputPos.x > trueX + mapScaleSize / 2)
         {
             trueX += Mathf.FloorToInt(mapScaleSize);
         }
 
-        while (inputPos.x < trueX - mapScaleSize)
+        while (inputPos.x < trueX - mapScaleSize / 2)
         {
             trueX -= Mathf.FloorToInt(mapScaleSize);
         }
 
-        while (inputPos.z > trueY + mapScaleSize)
+        while (inputPos.z > trueY + mapScaleSize / 2)
         {
             trueY += Mathf.FloorToInt(mapScaleSize);
         }
 
-        while (inputPos.z < trueY - mapScaleSize)
+        while (inputPos.z < trueY - mapScaleSize / 2)
         {
             trueY -= Mathf.FloorToInt(mapScaleSize);
         }
@@ -971,6 +972,11 @@ public class TowerBuildMenu : MonoBehaviour
                 HealthUpgrade = towerData[i].HealthMultiplier;
             }
         }
+    }
+
+    private void OnBuildTowerEvent(TowerType type)
+    {
+        CanBuildTower((int)type);
     }
 
     private void OnBuildFreeTower()

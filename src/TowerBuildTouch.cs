@@ -380,7 +380,7 @@ public class TowerBuildTouch : MonoBehaviour
             price = TowerBuildScript.GetTowerPrice(1, tempTower.Type);
         }
 
-        Upgrade.GetComponentInChildren<Text>().text = price.ToString();
+        Upgrade.GetComponentInChildren<Text>(true).text = price.ToString();
     }
 
     #endregion

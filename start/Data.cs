@@ -53,6 +53,13 @@ namespace Start
         {
             for (int i = 1; i <= Missions; i++) db.LevelNames.Add("Mission " + i);
             db.LevelNames.Add("Arena");
+            for (int i = 1; i <= Levels; i++) db.LevelMaps.Add(LevelMap(i));
+            db.towerData = Towers();
+            db.enemyData = Enemies();
+            db.Projectiles.Add(Projectile(ProjectileType.Bullets, 80));
+            db.Projectiles.Add(Projectile(ProjectileType.Rocket, 50));
+            db.ParticleEffects.Add(Effect(FX.SmallExplotion));
+            db.ParticleEffects.Add(Effect(FX.BigExplotion));
         }
     }
 }

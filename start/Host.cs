@@ -14,8 +14,28 @@ namespace Start
     /// </summary>
     public static class Host
     {
+        // Each boot starts as a fresh program would: the game's static fields hold what they held
+        // before the first boot.
+        static List<(System.Reflection.FieldInfo field, object value)> statics;
+        static void ResetStatics()
+        {
+            if (statics == null)
+            {
+                statics = new List<(System.Reflection.FieldInfo, object)>();
+                foreach (var type in typeof(Account).Assembly.GetTypes())
+                {
+                    if (type.ContainsGenericParameters) continue;
+                    foreach (var f in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly) statics.Add((f, f.GetValue(null)));
+                }
+                return;
+            }
+            foreach (var (f, v) in statics) f.SetValue(null, v);
+        }
+
         public static void Boot()
         {
+            ResetStatics();
             Engine.Reset();
             PlayerPrefs.Reload();
             Application.quitting = false;
@@ -133,17 +153,18 @@ namespace Start
 
         static void Drag(Vector3 from, Vector3 to)
         {
-            Vector2 a = Screen(from), b = Screen(to);
-            const int steps = 10;
+            // The finger stays over the world point it drags, wherever the camera goes meanwhile.
+            Vector2 a = Screen(from);
+            const int steps = 24;
             Input.SetTouches(Finger(0, a, Vector2.zero, TouchPhase.Began)); Frames(1);
             var last = a;
             for (int i = 1; i <= steps; i++)
             {
-                var p = Vector2.Lerp(a, b, (float)i / steps);
+                var p = Screen(Vector3.Lerp(from, to, Mathf.Min(1f, i * 1.25f / steps)));
                 Input.SetTouches(Finger(0, p, p - last, TouchPhase.Moved)); Frames(1);
                 last = p;
             }
-            Input.SetTouches(Finger(0, b, Vector2.zero, TouchPhase.Ended)); Frames(1);
+            Input.SetTouches(Finger(0, Screen(to), Vector2.zero, TouchPhase.Ended)); Frames(1);
             Input.SetTouches(); Frames(1);
         }
 

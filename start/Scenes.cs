@@ -19,6 +19,10 @@ namespace Start
             Resources.Register("WelbeVel/" + ZenmerexAudioManager.FileName, Data.Audio());
             SceneManager.Register("StartMenu", StartMenu);
             SceneManager.Register("MainMenu", MainMenu);
+            SceneManager.Register("TDessentials", TDessentials);
+            SceneManager.Register("GameScene", GameScene);
+            SceneManager.Register("EndScreen", EndScreen);
+            SceneManager.Register("TestScene", GameScene);
         }
 
         // The title screen, and the objects that live across scenes.

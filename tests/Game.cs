@@ -31,6 +31,27 @@ namespace Tests
 
         public void Restart() { Host.Quit(); Boot(); }
 
+        // A save past the tutorial, on the main menu.
+        public static Game AtMainMenu()
+        {
+            var game = new Game();
+            game.Boot();
+            ZPlayerPrefs.SetInt("LevelTutorialCompleted", 1);
+            game.Run("click StartButton", "wait 3");
+            return game;
+        }
+
+        // Mission LEVEL opened from the map, with its HQ docked.
+        public static Game InMission(int level = 1)
+        {
+            var game = AtMainMenu();
+            Account.instance.LevelsUnlocked = level - 1;
+            game.Run("click PlayTab", "wait 1", "click Mission" + level, "wait 1", "click PlayButton", "wait 8");
+            return game;
+        }
+
+        public static GameObject[] Tagged(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
+
         public string Output { get { return output.ToString(); } }
 
         public void Dispose()

@@ -6,18 +6,12 @@ namespace Tests
 {
     public class ShopTests
     {
-        static Game MainMenu()
-        {
-            var game = new Game();
-            game.Boot();
-            ZPlayerPrefs.SetInt("LevelTutorialCompleted", 1);
-            game.Run("click StartButton", "wait 3");
-            return game;
-        }
+        static Game MainMenu() { return Game.AtMainMenu(); }
 
-        // J4: a locked mission can't be picked; an open one shows its name and reward.
+        // J4: a locked mission can't be picked; an open one shows its name and reward, and Play
+        // loads the battle's scenes.
         [Fact]
-        public void LockedMissionIsOffAndOpenOneShowsItsReward()
+        public void LockedMissionIsOffAndOpenOneLoadsTheBattle()
         {
             using (var game = MainMenu())
             {
@@ -25,7 +19,11 @@ namespace Tests
                 Assert.Contains("Mission2 is not interactable", run);
                 Assert.Contains("text MissionName: Mission 1", run);
                 Assert.Contains("text MissionReward: 100", run);
-                Assert.Equal(1, LevelDifficulty.instance.CurrentLevel);
+                game.Run("click PlayButton", "wait 3");
+                Assert.Equal("TDessentials", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+                Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("GameScene").isLoaded);
+                Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("EndScreen").isLoaded);
+                Assert.Equal(1, TDGameManager.instance.LevelNum);
             }
         }
 

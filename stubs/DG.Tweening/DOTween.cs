@@ -36,7 +36,7 @@ namespace DG.Tweening
         internal void Step(float dt)
         {
             if (!active || !playing) return;
-            if (target is UnityEngine.Object o && !o) { Kill(false); return; }
+            if (target is UnityEngine.Object o && !o) { DoKill(false); return; }
             dt *= timeScale;
             if (delayElapsed < delay) { delayElapsed += dt; if (delayElapsed < delay) return; dt = delayElapsed - delay; }
             if (!started) { started = true; Begin(); onStart?.Invoke(); }
@@ -90,29 +90,37 @@ namespace DG.Tweening
             }
         }
 
-        public void Kill(bool complete = false)
+        internal void DoKill(bool complete)
         {
             if (!active) return;
-            if (complete) { Complete(); return; }
+            if (complete) { DoComplete(); return; }
             active = false; playing = false;
             onKill?.Invoke();
         }
-        public void Complete()
+        internal void DoComplete()
         {
             if (!active) return;
             if (!started) { started = true; Begin(); onStart?.Invoke(); }
             Apply(loopType == LoopType.Yoyo && loops % 2 == 0 ? 0f : 1f);
             Finish();
         }
-        public bool IsActive() { return active; }
-        public bool IsPlaying() { return active && playing; }
-        public bool IsComplete() { return completed; }
-        public void Play() { if (active) playing = true; }
-        public void Pause() { playing = false; }
-        public void Restart() { elapsed = 0; delayElapsed = 0; loopsDone = 0; started = false; completed = false; active = true; playing = true; DOTween.Add(this); }
-        public float Duration() { return duration; }
-        public float Elapsed() { return elapsed; }
-        public YieldInstruction WaitForCompletion() { return new WaitForTween(this); }
+        internal void DoRestart() { elapsed = 0; delayElapsed = 0; loopsDone = 0; started = false; completed = false; active = true; playing = true; DOTween.Add(this); }
+    }
+
+    // Like DOTween's own, these take a null or finished tween quietly.
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t, bool complete = false) { if (t != null) t.DoKill(complete); }
+        public static void Complete(this Tween t) { if (t != null) t.DoComplete(); }
+        public static bool IsActive(this Tween t) { return t != null && t.active; }
+        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.playing; }
+        public static bool IsComplete(this Tween t) { return t != null && t.completed; }
+        public static void Play(this Tween t) { if (t != null && t.active) t.playing = true; }
+        public static void Pause(this Tween t) { if (t != null) t.playing = false; }
+        public static void Restart(this Tween t) { if (t != null) t.DoRestart(); }
+        public static float Duration(this Tween t) { return t == null ? 0 : t.duration; }
+        public static float Elapsed(this Tween t) { return t == null ? 0 : t.elapsed; }
+        public static YieldInstruction WaitForCompletion(this Tween t) { return new WaitForTween(t); }
     }
 
     sealed class WaitForTween : YieldInstruction { public Tween t; public WaitForTween(Tween t) { this.t = t; } }
@@ -149,11 +157,11 @@ namespace DG.Tweening
             }
             tweens.RemoveAll(t => !t.active);
         }
-        public static int KillAll(bool complete = false) { var n = tweens.Count; foreach (var t in tweens.ToList()) t.Kill(complete); tweens.Clear(); return n; }
+        public static int KillAll(bool complete = false) { var n = tweens.Count; foreach (var t in tweens.ToList()) t.DoKill(complete); tweens.Clear(); return n; }
         public static int Kill(object targetOrId, bool complete = false)
         {
             var list = tweens.Where(t => Equals(t.target, targetOrId) || Equals(t.id, targetOrId)).ToList();
-            foreach (var t in list) t.Kill(complete);
+            foreach (var t in list) t.DoKill(complete);
             return list.Count;
         }
         public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)

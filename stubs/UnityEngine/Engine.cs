@@ -39,7 +39,7 @@ namespace UnityEngine
         public static event Action BeforeUpdate, AfterUpdate, EndOfFrame;
 
         // Everything created inside builds a prefab or asset: its scripts never run.
-        public static IDisposable Prefabs() { buildingPrefab = true; return new Scope(() => buildingPrefab = false); }
+        public static IDisposable Prefabs() { var was = buildingPrefab; buildingPrefab = true; return new Scope(() => buildingPrefab = was); }
         sealed class Scope : IDisposable { readonly Action a; public Scope(Action a) { this.a = a; } public void Dispose() { a(); } }
 
         public static void Reset()
@@ -76,6 +76,7 @@ namespace UnityEngine
 
         public static void LogException(Exception e)
         {
+            if (Environment.GetEnvironmentVariable("UNITY_TRACE") != null) Log(e.ToString());
             var trace = (e.StackTrace ?? "").Split('\n').Select(s => s.Trim()).FirstOrDefault(s => s.Length > 0);
             if (trace != null && trace.Contains(" in ")) trace = trace.Substring(0, trace.IndexOf(" in "));
             Log("Error: " + e.GetType().Name + ": " + e.Message + (trace == null ? "" : " " + trace));
@@ -188,7 +189,6 @@ namespace UnityEngine
             if (was == now) return;
             foreach (var g in Hierarchy(go).ToList())
             {
-                if (!now && !g.activeFlag) continue;
                 foreach (var b in g.components.OfType<MonoBehaviour>().ToList())
                 {
                     if (now) { if (g.activeInHierarchy) Activate(b); }
@@ -313,6 +313,7 @@ namespace UnityEngine
             foreach (var g in all)
                 foreach (var c in g.components)
                     CopyFields(srcComponent(map, c), c, map, false);
+            if (buildingPrefab) return original is Component ? (Object)map[original] : cloneRoot;
             foreach (var g in all)
                 foreach (var c in g.components.OfType<MonoBehaviour>())
                 {
@@ -335,7 +336,7 @@ namespace UnityEngine
         static GameObject CloneHierarchy(GameObject src, Dictionary<object, object> map)
         {
             var go = new GameObject(src.name);
-            go.isPrefab = false;
+            go.isPrefab = buildingPrefab;
             go.tag = src.tag; go.layer = src.layer; go.activeFlag = src.activeFlag; go.isStatic = src.isStatic;
             map[src] = go;
             var st = src.transform;
@@ -487,7 +488,7 @@ namespace UnityEngine
             if (w is AsyncOperation op) return op.isDone;
             if (w is Coroutine c) return c.done;
             if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
-            if (w is DG.Tweening.Tween tw) return !tw.IsActive() || tw.IsComplete();
+            if (w is DG.Tweening.WaitForTween tw) return tw.t == null || !tw.t.active;
             return true;
         }
 
@@ -593,6 +594,8 @@ namespace UnityEngine
             foreach (var b in behaviours.ToList())
                 if (!b.destroyed && b.started && b.isActiveAndEnabled) Message(b, "LateUpdate");
             AfterUpdate?.Invoke();
+            foreach (var b in behaviours.ToList())
+                if (!b.destroyed && b.started && b.isActiveAndEnabled) Message(b, "OnGUI");
             RunCoroutines(true);
             foreach (var d in pendingDestroy.ToList())
                 if (Time.time >= d.time) { pendingDestroy.Remove(d); DestroyNow(d.obj); }

@@ -60,7 +60,18 @@ namespace UnityEngine
         public static bool GetKey(KeyCode k) { return held.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
         public static bool GetKeyDown(string k) { return Enum.TryParse<KeyCode>(k, true, out var c) && GetKeyDown(c); }
-        public static float GetAxis(string name) { return axes.TryGetValue(name, out var v) ? v : 0f; }
+        // The default axes of the engine's input settings, from their keys; SetAxis overrides.
+        static readonly Dictionary<string, (KeyCode[] plus, KeyCode[] minus)> keyAxes = new Dictionary<string, (KeyCode[], KeyCode[])>
+        {
+            { "Vertical", (new[] { KeyCode.W, KeyCode.UpArrow }, new[] { KeyCode.S, KeyCode.DownArrow }) },
+            { "Horizontal", (new[] { KeyCode.D, KeyCode.RightArrow }, new[] { KeyCode.A, KeyCode.LeftArrow }) },
+        };
+        public static float GetAxis(string name)
+        {
+            if (axes.TryGetValue(name, out var v)) return v;
+            if (!keyAxes.TryGetValue(name, out var k)) return 0f;
+            return (k.plus.Any(GetKey) ? 1f : 0f) - (k.minus.Any(GetKey) ? 1f : 0f);
+        }
         public static float GetAxisRaw(string name) { return GetAxis(name); }
         public static bool GetButtonDown(string name) { return false; }
     }

@@ -116,7 +116,9 @@ namespace UnityEngine
     }
     [Serializable] public struct Keyframe { public float time, value; public Keyframe(float t, float v) { time = t; value = v; } }
 
-    public class ParticleSystem : Component
+    // Plays on enable when playOnAwake; it is playing for its duration (always while looping) and
+    // alive until its particles' lifetime has also passed, in game time.
+    public class ParticleSystem : MonoBehaviour
     {
         public struct MainModule
         {
@@ -137,16 +139,19 @@ namespace UnityEngine
         public float duration = 1, simulationSpeed = 1;
         public bool loop, playOnAwake = true, emitting = true;
         bool playing;
+        float playStart, stopTime = -1;
+        void OnEnable() { if (playOnAwake) Play(); }
+        void OnDisable() { playing = false; stopTime = -1; }
         public MainModule main { get { return new MainModule { ps = this }; } }
         public EmissionModule emission { get { return new EmissionModule { ps = this }; } }
-        public bool isPlaying { get { return playing; } }
-        public bool isStopped { get { return !playing; } }
-        public bool IsAlive() { return playing; }
-        public bool IsAlive(bool withChildren) { return playing; }
-        public void Play() { playing = true; }
-        public void Play(bool withChildren) { playing = true; }
-        public void Stop() { playing = false; }
-        public void Stop(bool withChildren) { playing = false; }
+        public bool isPlaying { get { return playing && (loop || Time.time < playStart + duration); } }
+        public bool isStopped { get { return !IsAlive(); } }
+        public bool IsAlive() { return isPlaying || (stopTime >= 0 || playing) && Time.time < (stopTime >= 0 ? stopTime : playStart + duration) + lifetime.constant; }
+        public bool IsAlive(bool withChildren) { return IsAlive(); }
+        public void Play() { playing = true; playStart = Time.time; stopTime = -1; }
+        public void Play(bool withChildren) { Play(); }
+        public void Stop() { if (playing) stopTime = Math.Min(Time.time, loop ? Time.time : playStart + duration); playing = false; }
+        public void Stop(bool withChildren) { Stop(); }
         public void Pause() { playing = false; }
         public void Clear() { }
         public void Emit(int count) { }
