@@ -470,7 +470,7 @@ public class DocksTower : TowerBasis
     {
         for (int i = 0; i < Units.Count; i++)
         {
-            if (Units[i].CurrentEnemy == value.gameObject)
+            if (Units[i].CurrentEnemy == value)
             {
                 AssignNewTarget(Units[i].Unit);
             }

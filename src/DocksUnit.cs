@@ -12,8 +12,7 @@ public class DocksUnit : MonoBehaviour
     public float Damage = 1f;
     public float AttackSpeed = 1f;
     /// <summary>
-    /// Inside this distance the enemy is stopped and the agent halts; actual hits need a distance
-    /// under 5.
+    /// Inside this distance the enemy is stopped, the agent halts and the unit hits.
     /// </summary>
     public float AttackDistance = 20f;
 
@@ -169,7 +168,7 @@ public class DocksUnit : MonoBehaviour
 
     private void AttackTarget()
     {
-        if (isAttacking && DistanceToTarget < 5f)
+        if (isAttacking && DistanceToTarget < AttackDistance)
         {
             StartCoroutine(Attack());
         }

@@ -139,6 +139,7 @@ public class EnemyBasis : MonoBehaviour
         {
             StartOrStopMovement(true);
             isAttackingTower = false;
+            canAttackTower = false;
         }
     }
 

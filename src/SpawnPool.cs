@@ -432,6 +432,7 @@ public class SpawnPool : MonoBehaviour
                 SpawnedProjectiles[i].Damage = Damage;
                 SpawnedProjectiles[i].transform.position = StartPos;
                 SpawnedProjectiles[i].IsActive = true;
+                SpawnedProjectiles[i].IsFiredByTower = true;
                 SpawnedProjectiles[i].gameObject.SetActive(true);
                 SpawnedProjectiles[i].FireAsArtillery(endpos);
                 return;

@@ -40,6 +40,9 @@ namespace Start
         // The battle's core: game manager and spawner, input, cameras, HUD, build menu and pools.
         static void TDessentials()
         {
+            Physics.queriesHitTriggers = false;
+            Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.TileLayer);
+            Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.BlockedTileLayer);
             NavMesh.Extent = 200;
             NavMesh.CellSize = Data.Scale / 2;
             Add<EventSystem>("EventSystem");
@@ -55,14 +58,14 @@ namespace Start
                 v.position = position; v.eulerAngles = euler;
                 return v;
             }
-            var middle = View("MiddleActionView", new Vector3(22.5f, 45, -25), new Vector3(45, 0, 0));
+            var middle = View("MiddleActionView", new Vector3(22.5f, 80, -10), new Vector3(70, 0, 0));
             cameraObject.transform.position = middle.position;
             cameraObject.transform.rotation = middle.rotation;
             cameraObject.AddComponent<TouchCamera>().OverrideForTouch = true;
             var view = cameraObject.AddComponent<ChangeCameraView>();
             view.MiddleActionViewPos = middle;
-            view.LeftActionViewPos = View("LeftActionView", new Vector3(-20, 45, 0), new Vector3(45, 45, 0));
-            view.RightActionViewPos = View("RightActionView", new Vector3(65, 45, 0), new Vector3(45, -45, 0));
+            view.LeftActionViewPos = View("LeftActionView", new Vector3(-10, 80, 0), new Vector3(70, 30, 0));
+            view.RightActionViewPos = View("RightActionView", new Vector3(55, 80, 0), new Vector3(70, -30, 0));
             view.CameraHeight = 80;
             view.MoveTime = 1;
 
@@ -234,10 +237,14 @@ namespace Start
             island.WaterGrassLevel = Data.Mat("WaterGrass"); island.WaterIceLevel = Data.Mat("WaterIce"); island.WaterDesertLevel = Data.Mat("WaterDesert");
             island.seaMesh = Obj("Sea", island.transform).AddComponent<MeshRenderer>();
             island.seaMesh.sharedMaterial = island.WaterGrassLevel;
+            // The shores on both sides of the map: the ships sail only between them.
             for (int i = 0; i < 2; i++)
             {
                 var shore = Obj("Shore" + i, island.transform).AddComponent<MeshRenderer>();
                 shore.sharedMaterial = island.GrassLevel;
+                shore.transform.position = new Vector3(i == 0 ? -52.5f : Data.MapWidth * Data.Scale + 47.5f, 0, 0);
+                var land = shore.gameObject.AddComponent<NavMeshObstacle>();
+                land.size = new Vector3(100, 10, 400);
                 island.BordersMesh.Add(shore);
             }
         }

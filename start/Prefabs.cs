@@ -13,7 +13,7 @@ namespace Start
     {
         public const float Scale = 5f;
         public const int MapWidth = 10, MapLength = 14, Levels = Missions + 1;
-        public const int TileLayer = 9, TowerLayer = 10, IgnoreRaycast = 2;
+        public const int TileLayer = 9, TowerLayer = 10, ProjectileLayer = 11, BlockedTileLayer = 12, IgnoreRaycast = 2;
 
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         static T Cached<T>(string key, System.Func<T> make) where T : Object
@@ -170,20 +170,18 @@ namespace Start
             health.Type = ObjectType.Tower;
             health.DestroySound = Clip(name + "Destroyed");
             tower.mRenderer = Body(go, material);
-            var size = new Vector3(Scale * (type == TowerType.PlayerHQ ? tiles : 1) * 0.8f, 4, Scale * 0.8f);
-            Box<BoxCollider>(go, size, new Vector3(0, 2, 0));
+            var size = new Vector3(Scale * 0.8f, 12, Scale * tiles * 0.8f);
+            Box<BoxCollider>(go, size, new Vector3(0, 6, 0));
             var obstacle = go.AddComponent<NavMeshObstacle>();
-            obstacle.size = size; obstacle.center = new Vector3(0, 2, 0); obstacle.carving = true;
+            obstacle.size = size; obstacle.center = new Vector3(0, 6, 0); obstacle.carving = true;
             HealthBar(go, health);
             return tower;
         }
 
+        // The tower's reach: a trigger on the tower itself, so that TowerBasis hears who enters.
         static void Range(TowerBasis tower)
         {
-            var range = new GameObject("Range");
-            range.transform.SetParent(tower.transform, false);
-            range.layer = IgnoreRaycast;
-            var sphere = range.AddComponent<SphereCollider>();
+            var sphere = tower.gameObject.AddComponent<SphereCollider>();
             sphere.isTrigger = true;
             sphere.radius = 20;
         }
@@ -192,7 +190,7 @@ namespace Start
         {
             var turret = new GameObject("Turret");
             turret.transform.SetParent(tower.transform, false);
-            turret.transform.localPosition = new Vector3(0, 4.5f, 0);
+            turret.transform.localPosition = new Vector3(0, 12.5f, 0);
             var fire = new GameObject("FirePosition");
             fire.transform.SetParent(turret.transform, false);
             fire.transform.localPosition = new Vector3(0, 1, 2.5f);
@@ -257,7 +255,6 @@ namespace Start
                 health.Type = ObjectType.DocksSoldier;
                 health.MaxHealth = 40;
                 var unit = go.AddComponent<global::DocksUnit>();
-                unit.AttackDistance = 5;
                 Body(go, "Boat");
                 Box<BoxCollider>(go, new Vector3(1, 1, 2), new Vector3(0, 0.5f, 0));
                 go.AddComponent<Rigidbody>().isKinematic = true;
@@ -381,10 +378,11 @@ namespace Start
             return Cached("projectile " + type, () =>
             {
                 var go = new GameObject(type.ToString());
+                go.layer = ProjectileLayer;
                 var p = go.AddComponent<Projectile>();
                 p.Type = type; p.Speed = speed; p.MaxTimeAlive = 3;
                 p.HitClip = Clip(type + "Hit");
-                go.AddComponent<Rigidbody>().isKinematic = true;
+                go.AddComponent<Rigidbody>().useGravity = false;
                 go.AddComponent<SphereCollider>().radius = 0.5f;
                 return go;
             });

@@ -100,9 +100,9 @@ namespace Tests
                 game.Run("click ViewButton", "wait 1.5");
                 Assert.Equal(90f, Camera.main.transform.eulerAngles.x, 1);
                 Assert.Contains("text CameraView: Build View", game.Run("click ViewButton", "wait 1.5", "show"));
-                Assert.Equal(45f, Camera.main.transform.eulerAngles.x, 1);
+                Assert.Equal(70f, Camera.main.transform.eulerAngles.x, 1);
                 game.Run("drag 10 30 30 30", "wait 1.5");
-                Assert.Equal(315f, Camera.main.transform.eulerAngles.y, 1);
+                Assert.Equal(330f, Camera.main.transform.eulerAngles.y, 1);
             }
         }
     }

@@ -45,6 +45,7 @@ namespace Tests
         public static Game InMission(int level = 1)
         {
             var game = AtMainMenu();
+            UnityEngine.Random.InitState(level);
             Account.instance.LevelsUnlocked = level - 1;
             game.Run("click PlayTab", "wait 1", "click Mission" + level, "wait 1", "click PlayButton", "wait 8");
             return game;

@@ -235,6 +235,13 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         public const int IgnoreRaycastLayer = 1 << 2;
         public static bool queriesHitTriggers = true;
+        static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) ignored.Add(key); else ignored.Remove(key);
+        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2))); }
         static HashSet<(Collider, Collider)> pairs = new HashSet<(Collider, Collider)>();
 
         static IEnumerable<Collider> Live(int mask)
@@ -289,6 +296,8 @@ namespace UnityEngine
             }
         }
 
+        static bool Dynamic(Collider c) { var rb = c.attachedRigidbody; return rb != null && !rb.isKinematic; }
+
         // Once a frame, before Update: trigger and collision messages for pairs where one side has a Rigidbody.
         internal static void Step()
         {
@@ -303,12 +312,16 @@ namespace UnityEngine
                     if (a == b) continue;
                     var rb = b.attachedRigidbody;
                     if (rb == ra || (rb != null && b.id < a.id)) continue;
+                    if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
                     if (a.Overlaps(b)) now.Add(a.id < b.id ? (a, b) : (b, a));
                 }
             }
-            foreach (var p in now)
+            foreach (var p in now.ToList())
             {
                 bool trigger = p.Item1.isTrigger || p.Item2.isTrigger;
+                // Colliders touching send collision messages only when one side is a moving (not
+                // kinematic) Rigidbody.
+                if (!trigger && !Dynamic(p.Item1) && !Dynamic(p.Item2)) { now.Remove(p); continue; }
                 if (!pairs.Contains(p)) SendBoth(p.Item1, p.Item2, trigger ? "OnTriggerEnter" : "OnCollisionEnter", !trigger);
                 else SendBoth(p.Item1, p.Item2, trigger ? "OnTriggerStay" : "OnCollisionStay", !trigger);
             }

@@ -155,12 +155,24 @@ namespace UnityEngine.AI
             {
                 var ob = (NavMeshObstacle)o;
                 if (!ob.enabled || (self != null && ob.gameObject == self.gameObject)) continue;
-                var wb = ob.WorldBounds();
-                // An obstacle that holds the goal is the goal itself: its edge is reached.
-                if (!wb.Contains(new Vector3(to.x, wb.center.y, to.z))) obstacles.Add(wb);
+                obstacles.Add(ob.WorldBounds());
             }
             var result = new NavMeshPath();
             float pad = self == null ? 0 : Math.Min(self.radius, CellSize * 0.45f);
+            // A goal inside an obstacle moves to the nearest point beside it, as the nearest point
+            // on the mesh; of two as near, the one toward the agent.
+            for (int pass = 0; pass < 4; pass++)
+                foreach (var b in obstacles)
+                    if (to.x > b.min.x - pad && to.x < b.max.x + pad && to.z > b.min.z - pad && to.z < b.max.z + pad)
+                    {
+                        var aim = to;
+                        var sides = new[]
+                        {
+                            new Vector3(b.min.x - pad - 0.01f, aim.y, aim.z), new Vector3(b.max.x + pad + 0.01f, aim.y, aim.z),
+                            new Vector3(aim.x, aim.y, b.min.z - pad - 0.01f), new Vector3(aim.x, aim.y, b.max.z + pad + 0.01f),
+                        };
+                        to = sides.OrderBy(p => Math.Round((p - aim).magnitude, 3)).ThenBy(p => (p - from).sqrMagnitude).First();
+                    }
             if (obstacles.Count == 0 || !SegmentBlocked(obstacles, from, to, pad))
             {
                 result.points = new[] { from, to };
