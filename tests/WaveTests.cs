@@ -100,5 +100,23 @@ namespace Tests
                 Assert.Equal(1, TDGameManager.instance.LevelNum);
             }
         }
+    
+
+        // J14: after three ends the rate prompt asks; Rate opens the store page and it never
+        // asks again.
+        [Fact]
+        public void RatePromptAsksAfterThreeEndsThenNeverAgain()
+        {
+            using (var game = Game.AtMainMenu())
+            {
+                ZPlayerPrefs.SetInt("AskToRate", 3);
+                game.Run("click PlayTab", "wait 1", "click Mission1", "wait 1", "click PlayButton", "wait 4");
+                Assert.Contains("text RateQuestion", game.Run("show"));
+                Assert.Contains("OpenURL: market://details?id=", game.Run("click RateButton"));
+                Assert.DoesNotContain("text RateQuestion", game.Run("show"));
+                game.Run("click Speed3Button", "click StartButton", "wait 45", "click ContinueButton", "wait 4");
+                Assert.DoesNotContain("text RateQuestion", game.Run("show"));
+            }
+        }
     }
 }

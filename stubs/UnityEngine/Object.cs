@@ -95,9 +95,11 @@ namespace UnityEngine
                 if (enabledFlag == value) return;
                 enabledFlag = value;
                 if (go != null && this is MonoBehaviour mb) Engine.EnabledChanged(mb, value);
+                OnEnabledChanged(value);
             }
         }
         public bool isActiveAndEnabled { get { return enabledFlag && go != null && go.activeInHierarchy; } }
+        internal virtual void OnEnabledChanged(bool value) { }
     }
 
     public class MonoBehaviour : Behaviour

@@ -90,6 +90,8 @@ namespace UnityEngine.AI
         public void ResetPath() { hasDest = false; current = new NavMeshPath(); corner = 0; velocity = Vector3.zero; }
         public bool Warp(Vector3 p) { transform.position = p; if (hasDest) SetDestination(dest); return true; }
         public void Move(Vector3 offset) { transform.position += offset; }
+        // A disabled agent leaves the mesh; enabled again it starts afresh, with no path and not stopped.
+        internal override void OnEnabledChanged(bool value) { if (!value) { ResetPath(); stopped = false; } }
 
         internal void Step(float dt)
         {
