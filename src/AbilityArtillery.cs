@@ -34,7 +34,7 @@ public class AbilityArtillery : AbilityBasis
 			GameObject gameObject = Object.Instantiate(prefab, startPos, Quaternion.identity);
 			Projectile component = gameObject.GetComponent<Projectile>();
 			Vector2 insideUnitCircle = Random.insideUnitCircle;
-			Vector3 targetPos = new Vector3(endPos.x + normalized.x * 10f + insideUnitCircle.x * Radius, -10f, endPos.z + normalized.x * 10f + insideUnitCircle.y * Radius);
+			Vector3 targetPos = new Vector3(endPos.x + normalized.x * 10f + insideUnitCircle.x * Radius, -10f, endPos.z + normalized.z * 10f + insideUnitCircle.y * Radius);
 			component.IsAbility = true;
 			component.Damage = Damage;
 			component.Speed = 400f;

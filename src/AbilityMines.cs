@@ -31,7 +31,7 @@ public class AbilityMines : AbilityBasis
 			component.YPos = 1;
 			Vector2 insideUnitCircle = Random.insideUnitCircle;
 			// Mines scatter over three times Radius, around the same offset point artillery uses.
-			Vector3 vector = new Vector3(endPos.x + normalized.x * 10f + insideUnitCircle.x * (Radius * 3f), 1f, endPos.z + normalized.x * 10f + insideUnitCircle.y * (Radius * 3f));
+			Vector3 vector = new Vector3(endPos.x + normalized.x * 10f + insideUnitCircle.x * (Radius * 3f), 1f, endPos.z + normalized.z * 10f + insideUnitCircle.y * (Radius * 3f));
 			// From the second mine on, resample until the point lies more than 8 units from every
 			// mine placed so far.
 			if (list.Count > 0)
@@ -40,7 +40,7 @@ public class AbilityMines : AbilityBasis
 				while (!flag)
 				{
 					insideUnitCircle = Random.insideUnitCircle;
-					vector = new Vector3(endPos.x + normalized.x * 10f + insideUnitCircle.x * (Radius * 3f), 1f, endPos.z + normalized.x * 10f + insideUnitCircle.y * (Radius * 3f));
+					vector = new Vector3(endPos.x + normalized.x * 10f + insideUnitCircle.x * (Radius * 3f), 1f, endPos.z + normalized.z * 10f + insideUnitCircle.y * (Radius * 3f));
 					for (int j = 0; j < list.Count; j++)
 					{
 						if (Vector3.Distance(list[j], vector) > 8f)

@@ -60,6 +60,7 @@ public class AbilityUI : MonoBehaviour
     private Tween notificationTween;
 
     private bool ShipAbilityNotFired;
+    private bool AirStrikeNotFired;
 
     private List<GameObject> EnemiesInRange = new List<GameObject>();
 
@@ -153,7 +154,7 @@ public class AbilityUI : MonoBehaviour
 
         // Writes remaining stock back to the account, so Account.instance must still exist
         // whenever this component is disabled.
-        Account.instance.AbilityData.ArtilleryAmount = artillertyAmount;
+        Account.instance.AbilityData.ArtilleryAmount = AirStrikeNotFired ? artillertyAmount - 1 : artillertyAmount;
         Account.instance.AbilityData.MineAmount = minesAmount;
         Account.instance.AbilityData.SupportShipAmount = supportShipsAmount;
     }
@@ -333,6 +334,7 @@ public class AbilityUI : MonoBehaviour
                     // Grants one artillery shot and starts aiming it. UseAbility's stock check
                     // then passes and consumes that shot.
                     artillertyAmount += 1;
+                    AirStrikeNotFired = true;
                     EventManager.GetAbilityRange(Ability.Artillery);
                     selectedAbility = Ability.Artillery;
                     canMovefireRange = true;
@@ -379,6 +381,7 @@ public class AbilityUI : MonoBehaviour
                     EventManager.AbilityUsed(Ability.Artillery, startPos, endPos, EnemiesInRange);
 
                     artillertyAmount--;
+                    AirStrikeNotFired = false;
                     artillertyAmountText.text = artillertyAmount.ToString();
 
                     AnalyticsManager.CreateEvent("Abilities", "Used: " + Ability.Artillery.ToString());

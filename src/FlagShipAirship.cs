@@ -22,6 +22,10 @@ public class FlagShipAirship : FlagShipBasis
 
     public override void OnFlagshipDied()
     {
+        if (CurrentTarget != null)
+        {
+            CurrentTarget.StoppedByUnit(false, 1, GetComponent<ObjectHealth>());
+        }
         Instantiate(FxDeath, transform.position, Quaternion.identity);
         Destroy(gameObject);
     }

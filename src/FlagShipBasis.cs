@@ -76,8 +76,7 @@ public class FlagShipBasis : MonoBehaviour
         {
             EnemiesInRange.Remove(enemy);
 
-            // This compares a GameObject with an EnemyBasis.
-            if (enemy.gameObject == CurrentTarget)
+            if (enemy == CurrentTarget)
             {
                 CurrentTarget = null;
                 AttackTarget();
@@ -105,7 +104,7 @@ public class FlagShipBasis : MonoBehaviour
         {
             EnemiesInRange.Remove(enemy);
 
-            if (enemy.gameObject == CurrentTarget)
+            if (enemy == CurrentTarget)
             {
                 CurrentTarget.StoppedByUnit(false, 1, flagShipHealth);
                 CurrentTarget = null;

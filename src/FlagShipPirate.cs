@@ -30,7 +30,7 @@ public class FlagShipPirate: FlagShipBasis
             if (Vector3.Distance(transform.position, TargetPosition) < 10)
             {
                 isMoving = false;
-                Attack();
+                AttackTarget();
             }
         }
     }

@@ -41,6 +41,6 @@ public class FlagShipSubmarine : FlagShipBasis
         // The ship attacks straight away while it is still rising back to the surface over half a
         // second.
         transform.DOMoveY(YHeight, 0.5f);
-        Attack();
+        AttackTarget();
     }
 }

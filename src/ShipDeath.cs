@@ -251,7 +251,10 @@ public class ShipDeath : MonoBehaviour
             // The pooled ship comes back afloat and level.
             Ship.position = new Vector3(Ship.position.x, startY, Ship.position.z);
             Ship.localEulerAngles = new Vector3(0, Ship.localEulerAngles.y, 0);
-            currentShip.ReturnToPool();
+            if (currentShip != null)
+            {
+                currentShip.ReturnToPool();
+            }
             currentSideBank = 0;
             shipYside = 0;
             isSubmerged = false;

@@ -43,6 +43,8 @@ namespace Start
             Physics.queriesHitTriggers = false;
             Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.TileLayer);
             Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.BlockedTileLayer);
+            Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.FlagShipTapLayer);
+            Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.ProjectileLayer);
             NavMesh.Extent = 200;
             NavMesh.CellSize = Data.Scale / 2;
             Add<EventSystem>("EventSystem");
@@ -207,6 +209,12 @@ namespace Start
             buildTouch.FireRange.onClick.AddListener(buildTouch.ArtilleryFireRange);
             build.cameraMovement = rig;
 
+            Abilities(hud.transform);
+            var flagships = Add<FlagShipManager>("FlagShipManager");
+            flagships.MovePos = Obj("FlagShipMovePos");
+            flagships.MovePos.transform.position = new Vector3(40, 1, 10);
+            Obj("Marker", flagships.MovePos.transform).AddComponent<SpriteRenderer>().enabled = false;
+
             var manager = Obj("GameManager");
             var spawner = manager.AddComponent<TDSpawnerEndless>();
             spawner.UI = healthBars.gameObject;
@@ -227,6 +235,54 @@ namespace Start
             gm.FlagShipSpawnPos.position = new Vector3(40, 0, -10);
             gm.FlagShipFirstMovePos = Obj("FlagShipFirstMovePos").transform;
             gm.FlagShipFirstMovePos.position = new Vector3(40, 0, 10);
+        }
+
+        // The HQ's ability menu: its buttons and counts, the range marker, and the abilities.
+        static void Abilities(Transform hud)
+        {
+            var menu = Panel("AbilityMenu", hud, false);
+            menu.sizeDelta = Vector2.zero;
+            var ui = menu.gameObject.AddComponent<AbilityUI>();
+            Button AbilityButton(string name, string label, Vector2 at)
+            {
+                var b = Button(name, menu, label);
+                ((RectTransform)b.transform).anchoredPosition = at;
+                return b;
+            }
+            ui.ArtilleryStrike = AbilityButton("ArtilleryStrikeButton", "Artillery", new Vector2(-300, -250));
+            ui.ArtilleryStrike.onClick.AddListener(() => ui.CanUseAbility(1));
+            ui.Mines = AbilityButton("MinesButton", "Mines", new Vector2(-200, -250));
+            ui.Mines.onClick.AddListener(() => ui.CanUseAbility(2));
+            ui.SupportShips = AbilityButton("SupportShipsButton", "Support", new Vector2(-100, -250));
+            ui.SupportShips.onClick.AddListener(() => ui.CanUseAbility(3));
+            ui.ShipAbility = AbilityButton("ShipAbilityButton", null, new Vector2(0, -250));
+            ui.ShipAbility.onClick.AddListener(ui.CanUseShipAbility);
+            ui.artillertyAmountText = Text("ArtilleryCount", ui.ArtilleryStrike.transform);
+            ui.minesAmountText = Text("MinesCount", ui.Mines.transform);
+            ui.supportShipsAmountText = Text("SupportShipsCount", ui.SupportShips.transform);
+            ui.ShipAbilityText = Text("ShipAbilityCooldown", ui.ShipAbility.transform);
+            ui.ShipAbilityImage = ui.ShipAbility.image;
+            ui.ShipAbilityNotification = Text("ShipAbilityReady", menu, "Ship ability ready").gameObject;
+            var abilities = new[] { (HQShip.Hiryu, HQAbility.AirStrike), (HQShip.Enterprise, HQAbility.Repair), (HQShip.Lexington, HQAbility.Turret) };
+            foreach (var (ship, ability) in abilities)
+                ui.AbilityDataHQ.Add(new HQAbilityData { Type = ship, Ability = ability, AbilityImage = Sprite(ability.ToString()), CoolDownTime = 30 });
+
+            var range = Obj("FireRange", menu);
+            range.layer = Data.IgnoreRaycast;
+            var sphere = range.AddComponent<SphereCollider>();
+            sphere.isTrigger = true;
+            sphere.radius = 1;
+            range.AddComponent<ChildTrigger>().TriggerMode = ChildIsTriggerOf.Ability;
+            ui.FireRange = range;
+
+            Obj("Artillery", menu).AddComponent<AbilityArtillery>().Type = Ability.Artillery;
+            Obj("Mines", menu).AddComponent<AbilityMines>().Type = Ability.Mines;
+            var support = Obj("SupportShips", menu).AddComponent<AbilitySupportShips>();
+            support.Type = Ability.SupportShips;
+            support.Radius = 10;
+            support.DocksTower = Data.DocksTower(true);
+            support.UnitPrefab = Data.DocksUnit();
+            support.RangeSupportships = Obj("SupportShipsRange", menu);
         }
 
         // The level's surroundings: sea and shores, themed by level.

@@ -60,6 +60,11 @@ namespace Start
             db.Projectiles.Add(Projectile(ProjectileType.Rocket, 50));
             db.ParticleEffects.Add(Effect(FX.SmallExplotion));
             db.ParticleEffects.Add(Effect(FX.BigExplotion));
+            db.abilityData = Abilities();
+            db.Abilities.Add(ArtilleryShell());
+            db.Abilities.Add(Mine());
+            db.FlagShipData = FlagShips();
+            db.FlagShips = FlagShipPrefabs();
         }
     }
 }

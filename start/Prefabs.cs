@@ -452,3 +452,136 @@ namespace Start
         }
     }
 }
+
+namespace Start
+{
+    public static partial class Data
+    {
+        public const int FlagShipTapLayer = 13;
+
+        // ---- abilities ----
+        public static AbilityData Ability(Ability type, int damage, float radius)
+        {
+            return Cached("abilitydata " + type, () =>
+            {
+                var d = ScriptableObject.CreateInstance<AbilityData>();
+                d.name = type.ToString();
+                d.Type = type; d.Damage = damage; d.RadiusOfEffect = radius; d.Level = 1;
+                d.Health = 40; d.AttackSpeed = 1; d.MovementSpeed = 12;
+                d.DamageMultiplier = d.HealthMultiplier = d.AttackSpeedMultiplier = d.MovementSpeedMultiplier = d.RadiusMultiplier = 1.2f;
+                return d;
+            });
+        }
+
+        public static List<AbilityData> Abilities()
+        {
+            return new List<AbilityData> { Ability(global::Ability.Artillery, 20, 6), Ability(global::Ability.Mines, 50, 5), Ability(global::Ability.SupportShips, 5, 10) };
+        }
+
+        // The shell the artillery strike drops: a fast projectile named as Database.GetAbility matches.
+        public static GameObject ArtilleryShell()
+        {
+            return Cached("ability artillery", () =>
+            {
+                var go = new GameObject(global::Ability.Artillery.ToString());
+                go.layer = ProjectileLayer;
+                var p = go.AddComponent<Projectile>();
+                p.Type = ProjectileType.Artillery;
+                var rb = go.AddComponent<Rigidbody>();
+                rb.useGravity = false;
+                rb.collisionDetectionMode = CollisionDetectionMode.ContinuousDynamic;
+                go.AddComponent<SphereCollider>().radius = 1f;
+                return go;
+            });
+        }
+
+        public static GameObject Mine()
+        {
+            return Cached("ability mines", () =>
+            {
+                var go = new GameObject(global::Ability.Mines.ToString());
+                go.AddComponent<global::Mine>().HitFX = FireFX();
+                go.AddComponent<Rigidbody>().isKinematic = true;
+                var sphere = go.AddComponent<SphereCollider>();
+                sphere.isTrigger = true;
+                sphere.radius = 2;
+                return go;
+            });
+        }
+
+        // ---- flagships ----
+        public static FlagShipData FlagShip(SelectedFlagship type, int damage, int health, float attackSpeed, float speed)
+        {
+            return Cached("flagshipdata " + type, () =>
+            {
+                var d = ScriptableObject.CreateInstance<FlagShipData>();
+                d.name = type.ToString();
+                d.Type = type; d.Damage = damage; d.Health = health; d.AttackSpeed = attackSpeed; d.MovementSpeed = speed;
+                d.DamageMultiplier = d.HealthMultiplier = d.MovementSpeedMultiplier = 1.2f; d.AttackSpeedMultiplier = 0.9f;
+                return d;
+            });
+        }
+
+        public static List<FlagShipData> FlagShips()
+        {
+            return new List<FlagShipData> { FlagShip(SelectedFlagship.AirShip, 8, 150, 1, 12), FlagShip(SelectedFlagship.Submarine, 12, 200, 1.5f, 10), FlagShip(SelectedFlagship.PirateShip, 10, 250, 1.2f, 8) };
+        }
+
+        // A flagship: its hull takes the hits (tagged Unit), a larger box around it takes the taps.
+        static GameObject FlagShipPrefab<T>(string name, FlagShipData data) where T : FlagShipBasis
+        {
+            var go = new GameObject(name);
+            go.tag = "Unit";
+            var agent = go.AddComponent<NavMeshAgent>();
+            agent.radius = 1;
+            var health = go.AddComponent<ObjectHealth>();
+            health.Type = ObjectType.FlagShip;
+            var ship = go.AddComponent<T>();
+            ship.Damage = data.Damage; ship.MaxHealth = data.Health; ship.AttackSpeed = data.AttackSpeed; ship.MovementSpeed = data.MovementSpeed;
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            Box<BoxCollider>(go, new Vector3(3, 12, 6), new Vector3(0, 6, 0));
+            var model = new GameObject("Model");
+            model.transform.SetParent(go.transform, false);
+            model.transform.localScale = new Vector3(3, 2, 6);
+            ship.Ship = model;
+            var death = go.AddComponent<ShipDeath>();
+            death.Ship = model.transform;
+            death.MeshRenderer = Body(model, name);
+            death.SinkSpeed = 40;
+            var fire = new GameObject("FirePosition");
+            fire.transform.SetParent(go.transform, false);
+            fire.transform.localPosition = new Vector3(0, 16, 0);
+            ship.FirePosition = fire.transform;
+            var tap = new GameObject("TapArea");
+            tap.tag = "FlagShip";
+            tap.layer = FlagShipTapLayer;
+            tap.transform.SetParent(go.transform, false);
+            Box<BoxCollider>(tap, new Vector3(4, 14, 7), new Vector3(0, 7, 0));
+            var range = new GameObject("Range");
+            range.layer = IgnoreRaycast;
+            range.transform.SetParent(go.transform, false);
+            var sphere = range.AddComponent<SphereCollider>();
+            sphere.isTrigger = true;
+            sphere.radius = 20;
+            range.AddComponent<ChildTrigger>().TriggerMode = ChildIsTriggerOf.FlagShip;
+            return go;
+        }
+
+        public static List<GameObject> FlagShipPrefabs()
+        {
+            var ships = FlagShips();
+            return new List<GameObject>
+            {
+                Cached("flagship airship", () =>
+                {
+                    var go = FlagShipPrefab<FlagShipAirship>("Airship", ships[0]);
+                    go.GetComponent<FlagShipAirship>().FxDeath = Effect(FX.BigExplotion);
+                    go.GetComponent<FlagShipAirship>().FirePosition.localPosition = new Vector3(0, -1, 0);
+                    return go;
+                }),
+                Cached("flagship submarine", () => FlagShipPrefab<FlagShipSubmarine>("Submarine", ships[1])),
+                Cached("flagship pirate", () => FlagShipPrefab<FlagShipPirate>("PirateShip", ships[2])),
+            };
+        }
+    }
+}

@@ -112,8 +112,12 @@ namespace UnityEngine
         public Vector3 relativeVelocity;
     }
 
+    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
+
     public class Rigidbody : Component
     {
+        public CollisionDetectionMode collisionDetectionMode;
+        internal Vector3? lastPosition;
         public Vector3 velocity, angularVelocity;
         public bool isKinematic, useGravity = true, detectCollisions = true;
         public float mass = 1f, drag, angularDrag = 0.05f;
@@ -307,14 +311,28 @@ namespace UnityEngine
             {
                 var ra = a.attachedRigidbody;
                 if (ra == null) continue;
+                bool touched = false;
                 foreach (var b in live)
                 {
                     if (a == b) continue;
                     var rb = b.attachedRigidbody;
                     if (rb == ra || (rb != null && b.id < a.id)) continue;
                     if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
-                    if (a.Overlaps(b)) now.Add(a.id < b.id ? (a, b) : (b, a));
+                    if (a.Overlaps(b)) { now.Add(a.id < b.id ? (a, b) : (b, a)); touched |= !a.isTrigger && !b.isTrigger; }
                 }
+                // A continuous body also meets the first collider on its way since the last frame.
+                var from = ra.lastPosition;
+                ra.lastPosition = ra.transform.position;
+                if (touched || ra.collisionDetectionMode == CollisionDetectionMode.Discrete || from == null) continue;
+                var way = ra.transform.position - from.Value;
+                if (way.sqrMagnitude < 1e-6f) continue;
+                Collider first = null; float best = way.magnitude;
+                foreach (var b in live)
+                {
+                    if (b.attachedRigidbody == ra || b.isTrigger || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
+                    if (b.Intersect(new Ray(from.Value, way), out var d) && d <= best) { best = d; first = b; }
+                }
+                if (first != null) now.Add(a.id < first.id ? (a, first) : (first, a));
             }
             foreach (var p in now.ToList())
             {

@@ -166,7 +166,7 @@ namespace UnityEngine
             var p = pr == null ? new Rect(0, 0, Screen.width, Screen.height) : pr.ScreenRect();
             var amin = new Vector2(p.x + p.width * anchorMin.x, p.y + p.height * anchorMin.y);
             var amax = new Vector2(p.x + p.width * anchorMax.x, p.y + p.height * anchorMax.y);
-            var size = amax - amin + sizeDelta;
+            var size = Vector2.Scale(amax - amin + sizeDelta, new Vector2(localScale.x, localScale.y));
             var piv = amin + Vector2.Scale(amax - amin, pivot) + anchoredPosition;
             return new Rect(piv.x - size.x * pivot.x, piv.y - size.y * pivot.y, size.x, size.y);
         }
