@@ -60,6 +60,7 @@ public class EndScreen : MonoBehaviour
     /// must be set before the ad button can be used.
     /// </summary>
     private int rewardCurrency = 0;
+    private int endlessRewardPaid = 0;
 
     private void Start()
     {
@@ -340,9 +341,8 @@ public class EndScreen : MonoBehaviour
         SetGameInfo(enemiesDefeated, gameTime, reward);
 
 
-        // The endless pause already added this same reward to the account; paying here again
-        // relies on the reward passed in covering only what is not yet paid.
-        Account.instance.InGameCurrency += reward;
+        // The reward is the run's running total; the endless pauses have paid part of it already.
+        Account.instance.InGameCurrency += reward - endlessRewardPaid;
         rewardCurrency = reward;
 
         Account.instance.SaveData(0);
@@ -391,9 +391,10 @@ public class EndScreen : MonoBehaviour
         //when you press endlessleaderboard button it closes
         EndlessLeaderBoardWindow.SetActive(false);
 
-        // Reward is paid at every pause and saved straight away, and not stored in rewardCurrency,
-        // so the ad bonus does not apply to it.
-        Account.instance.InGameCurrency += reward;
+        // The reward is the run's running total, so each pause pays what the last one did not, and
+        // saves straight away; it is not stored in rewardCurrency, so the ad bonus does not apply.
+        Account.instance.InGameCurrency += reward - endlessRewardPaid;
+        endlessRewardPaid = reward;
         Account.instance.SaveData(0);
     }
 

@@ -204,7 +204,7 @@ public enum SpecialLocation
 {
     Endless,
     DailyMissions,
-    Mystery
+    Mystery = Endless
 }
 
 [Serializable]

@@ -413,6 +413,8 @@ public class TDGameInfo : MonoBehaviour
 
 	public void SkipTutorial()
 	{
+		gm.Gstatus = GameStatus.GameFinishedFase;
+		gm.EndTime = Time.time;
 		gm.StartCoroutine(gm.EndWithDelay(GameEndStatus.TutorialEnd, 0f));
 	}
 }

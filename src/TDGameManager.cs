@@ -52,7 +52,8 @@ public class TDGameManager : MonoBehaviour {
 	[HideInInspector]
 	public int EnemiesDefeated;
 	float StartTime;
-	float EndTime;
+	[HideInInspector]
+	public float EndTime;
 	
 	[Header("Current Objects")]
 	public List<TowerBasis> CurrentTowers = new List<TowerBasis>();

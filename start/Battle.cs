@@ -37,8 +37,20 @@ namespace Start
             public Text Text(string name, string text = "") { var t = Build.Text(name, rt, text); Place(t); return t; }
         }
 
+        static void TDessentials() { Core(false); }
+
+        // What the tutorial's steps point at.
+        sealed class CoreParts
+        {
+            public Transform Hud;
+            public TDGameInfo Info;
+            public TowerBuildMenu Build;
+            public TowerBuildTouch Touch;
+            public AbilityUI Abilities;
+        }
+
         // The battle's core: game manager and spawner, input, cameras, HUD, build menu and pools.
-        static void TDessentials()
+        static CoreParts Core(bool tutorial)
         {
             Physics.queriesHitTriggers = false;
             Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.TileLayer);
@@ -193,23 +205,23 @@ namespace Start
                 rt.anchoredPosition = offset;
                 return b;
             }
-            buildTouch.ConfirmBtn = TouchButton("ConfirmButton", "OK", new Vector2(90, 90));
+            buildTouch.ConfirmBtn = TouchButton("ConfirmButton", "OK", new Vector2(220, 0));
             buildTouch.ConfirmBtn.onClick.AddListener(() => buildTouch.PlaceTower(true));
-            buildTouch.RemoveBtn = TouchButton("CancelButton", "X", new Vector2(-90, 90));
+            buildTouch.RemoveBtn = TouchButton("CancelButton", "X", new Vector2(-220, 0));
             buildTouch.RemoveBtn.onClick.AddListener(() => buildTouch.PlaceTower(false));
-            buildTouch.RotateBtn = TouchButton("RotateButton", "R", new Vector2(0, 130));
+            buildTouch.RotateBtn = TouchButton("RotateButton", "R", new Vector2(0, -220));
             buildTouch.RotateBtn.onClick.AddListener(buildTouch.RotateObject);
-            buildTouch.RowBtn = TouchButton("RowButton", "Row", new Vector2(90, -90));
+            buildTouch.RowBtn = TouchButton("RowButton", "Row", new Vector2(220, -220));
             buildTouch.RowBtn.onClick.AddListener(buildTouch.Buildrow);
-            buildTouch.Upgrade = TouchButton("UpgradeButton", "", new Vector2(90, 90));
+            buildTouch.Upgrade = TouchButton("UpgradeButton", "", new Vector2(220, 0));
             buildTouch.Upgrade.onClick.AddListener(() => buildTouch.UpgradeOptions(1));
-            buildTouch.Sell = TouchButton("SellButton", "Sell", new Vector2(-90, 90));
+            buildTouch.Sell = TouchButton("SellButton", "Sell", new Vector2(-220, 0));
             buildTouch.Sell.onClick.AddListener(() => buildTouch.UpgradeOptions(2));
-            buildTouch.FireRange = TouchButton("FireRangeButton", "Aim", new Vector2(0, 130));
+            buildTouch.FireRange = TouchButton("FireRangeButton", "Aim", new Vector2(0, -220));
             buildTouch.FireRange.onClick.AddListener(buildTouch.ArtilleryFireRange);
             build.cameraMovement = rig;
 
-            Abilities(hud.transform);
+            var abilityUI = Abilities(hud.transform);
             var flagships = Add<FlagShipManager>("FlagShipManager");
             flagships.MovePos = Obj("FlagShipMovePos");
             flagships.MovePos.transform.position = new Vector3(40, 1, 10);
@@ -219,6 +231,7 @@ namespace Start
             var spawner = manager.AddComponent<TDSpawnerEndless>();
             spawner.UI = healthBars.gameObject;
             spawner.SpawnBackDistance = 60;
+            spawner.StartWeight = 3; spawner.WeightIncreasePerLevel = 1; spawner.ExponentialWeightIncrease = 0.5f; spawner.StatsIncreasePerLevel = 5;
             spawner.MiniWaveUnder10 = 3; spawner.MiniWaveUnder20 = 5; spawner.MiniWaveAbove20 = 8;
             spawner.MaxWaveTime = 45; spawner.AllowNextWaveEarlyTime = 10;
             spawner.Enemies = new[]
@@ -235,10 +248,12 @@ namespace Start
             gm.FlagShipSpawnPos.position = new Vector3(40, 0, -10);
             gm.FlagShipFirstMovePos = Obj("FlagShipFirstMovePos").transform;
             gm.FlagShipFirstMovePos.position = new Vector3(40, 0, 10);
+            gm.Tutorial = tutorial;
+            return new CoreParts { Hud = hud.transform, Info = info, Build = build, Touch = buildTouch, Abilities = abilityUI };
         }
 
         // The HQ's ability menu: its buttons and counts, the range marker, and the abilities.
-        static void Abilities(Transform hud)
+        static AbilityUI Abilities(Transform hud)
         {
             var menu = Panel("AbilityMenu", hud, false);
             menu.sizeDelta = Vector2.zero;
@@ -283,6 +298,7 @@ namespace Start
             support.DocksTower = Data.DocksTower(true);
             support.UnitPrefab = Data.DocksUnit();
             support.RangeSupportships = Obj("SupportShipsRange", menu);
+            return ui;
         }
 
         // The level's surroundings: sea and shores, themed by level.

@@ -23,6 +23,7 @@ namespace Start
             SceneManager.Register("GameScene", GameScene);
             SceneManager.Register("EndScreen", EndScreen);
             SceneManager.Register("TestScene", GameScene);
+            SceneManager.Register("TutorialScene", TutorialScene);
         }
 
         // The title screen, and the objects that live across scenes.

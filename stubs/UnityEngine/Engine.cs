@@ -145,8 +145,29 @@ namespace UnityEngine
             }
         }
 
+        // The engine's serializer never leaves a serialized field of a plain class, list or array
+        // null: a new script starts with empty ones.
+        internal static void FillSerialized(object o, int depth = 0)
+        {
+            if (o == null || depth > 7 || o.GetType().Assembly == typeof(Engine).Assembly) return;
+            foreach (var f in Fields(o.GetType(), true))
+            {
+                var t = f.FieldType;
+                if (typeof(Object).IsAssignableFrom(t) || t == typeof(string) || t.IsValueType) continue;
+                var v = f.GetValue(o);
+                if (v == null)
+                {
+                    if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+                    else { try { v = Activator.CreateInstance(t, true); } catch (MissingMethodException) { continue; } }
+                    f.SetValue(o, v);
+                }
+                if (!(v is IEnumerable)) FillSerialized(v, depth + 1);
+            }
+        }
+
         internal static void ComponentAdded(Component c)
         {
+            FillSerialized(c);
             if (c.go.isPrefab || !(c is MonoBehaviour b)) return;
             behaviours.Add(b);
             if (building) { builtBehaviours.Add(b); return; }

@@ -38,11 +38,12 @@ namespace UnityEngine.SocialPlatforms
         public string userID { get; set; }
     }
 
-    // Keeps each board's best score of each user in memory.
+    // Keeps each board's best score of each user in memory; every platform of this stand-in
+    // shares the one local player and the one store.
     public class LocalPlatform : ISocialPlatform
     {
-        public readonly Dictionary<string, Dictionary<string, long>> Boards = new Dictionary<string, Dictionary<string, long>>();
-        readonly LocalUser user = new LocalUser();
+        public static readonly Dictionary<string, Dictionary<string, long>> Boards = new Dictionary<string, Dictionary<string, long>>();
+        static readonly LocalUser user = new LocalUser();
         public ILocalUser localUser { get { return user; } }
         public void ReportScore(long score, string board, Action<bool> callback)
         {
