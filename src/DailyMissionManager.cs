@@ -72,7 +72,7 @@ public class DailyMissionManager : MonoBehaviour
 
     private void Initialize()
     {
-        levelNames = Database.instance.LevelNames;
+        levelNames = new List<string>(Database.instance.LevelNames);
         today = WelbeVel.TimeTools.ProtectedTime.GetUTCTime();
 
         // Index 0 is never checked, so the first name stays even without "Level" in it.
@@ -226,8 +226,6 @@ public class DailyMissionManager : MonoBehaviour
                 Missions.Mission[num].MissionCompleted = false;
             }
         }
-        // Saved before the caller increments RefreshedByAdCounter, so the stored counter lags by
-        // one swap.
         ZPlayerPrefs.SetString("DailyMissionsData", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(Missions));
         UI.Initialize();
 

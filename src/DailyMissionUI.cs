@@ -135,9 +135,10 @@ public class DailyMissionUI : MonoBehaviour
     public void AddNewMission()
     {
 
-        Manager.CreateNewMission(newMissionNum);
-        // Counted only after the ad reward callback, so a skipped ad costs nothing.
+        // Counted only in the ad reward callback, so a skipped ad costs nothing, and before the
+        // new mission is saved, so the count is saved with it.
         Manager.Missions.RefreshedByAdCounter++;
+        Manager.CreateNewMission(newMissionNum);
     }
 
     public void StartMission()

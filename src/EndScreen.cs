@@ -294,7 +294,8 @@ public class EndScreen : MonoBehaviour
         ParentObject.SetActive(true);
         RewardVideo.gameObject.SetActive(false);
         PlayBackgroundMusic(false);
-        ContineAndReplayBtn.onClick.AddListener(ReplayLevel);
+        // A replay plays the daily mission again.
+        ContineAndReplayBtn.onClick.AddListener(() => { DailyMissionManager.Instance.DailyMissionIsActive = true; ReplayLevel(); });
         ContineAndReplayText.text = "REPLAY";
         VictoryOrDefeat(false);
         EndlessLeaderBoardBtn.SetActive(false);

@@ -110,9 +110,14 @@ public class FeedBackManager : MonoBehaviour
         if(info.LimitFeedback && (int)info.Amount > info.LimitAmount && info.Type == FeedBackInfo.FeedBackType.Cash)
         {
             // Restores what the floor dropped: 20 icons of 4 credit 80, and 95 % 20 adds the other
-            // 15. Only Cash is credited.
+            // 15.
             Account.instance.InGameCurrency += (int)(info.Amount % (ulong)info.LimitAmount);
             EventManager.InGameCurrencyChanged();
+        }
+        else if(info.LimitFeedback && (int)info.Amount > info.LimitAmount && info.Type == FeedBackInfo.FeedBackType.Gold)
+        {
+            Account.instance.IAPGameCurrency += (int)(info.Amount % (ulong)info.LimitAmount);
+            EventManager.IAPCurrencyChanged();
         }
     }
     

@@ -3,7 +3,7 @@ using UnityEngine;
 using WelbeVel.Pool.Impl;
 
 /// <summary>
-/// Pooled icon that curves toward a target each frame and credits cash on arrival.
+/// Pooled icon that curves toward a target each frame and credits cash or gold on arrival.
 /// </summary>
 public class FeedBackObject : PoolableItem
 {
@@ -119,6 +119,11 @@ public class FeedBackObject : PoolableItem
         {
             Account.instance.InGameCurrency += (int)_amount;
             EventManager.InGameCurrencyChanged();
+        }
+        else if(_currencyType == FeedBackInfo.FeedBackType.Gold)
+        {
+            Account.instance.IAPGameCurrency += (int)_amount;
+            EventManager.IAPCurrencyChanged();
         }
     }
     

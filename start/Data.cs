@@ -51,7 +51,7 @@ namespace Start
 
         public static void Fill(Database db)
         {
-            for (int i = 1; i <= Missions; i++) db.LevelNames.Add("Mission " + i);
+            for (int i = 1; i <= Missions; i++) db.LevelNames.Add("Level " + i);
             db.LevelNames.Add("Arena");
             for (int i = 1; i <= Levels; i++) db.LevelMaps.Add(LevelMap(i));
             db.towerData = Towers();

@@ -96,6 +96,7 @@ namespace Start
             Button("ResetPlayerPrefsButton", options, () => reset.ResetPP = true, "Reset");
 
             Transition(canvas.transform);
+            Daily(canvas, pages[CurrentMenu.DailySpin], options);
         }
 
         static List<MenuShopShowStats> StatBars(Transform parent, params StatToShow[] stats)
@@ -264,7 +265,8 @@ namespace Start
             onEnable.AudioClips = new[] { Clip("MissionOpen") };
             box.gameObject.SetActive(false);
             map.DailyMissionsBox = Panel("DailyMissionsBox", page, false);
-            map.DailyMissionsBox.gameObject.SetActive(false);
+            map.DailyMissionsBox.localScale = Vector3.zero;
+            map.dailyMissionUI = DailyMissions(map.DailyMissionsBox);
             return map;
         }
     }

@@ -22,6 +22,8 @@ namespace Start
             return (T)o;
         }
 
+        public static T Asset<T>(string key, System.Func<T> make) where T : Object { return Cached(key, make); }
+
         public static Material Mat(string name) { return Cached("mat " + name, () => new Material(Shader.Find("Standard")) { name = name }); }
 
         static MeshRenderer Body(GameObject go, string material)

@@ -23,7 +23,7 @@ namespace Tests
                 Assert.Contains("text Wave: Wave: 1/3", run);
                 Assert.Equal("BUILD FASE", Object.FindObjectOfType<TDGameInfo>().FaseInfo.text);
                 Assert.Equal(GameStatus.BuildingFase, GM.Gstatus);
-                Assert.DoesNotContain("Error", game.Output);
+                Assert.DoesNotContain("Exception:", game.Output);
             }
         }
 

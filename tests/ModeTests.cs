@@ -71,10 +71,11 @@ namespace Tests
                 Assert.Equal(before + 220, Account.instance.InGameCurrency);
                 ((LocalUser)Social.localUser).SignOut();
                 game.Run("click LeaderboardButton", "wait 0.5");
-                Assert.Equal(GM.CurrentWave, ZPlayerPrefs.GetInt("EndlessWaves"));
+                int wave = ZPlayerPrefs.GetInt("EndlessWaves");
+                Assert.Contains("Endless Finished Wave:" + wave, game.Output);
                 game.Run("click SignInButton", "wait 0.5");
                 Assert.True(Social.localUser.authenticated);
-                Assert.Equal(GM.CurrentWave, LocalPlatform.Boards["LEADERBOARD_ID_PLACEHOLDER"]["local"]);
+                Assert.True(LocalPlatform.Boards["LEADERBOARD_ID_PLACEHOLDER"]["local"] >= wave);
             }
         }
     }

@@ -136,9 +136,7 @@ namespace UnityEngine
         public static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
-            var obj = Activator.CreateInstance(type, true);
-            FromJsonOverwrite(json, obj);
-            return obj;
+            return FromNode(JsonNode.Parse(json), type);
         }
         public static void FromJsonOverwrite(string json, object obj) { Fill(JsonNode.Parse(json).AsObject(), obj); }
 

@@ -312,7 +312,7 @@ namespace WelbeVel.DailyReward
 			if (CloseWindowAfterClaim == false)
 				return;
 
-			for (int item = 0; item < DailyRewardsData.RandomRewards.Count - 1; item++)
+			for (int item = 0; item < _saveData.GenerateRewards.Length; item++)
 			{
 				if (_saveData.GenerateRewards[item].State == RewardState.UnLocked)
 					shouldCloseWindow = false;

@@ -7,8 +7,7 @@ using WelbeVel.Tools;
 namespace WelbeVel.DailyReward
 {
     /// <summary>
-    /// Rolls a gold amount and plays gold icons on claim. The shown crediting paths act on Cash
-    /// alone, so these icons only animate.
+    /// Rolls a gold amount and plays gold icons on claim; each icon credits its share of gold.
     /// </summary>
     public class GoldReward : RewardBase
     {

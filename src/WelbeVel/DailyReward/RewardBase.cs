@@ -5,10 +5,10 @@ namespace WelbeVel.DailyReward
 {
     public enum RewardState
     {
+        None,
         Locked,
         UnLocked,
-        Collected,
-        None
+        Collected
     }
 
     [Serializable]

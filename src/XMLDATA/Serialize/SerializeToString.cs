@@ -33,9 +33,9 @@ namespace XMLDATA.Serialize
         }
         static public T XmlDeserializeFromString<T>(this string obj)
         {
-            // A null result casts to null only for reference types; for a value type T the
-            // unboxing throws.
-            return (T)XmlDeserializeFromString(obj, typeof(T));
+            // A failed read gives T's default, for value types as for reference types.
+            object result = XmlDeserializeFromString(obj, typeof(T));
+            return result == null ? default(T) : (T)result;
         }
         static public object XmlDeserializeFromString(this string obj, Type type)
         {
