@@ -39,4 +39,21 @@ public class FeedBackInfo
     public FeedBackInfo setLimitFeedback(bool limit) { LimitFeedback = limit; return this; }
     public FeedBackInfo setLimitAmount(int amount) { LimitAmount = amount; return this; }
     public FeedBackInfo setTimeBetweenDeploy(float time) { TimeBetweenDeploy = time; return this; }
+
+    /// <summary>
+    /// Adds amount to the account: Cash to InGameCurrency, Gold to IAPGameCurrency; None adds nothing.
+    /// </summary>
+    public static void Credit(FeedBackType type, int amount)
+    {
+        if (type == FeedBackType.Cash)
+        {
+            Account.instance.InGameCurrency += amount;
+            EventManager.InGameCurrencyChanged();
+        }
+        else if (type == FeedBackType.Gold)
+        {
+            Account.instance.IAPGameCurrency += amount;
+            EventManager.IAPCurrencyChanged();
+        }
+    }
 }

@@ -107,17 +107,11 @@ public class FeedBackManager : MonoBehaviour
 
     private static void addLostCurrency(FeedBackInfo info)
     {
-        if(info.LimitFeedback && (int)info.Amount > info.LimitAmount && info.Type == FeedBackInfo.FeedBackType.Cash)
+        if(info.LimitFeedback && (int)info.Amount > info.LimitAmount)
         {
             // Restores what the floor dropped: 20 icons of 4 credit 80, and 95 % 20 adds the other
             // 15.
-            Account.instance.InGameCurrency += (int)(info.Amount % (ulong)info.LimitAmount);
-            EventManager.InGameCurrencyChanged();
-        }
-        else if(info.LimitFeedback && (int)info.Amount > info.LimitAmount && info.Type == FeedBackInfo.FeedBackType.Gold)
-        {
-            Account.instance.IAPGameCurrency += (int)(info.Amount % (ulong)info.LimitAmount);
-            EventManager.IAPCurrencyChanged();
+            FeedBackInfo.Credit(info.Type, (int)(info.Amount % (ulong)info.LimitAmount));
         }
     }
     

@@ -115,16 +115,7 @@ public class FeedBackObject : PoolableItem
     
     private void addCurrency()
     {
-        if(_currencyType == FeedBackInfo.FeedBackType.Cash)
-        {
-            Account.instance.InGameCurrency += (int)_amount;
-            EventManager.InGameCurrencyChanged();
-        }
-        else if(_currencyType == FeedBackInfo.FeedBackType.Gold)
-        {
-            Account.instance.IAPGameCurrency += (int)_amount;
-            EventManager.IAPCurrencyChanged();
-        }
+        FeedBackInfo.Credit(_currencyType, (int)_amount);
     }
     
     private Vector3 calculateCurvePosition(Vector3 start, Vector3 end, float xOffset, float yOffset, float randomOffset = 0.5f)

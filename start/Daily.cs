@@ -18,7 +18,7 @@ namespace Start
         static void Daily(Canvas canvas, Transform spinPage, Transform options)
         {
             canvas.gameObject.AddComponent<ZenmerexMenuManager>();
-            Obj("ChallengeManager").AddComponent<ChallengeAndAchievementManager>().Data = Cached("challenges", () => ScriptableObject.CreateInstance<ChallengeData>());
+            Obj("ChallengeManager").AddComponent<ChallengeAndAchievementManager>().Data = Data.Cached("challenges", () => ScriptableObject.CreateInstance<ChallengeData>());
 
             var feedback = Panel("FeedBack", canvas.transform);
             feedback.gameObject.AddComponent<ComponentPool>();
@@ -34,7 +34,7 @@ namespace Start
 
             var window = Panel("DailyRewards", canvas.transform);
             var rewards = window.gameObject.AddComponent<DailyRewardsUI>();
-            rewards.DailyRewardsData = Cached("dailyrewards", () =>
+            rewards.DailyRewardsData = Data.Cached("dailyrewards", () =>
             {
                 var d = ScriptableObject.CreateInstance<DailyRewardsData>();
                 var money = ScriptableObject.CreateInstance<MoneyReward>();
@@ -45,7 +45,7 @@ namespace Start
                 d.RandomRewards.Add(gold);
                 return d;
             });
-            rewards.CollectButtonPrefab = Cached("collectbutton", () => CollectButton("DayButton"));
+            rewards.CollectButtonPrefab = Data.Cached("collectbutton", () => CollectButton("DayButton"));
             rewards.SpawnParent = Panel("Days", window);
             rewards.FinalCollectButton = CollectButton("FinalDay");
             rewards.FinalCollectButton.transform.SetParent(window, false);
@@ -64,8 +64,6 @@ namespace Start
             test.RewardVideoText = Text("RewardVideoText", test.transform);
         }
 
-        static T Cached<T>(string key, System.Func<T> make) where T : Object { return Data.Asset(key, make); }
-
         static void Set(object target, string field, object value)
         {
             target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
@@ -73,7 +71,7 @@ namespace Start
 
         static GameObject FeedBackIcon()
         {
-            return Cached("feedbackicon", () =>
+            return Data.Cached("feedbackicon", () =>
             {
                 var go = new GameObject("FeedBackIcon", typeof(RectTransform));
                 go.AddComponent<Image>().raycastTarget = false;

@@ -16,13 +16,11 @@ namespace Start
         public const int TileLayer = 9, TowerLayer = 10, ProjectileLayer = 11, BlockedTileLayer = 12, IgnoreRaycast = 2;
 
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        static T Cached<T>(string key, System.Func<T> make) where T : Object
+        public static T Cached<T>(string key, System.Func<T> make) where T : Object
         {
             if (!cache.TryGetValue(key, out var o)) { using (Engine.Prefabs()) o = make(); cache[key] = o; }
             return (T)o;
         }
-
-        public static T Asset<T>(string key, System.Func<T> make) where T : Object { return Cached(key, make); }
 
         public static Material Mat(string name) { return Cached("mat " + name, () => new Material(Shader.Find("Standard")) { name = name }); }
 

@@ -593,6 +593,13 @@ namespace UnityEngine
             if (t.Exception != null) LogException(t.Exception.InnerException);
         }
 
+        // Sends a per-frame message to every started, active and enabled behaviour.
+        static void Broadcast(string message)
+        {
+            foreach (var b in behaviours.ToList())
+                if (!b.destroyed && b.started && b.isActiveAndEnabled) Message(b, message);
+        }
+
         static void FrameBody()
         {
             frame++;
@@ -603,20 +610,16 @@ namespace UnityEngine
                 if (!b.destroyed && !b.started && b.isActiveAndEnabled) { b.started = true; Message(b, "Start"); }
             Physics.Step();
             EventSystems.EventSystem.Process();
-            foreach (var b in behaviours.ToList())
-                if (!b.destroyed && b.started && b.isActiveAndEnabled) Message(b, "FixedUpdate");
+            Broadcast("FixedUpdate");
             BeforeUpdate?.Invoke();
-            foreach (var b in behaviours.ToList())
-                if (!b.destroyed && b.started && b.isActiveAndEnabled) Message(b, "Update");
+            Broadcast("Update");
             RunCoroutines(false);
             RunInvokes();
             AI.NavMeshAgent.StepAll();
             DG.Tweening.DOTween.Step();
-            foreach (var b in behaviours.ToList())
-                if (!b.destroyed && b.started && b.isActiveAndEnabled) Message(b, "LateUpdate");
+            Broadcast("LateUpdate");
             AfterUpdate?.Invoke();
-            foreach (var b in behaviours.ToList())
-                if (!b.destroyed && b.started && b.isActiveAndEnabled) Message(b, "OnGUI");
+            Broadcast("OnGUI");
             RunCoroutines(true);
             foreach (var d in pendingDestroy.ToList())
                 if (Time.time >= d.time) { pendingDestroy.Remove(d); DestroyNow(d.obj); }

@@ -48,16 +48,7 @@ namespace WelbeVel.SpinTheWheel
 
         public void GetReward()
         {
-            if (RewardType == FeedBackInfo.FeedBackType.Cash)
-            {
-                Account.instance.InGameCurrency += Amount + _value;
-                EventManager.InGameCurrencyChanged();
-            }
-            else if (RewardType == FeedBackInfo.FeedBackType.Gold)
-            {
-                Account.instance.IAPGameCurrency += Amount + _value;
-                EventManager.IAPCurrencyChanged();
-            }
+            FeedBackInfo.Credit(RewardType, Amount + _value);
             Account.instance.SaveData();
         }
     }
