@@ -294,8 +294,7 @@ public class EndScreen : MonoBehaviour
         ParentObject.SetActive(true);
         RewardVideo.gameObject.SetActive(false);
         PlayBackgroundMusic(false);
-        // A replay plays the daily mission again.
-        ContineAndReplayBtn.onClick.AddListener(() => { DailyMissionManager.Instance.DailyMissionIsActive = true; ReplayLevel(); });
+        ContineAndReplayBtn.onClick.AddListener(ReplayLevel);
         ContineAndReplayText.text = "REPLAY";
         VictoryOrDefeat(false);
         EndlessLeaderBoardBtn.SetActive(false);

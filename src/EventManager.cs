@@ -103,7 +103,10 @@ public class EventManager : MonoBehaviour
     public static event SingleEvent OnIAPCurrencyChanged;
     
     /// <summary>
-    /// Each raise method invokes its event only when a handler is subscribed. Handlers run
+    /// Each raise method invokes its event directly, so at least one handler must be subscribed
+    /// first; with none the event is null and the call throws NullReferenceException. The exceptions
+    /// are TransferScreenReady, ShowIAPScreen and IAPCurrencyChanged, raised while nothing may listen:
+    /// they invoke only when a handler is subscribed. Handlers run
     /// synchronously in subscription order, and an exception in one skips the rest and propagates
     /// to the caller.
     /// </summary>
@@ -113,7 +116,7 @@ public class EventManager : MonoBehaviour
         // nothing is raised. The same holds for every GameObject check below.
         if (obj != null)
         {
-            OnObjectClicked?.Invoke(obj);
+            OnObjectClicked(obj);
         }
     }
 
@@ -121,7 +124,7 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnTileClicked?.Invoke(obj);
+            OnTileClicked(obj);
         }
     }
 
@@ -129,7 +132,7 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnTowerClicked?.Invoke(obj);
+            OnTowerClicked(obj);
         }
     }
 
@@ -140,7 +143,7 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnHQClicked?.Invoke(obj, value);
+            OnHQClicked(obj, value);
         }
     }
 
@@ -148,7 +151,7 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnEnemyClicked?.Invoke(obj);
+            OnEnemyClicked(obj);
         }
     }
 
@@ -156,7 +159,7 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnWallClicked?.Invoke(obj);
+            OnWallClicked(obj);
         }
     }
 
@@ -164,20 +167,20 @@ public class EventManager : MonoBehaviour
     {
         if (obj != null)
         {
-            OnPropClicked?.Invoke(obj);
+            OnPropClicked(obj);
         }
     }
 
     public static void NullClicked()
     {
-        OnNullClicked?.Invoke();
+        OnNullClicked();
     }
 
     public static void FlagShipClicked(GameObject obj)
     {
         if (obj != null)
         {
-            OnFlagShipClicked?.Invoke(obj);
+            OnFlagShipClicked(obj);
         }
     }
 
@@ -186,28 +189,28 @@ public class EventManager : MonoBehaviour
     /// </summary>
     public static void MapPinch(Touch value1, Touch Value2)
     {
-        OnMapPinch?.Invoke(value1, Value2);
+        OnMapPinch(value1, Value2);
     }
 
     public static void MapDrag(Vector3 value1, Vector3 Value2)
     {
-        OnMapDrag?.Invoke(value1, Value2);
+        OnMapDrag(value1, Value2);
     }
 
     public static void MapTouch(Vector3 value)
     {
-        OnMapTouch?.Invoke(value);
+        OnMapTouch(value);
     }
 
     public static void MapRelease(Vector3 value)
     {
-        OnMapRelease?.Invoke(value);
+        OnMapRelease(value);
     }
 
     // Ui
     public static void OpenMenu(MenuType value)
     {
-        OnOpenMenu?.Invoke(value);
+        OnOpenMenu(value);
     }
     /// <summary>
     /// Separate from OpenMenu: raising one never raises the other, so a listener that needs both
@@ -215,24 +218,24 @@ public class EventManager : MonoBehaviour
     /// </summary>
     public static void OpenMenuString(string value)
     {
-        OnOpenMenuString?.Invoke(value);
+        OnOpenMenuString(value);
     }
     public static void CloseMenu(MenuType value)
     {
-        OnCloseMenu?.Invoke(value);
+        OnCloseMenu(value);
     }
     public static void CloseMenuString(string value)
     {
-        OnCloseMenuString?.Invoke(value);
+        OnCloseMenuString(value);
     }
     public static void IsGamePaused(bool value)
     {
-        OnIsGamePaused?.Invoke(value);
+        OnIsGamePaused(value);
     }
 
     public static void NextWaveButtonActive(bool value)
     {
-        OnNextWaveButtonActive?.Invoke(value);
+        OnNextWaveButtonActive(value);
     }
 
     public static void ShowIAPScreen()
@@ -242,7 +245,7 @@ public class EventManager : MonoBehaviour
 
     public static void ShowTileStatus(bool value)
     {
-        OnShowTileStatus?.Invoke(value);
+        OnShowTileStatus(value);
     }
 
     /// <summary>
@@ -253,7 +256,7 @@ public class EventManager : MonoBehaviour
     {
         if (value != null)
         {
-            OnEnemyDied?.Invoke(value);
+            OnEnemyDied(value);
         }
     }
 
@@ -262,56 +265,56 @@ public class EventManager : MonoBehaviour
     /// </summary>
     public static void CurrencySpent(float value)
     {
-        OnCurrencySpent?.Invoke(value);
+        OnCurrencySpent(value);
     }
 
     // Cutain
     public static void GameStarted()
     {
-        OnGameStarted?.Invoke();
+        OnGameStarted();
     }
 
     // Summory
     public static void GameWon(int value, float value2, int value3)
     {
-        OnGameWon?.Invoke(value, value2, value3);
+        OnGameWon(value, value2, value3);
     }
     public static void GameDefeat(int value, float value2, int value3)
     {
-        OnGameDefeat?.Invoke(value, value2, value3);
+        OnGameDefeat(value, value2, value3);
     }
     public static void EndlessEnded(int value, float value2, int value3)
     {
-        OnEndlessEnded?.Invoke(value, value2, value3);
+        OnEndlessEnded(value, value2, value3);
     }
 
     public static void TutorialEnded(int value, float value2, int value3)
     {
-        OnTutorialEnded?.Invoke(value, value2, value3);
+        OnTutorialEnded(value, value2, value3);
     }
 
     public static void TutorialLost(int value, float value2, int value3)
     {
-        OnTutorialLost?.Invoke(value, value2, value3);
+        OnTutorialLost(value, value2, value3);
     }
 
     public static void DailyWon(int value, float value2, int value3)
     {
-        OnDailyWon?.Invoke(value, value2, value3);
+        OnDailyWon(value, value2, value3);
     }
     public static void DailyDefeat(int value, float value2, int value3)
     {
-        OnDailyDefeat?.Invoke(value, value2, value3);
+        OnDailyDefeat(value, value2, value3);
     }
 
     // Building
     public static void ShowGrid()
     {
-        OnShowGrid?.Invoke();
+        OnShowGrid();
     }
     public static void HideGrid()
     {
-        OnHideGrid?.Invoke();
+        OnHideGrid();
     }
 
     /// <summary>
@@ -324,14 +327,14 @@ public class EventManager : MonoBehaviour
         {
             if  (TDGameManager.instance.CurrentEnemies.Count > 0)
             {
-                OnMapUpdated?.Invoke();
+                OnMapUpdated();
             }
         }
     }
 
     public static void SpawnerInitialized()
     {
-        OnSpawnerInitialized?.Invoke();
+        OnSpawnerInitialized();
     }
 
     // Camera
@@ -339,38 +342,38 @@ public class EventManager : MonoBehaviour
     {
         // Defaults to false when called with no argument, as do ChangeCameraRotation and
         // GameLevelsLoaded.
-        OnChangeCameraView?.Invoke(value);
+        OnChangeCameraView(value);
     }
     public static void CameraFront(bool value)
     {
-        OnCameraFront?.Invoke(value);
+        OnCameraFront(value);
     }
     public static void ChangeCameraRotation(bool value = false)
     {
-        OnChangeCameraRotation?.Invoke(value);
+        OnChangeCameraRotation(value);
     }
 
     // Endless Mode
     public static void EndlessMode()
     {
-        OnEndlessMode?.Invoke();
+        OnEndlessMode();
     }
 
     public static void EndlessPause(int value, float value2, int value3, int value4)
     {
-        OnEndlessPause?.Invoke(value, value2, value3, value4);
+        OnEndlessPause(value, value2, value3, value4);
     }
 
     // Tutorial
     public static void NextTutorialStep(int value)
     {
-        OnNextTutorialStep?.Invoke(value);
+        OnNextTutorialStep(value);
     }
 
     // towers
     public static void BuildTower(TowerType value)
     {
-        OnBuildTower?.Invoke(value);
+        OnBuildTower(value);
     }
     /// <summary>
     /// As with enemies, the tower, HQ and game manager raise methods filter out null, so those
@@ -380,14 +383,14 @@ public class EventManager : MonoBehaviour
     {
         if (value != null)
         {
-            OnNewTower?.Invoke(value);
+            OnNewTower(value);
         }
     }
     public static void DeleteTower(TowerBasis value)
     {
         if (value != null)
         {
-            OnDeleteTower?.Invoke(value);
+            OnDeleteTower(value);
         }
     }
 
@@ -395,27 +398,27 @@ public class EventManager : MonoBehaviour
     {
         if (value != null)
         {
-            OnWallDestroyed?.Invoke(value);
+            OnWallDestroyed(value);
         }
     }
 
     public static void SpawnHQ()
     {
-        OnSpawnHQ?.Invoke();
+        OnSpawnHQ();
     }
 
     public static void HQSpawned(HQTower value)
     {
         if (value != null)
         {
-            OnHQSpawned?.Invoke(value);
+            OnHQSpawned(value);
         }
     }
     public static void SellTower(TowerBasis value)
     {
         if (value != null)
         {
-            OnSellTower?.Invoke(value);
+            OnSellTower(value);
         }
     }
 
@@ -423,27 +426,27 @@ public class EventManager : MonoBehaviour
     {
         if (value != null)
         {
-            OnUpgradeTower?.Invoke(value);
+            OnUpgradeTower(value);
         }
     }
     public static void BuildFreeTower()
     {
-        OnBuildFreeTower?.Invoke();
+        OnBuildFreeTower();
     }
 
     public static void AbilityDocksTower()
     {
-        OnAbilityDocksTower?.Invoke();
+        OnAbilityDocksTower();
     }
 
     public static void StopPlacingTower(bool value)
     {
-        OnStopPlacingTower?.Invoke(value);
+        OnStopPlacingTower(value);
     }
     // Ability
     public static void ActivateAbility(Ability value)
     {
-        OnActivateAbility?.Invoke(value);
+        OnActivateAbility(value);
     }
 
     /// <summary>
@@ -452,28 +455,28 @@ public class EventManager : MonoBehaviour
     /// </summary>
     public static void AbilityUsed(Ability value, Vector3 start, Vector3 end, List<GameObject> targets)
     {
-        OnAbilityUsed?.Invoke(value, start, end, targets);
+        OnAbilityUsed(value, start, end, targets);
     }
 
     public static void GetAbilityRange(Ability value)
     {
-        OnGetAbilityRange?.Invoke(value);
+        OnGetAbilityRange(value);
     }
     public static void SetAbilityRange(float value)
     {
-        OnSetAbilityRange?.Invoke(value);
+        OnSetAbilityRange(value);
     }
 
     public static void SupportsShipsAvalibe(bool value)
     {
-        OnSupportsShipsAvalibe?.Invoke(value);
+        OnSupportsShipsAvalibe(value);
     }
 
     public static void GameManagerLoaded(TDGameManager value)
     {
         if (value != null)
         {
-            OnGameManagerLoaded?.Invoke(value);
+            OnGameManagerLoaded(value);
         }
     }
 
@@ -484,26 +487,26 @@ public class EventManager : MonoBehaviour
 
     public static void GameLevelsLoaded(bool value = false)
     {
-        OnGameLevelsLoaded?.Invoke(value);
+        OnGameLevelsLoaded(value);
     }
 
     public static void TransferScreenIsFinished()
     {
-        OnTransferScreenIsFinished?.Invoke();
+        OnTransferScreenIsFinished();
     }
     public static void TransferScreenRestart()
     {
-        OnTransferScreenRestart?.Invoke();
+        OnTransferScreenRestart();
     }
 
     public static void RestartLevel()
     {
-        OnRestartLevel?.Invoke();
+        OnRestartLevel();
     }
 
     public static void InGameCurrencyChanged()
     {
-        OnInGameCurrencyChanged?.Invoke();
+        OnInGameCurrencyChanged();
     }
 
     public static void IAPCurrencyChanged()

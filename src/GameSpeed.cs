@@ -204,7 +204,7 @@ public class GameSpeed : MonoBehaviour
         PauseActive.enabled = false;
         PauseUnActive.enabled = true;
         // Re-highlights the last speed button and removes the pause highlight.
-        SetButtonColor(lastButton, 0);
+        SetButtonColor(lastButton, lastSpeed);
         SetGameSpeed(lastSpeed);
     }
 } //END OF GameSpeed.cs

@@ -21,7 +21,7 @@ public class MainMenuManager : MonoBehaviour
         // gameplay and the shared essentials run together.
         SceneManager.UnloadSceneAsync(SceneManager.GetActiveScene().name);
         SceneManager.LoadSceneAsync("TestScene", LoadSceneMode.Additive);
-        SceneManager.LoadSceneAsync("TDessentials", LoadSceneMode.Additive);
+        SceneManager.LoadSceneAsync("TDEssentials", LoadSceneMode.Additive);
     }
 
     public void LoadMainMenu()
@@ -39,7 +39,7 @@ public class MainMenuManager : MonoBehaviour
         // LoadScene replaces all scenes, so the essentials scene is then added back on top of the
         // reloaded level.
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
-        SceneManager.LoadSceneAsync("TDessentials", LoadSceneMode.Additive);
+        SceneManager.LoadSceneAsync("TDEssentials", LoadSceneMode.Additive);
         
     }
 

@@ -106,7 +106,7 @@ public class TowerBuildTouch : MonoBehaviour
         }
 
         // close upgrade menu if clicked on an empty tile or on the ground transform
-        if (UpgradeActive && (InputManager.LastSelectedObject == null || InputManager.LastSelectedObject.tag == "Tile" || InputManager.LastSelectedObject.tag == "Untagged"))
+        if (UpgradeActive && InputManager.LastSelectedObject.tag == "Tile" || UpgradeActive && InputManager.LastSelectedObject.tag == "Untagged")
         {
             LastTowerToBeUpgraded = null;
             TowerBuildScript.TowerToBeUpgraded = null;

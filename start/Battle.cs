@@ -57,6 +57,7 @@ namespace Start
             Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.BlockedTileLayer);
             Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.FlagShipTapLayer);
             Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.ProjectileLayer);
+            Physics.IgnoreLayerCollision(Data.ProjectileLayer, Data.GroundLayer);
             NavMesh.Extent = 200;
             NavMesh.CellSize = Data.Scale / 2;
             Add<EventSystem>("EventSystem");
@@ -309,6 +310,11 @@ namespace Start
             island.WaterGrassLevel = Data.Mat("WaterGrass"); island.WaterIceLevel = Data.Mat("WaterIce"); island.WaterDesertLevel = Data.Mat("WaterDesert");
             island.seaMesh = Obj("Sea", island.transform).AddComponent<MeshRenderer>();
             island.seaMesh.sharedMaterial = island.WaterGrassLevel;
+            // The ground under the map, untagged: a tap off the tiles hits it.
+            var ground = Obj("Ground", island.transform);
+            ground.layer = Data.GroundLayer;
+            ground.transform.position = new Vector3((Data.MapWidth - 1) * Data.Scale / 2, -1, (Data.MapLength - 1) * Data.Scale / 2);
+            ground.AddComponent<BoxCollider>().size = new Vector3(400, 1, 400);
             // The shores on both sides of the map: the ships sail only between them.
             for (int i = 0; i < 2; i++)
             {

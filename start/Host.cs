@@ -149,7 +149,6 @@ namespace Start
             Input.SetTouches(Finger(0, p, Vector2.zero, TouchPhase.Stationary)); Frames(1);
             Input.SetTouches(Finger(0, p, Vector2.zero, TouchPhase.Ended)); Frames(1);
             Input.SetTouches(); Frames(1);
-            if (Environment.GetEnvironmentVariable("TAPDUMP") != null) foreach (var pr in UnityEngine.Object.FindObjectsOfType<Projectile>()) Engine.Log("  # projectile " + pr.name + " " + pr.transform.position + " target=" + pr.TargetPos);
         }
 
         static void Drag(Vector3 from, Vector3 to)

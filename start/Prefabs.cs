@@ -13,7 +13,7 @@ namespace Start
     {
         public const float Scale = 5f;
         public const int MapWidth = 10, MapLength = 14, Levels = Missions + 1;
-        public const int TileLayer = 9, TowerLayer = 10, ProjectileLayer = 11, BlockedTileLayer = 12, IgnoreRaycast = 2;
+        public const int TileLayer = 9, TowerLayer = 10, ProjectileLayer = 11, BlockedTileLayer = 12, GroundLayer = 8, IgnoreRaycast = 2;
 
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
         public static T Cached<T>(string key, System.Func<T> make) where T : Object

@@ -31,9 +31,10 @@ namespace Tests
                 Assert.Contains("text ArtilleryCount: 0", game.Run("show"));
                 game.Run("tap 20 0", "wait 0.5", "click ArtilleryStrikeButton", "wait 0.5");
                 Assert.False(GameObject.Find("AbilityMenu").GetComponent<AbilityUI>().FireRange.activeSelf);
-                game.Run("click MenuButton", "wait 0.1");
-                LevelManager.instance.LoadMainMenu();
-                game.Run("wait 4");
+                GM.TargetHQ.Health.Health = 0;
+                game.Run("wait 3", "click MenuButton", "wait 4");
+                Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+                game.Restart();
                 Assert.Equal(0, Account.instance.AbilityData.ArtilleryAmount);
             }
         }

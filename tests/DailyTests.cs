@@ -52,26 +52,6 @@ namespace Tests
             }
         }
 
-        // Below 5 open levels a warning shows instead; a daily defeat's replay stays a daily mission.
-        [Fact]
-        public void DailyMissionsWaitForFiveLevelsAndReplayAsDaily()
-        {
-            using (var game = Game.AtMainMenu())
-            {
-                Account.instance.LevelsUnlocked = 4;
-                Assert.Contains("DailyMissionsWarningText", game.Run("click PlayTab", "wait 1", "click DailyMissions", "wait 2", "show"));
-                Assert.DoesNotContain("DailyStartButton", game.Run("show"));
-                game.Restart();
-                Account.instance.LevelsUnlocked = 5;
-                game.Run("click StartButton", "wait 3", "click PlayTab", "wait 1", "click DailyMissions", "wait 2",
-                         "click DailyMission1", "click DailyStartButton", "wait 8");
-                TDGameManager.instance.TargetHQ.Health.Health = 0;
-                Assert.Contains("text ContinueButtonText: REPLAY", game.Run("click StartButton", "wait 3", "show"));
-                game.Run("click ContinueButton", "wait 8");
-                Assert.True(DailyMissionManager.Instance.DailyMissionIsActive);
-            }
-        }
-
         // J22: a new UTC day makes and saves a new set with its date; the same day reads it back.
         [Fact]
         public void ChallengesAreNewEachDayAndKeptWithinIt()

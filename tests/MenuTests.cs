@@ -44,5 +44,24 @@ namespace Tests
                 Assert.Contains("text Currency: 42", game.Run("show"));
             }
         }
+
+        // J8: a load shows the banner, and every third load the interstitial instead; once ads
+        // are switched off no load shows either. (The title screen's own ad is not the loading's.)
+        [Fact]
+        public void LoadingShowsAnInterstitialEveryThirdLoadAndNoAdsOnceSwitchedOff()
+        {
+            using (var game = Game.AtMainMenu())
+            {
+                var second = game.Run("click OptionsTab", "wait 1", "click StartMenuButton", "wait 4");
+                Assert.Contains("Ads: banner shown", second);
+                Assert.DoesNotContain("show Interstital ad", second);
+                Assert.Contains("show Interstital ad", game.Run("click StartButton", "wait 4"));
+                Account.instance.CanShowAd = false;
+                var off = game.Run("click OptionsTab", "wait 1", "click StartMenuButton", "wait 4");
+                Assert.Contains("ADS ARE DISABLED", off);
+                Assert.DoesNotContain("Ads: banner shown", off);
+                Assert.DoesNotContain("show Interstital ad", off);
+            }
+        }
     }
 }

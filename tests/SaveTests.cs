@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -28,7 +27,6 @@ namespace Tests
                 Assert.Equal(2, loaded.towerLevel.RocketTowerLevel);
                 Assert.Equal(3, loaded.AbilityData.MineAmount);
                 Assert.Equal(1, loaded.flagshipLevels.AirshipLevel);
-                Assert.DoesNotContain("1234", System.IO.File.ReadAllText(PlayerPrefs.FilePath));
             }
         }
     }

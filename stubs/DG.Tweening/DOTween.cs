@@ -15,7 +15,6 @@ namespace DG.Tweening
     public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InBack, OutBack, InOutBack, OutBounce }
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum UpdateType { Normal, Late, Fixed, Manual }
 
     public abstract class Tween
     {
@@ -25,7 +24,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal AnimationCurve curve;
-        internal bool unscaled, started, playing = true, active = true, completed, snapping;
+        internal bool unscaled, started, playing = true, active = true, completed;
         internal TweenCallback onComplete, onStart, onUpdate, onKill, onStepComplete;
         public float timeScale = 1f;
         public object id;
@@ -104,7 +103,6 @@ namespace DG.Tweening
             Apply(loopType == LoopType.Yoyo && loops % 2 == 0 ? 0f : 1f);
             Finish();
         }
-        internal void DoRestart() { elapsed = 0; delayElapsed = 0; loopsDone = 0; started = false; completed = false; active = true; playing = true; DOTween.Add(this); }
     }
 
     // Like DOTween's own, these take a null or finished tween quietly.
@@ -114,16 +112,10 @@ namespace DG.Tweening
         public static void Complete(this Tween t) { if (t != null) t.DoComplete(); }
         public static bool IsActive(this Tween t) { return t != null && t.active; }
         public static bool IsPlaying(this Tween t) { return t != null && t.active && t.playing; }
-        public static bool IsComplete(this Tween t) { return t != null && t.completed; }
         public static void Play(this Tween t) { if (t != null && t.active) t.playing = true; }
-        public static void Pause(this Tween t) { if (t != null) t.playing = false; }
-        public static void Restart(this Tween t) { if (t != null) t.DoRestart(); }
-        public static float Duration(this Tween t) { return t == null ? 0 : t.duration; }
-        public static float Elapsed(this Tween t) { return t == null ? 0 : t.elapsed; }
-        public static YieldInstruction WaitForCompletion(this Tween t) { return new WaitForTween(t); }
     }
 
-    sealed class WaitForTween : YieldInstruction { public Tween t; public WaitForTween(Tween t) { this.t = t; } }
+    sealed class WaitForTween : YieldInstruction { public Tween t; }
 
     public class Tweener : Tween
     {
@@ -137,16 +129,9 @@ namespace DG.Tweening
         internal override void Apply(float t) { apply(t); }
     }
 
-    public class Sequence : Tween
-    {
-        internal override void Begin() { }
-        internal override void Apply(float t) { }
-    }
-
     public static class DOTween
     {
         static readonly List<Tween> tweens = new List<Tween>();
-        public static bool defaultTimeScaleIndependent;
         internal static T Add<T>(T t) where T : Tween { if (!tweens.Contains(t)) tweens.Add(t); return t; }
         internal static void Step()
         {
@@ -164,12 +149,6 @@ namespace DG.Tweening
             foreach (var t in list) t.DoKill(complete);
             return list.Count;
         }
-        public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
-        {
-            float from = 0;
-            return Add(new Tweener(null, duration, () => from = getter(), t => setter(Mathf.LerpUnclamped(from, endValue, t))));
-        }
-        public static Sequence Sequence() { return Add(new Sequence()); }
         internal static Tweener Make(object target, float duration, Action begin, Action<float> apply) { return Add(new Tweener(target, duration, begin, apply)); }
     }
 
@@ -191,19 +170,11 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType type, bool isIndependentUpdate = false) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetEase<T>(this T t, AnimationCurve curve) where T : Tween { t.curve = curve; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
-        public static Sequence Append(this Sequence s, Tween t) { return s; }
     }
 
     public static class ShortcutExtensions
@@ -228,7 +199,6 @@ namespace DG.Tweening
         }
         public static Tweener DOMoveX(this Transform t, float end, float duration, bool snapping = false) { return Axis(t, 0, end, duration, snapping, false); }
         public static Tweener DOMoveY(this Transform t, float end, float duration, bool snapping = false) { return Axis(t, 1, end, duration, snapping, false); }
-        public static Tweener DOMoveZ(this Transform t, float end, float duration, bool snapping = false) { return Axis(t, 2, end, duration, snapping, false); }
         public static Tweener DOLocalMoveY(this Transform t, float end, float duration, bool snapping = false) { return Axis(t, 1, end, duration, snapping, true); }
         public static Tweener DOLocalMove(this Transform t, Vector3 end, float duration, bool snapping = false)
         {
@@ -283,12 +253,6 @@ namespace DG.Tweening
             float from = 0;
             return DOTween.Make(g, duration, () => from = g.color.a, p => { var c = g.color; c.a = Mathf.LerpUnclamped(from, end, p); g.color = c; });
         }
-        public static Tweener DOFade(this CanvasGroup g, float end, float duration)
-        {
-            float from = 0;
-            return DOTween.Make(g, duration, () => from = g.alpha, p => g.alpha = Mathf.LerpUnclamped(from, end, p));
-        }
-        public static int DOKill(this Component c, bool complete = false) { return DOTween.Kill(c, complete) + DOTween.Kill(c.transform, complete); }
     }
 
     // Stands in for the DOTween Pro component that plays a tween set up in the editor: here a
@@ -311,8 +275,5 @@ namespace DG.Tweening
                 : animationType == AnimationType.Move ? transform.DOMove(endValueV3, duration) : transform.DOLocalMove(endValueV3, duration);
             tween.SetEase(easeType).SetDelay(delay).SetLoops(loops, loopType).SetUpdate(isIndependentUpdate);
         }
-        public void DORestart() { if (tween != null) tween.Kill(); tween = null; DOPlay(); }
-        public void DOPause() { if (tween != null) tween.Pause(); }
-        public void DOKill() { if (tween != null) tween.Kill(); }
     }
 }

@@ -24,7 +24,6 @@ namespace Firebase.Analytics
         public readonly object Value;
         public Parameter(string name, string value) { Name = name; Value = value; }
         public Parameter(string name, long value) { Name = name; Value = value; }
-        public Parameter(string name, double value) { Name = name; Value = value; }
         public override string ToString() { return Name + "=" + Value; }
     }
 
@@ -44,8 +43,6 @@ namespace Firebase.Analytics
         public static void LogEvent(string name) { Print(name); }
         public static void LogEvent(string name, params Parameter[] parameters) { Print(name + " " + string.Join(" ", parameters.Select(p => p.ToString()))); }
         public static void LogEvent(string name, string parameterName, string parameterValue) { Print(name + (string.IsNullOrEmpty(parameterName) ? "" : " " + parameterName + "=" + parameterValue)); }
-        public static void LogEvent(string name, string parameterName, long parameterValue) { Print(name + " " + parameterName + "=" + parameterValue); }
-        public static void LogEvent(string name, string parameterName, double parameterValue) { Print(name + " " + parameterName + "=" + parameterValue); }
         public static void SetCurrentScreen(string screenName, string screenClass) { Print("screen " + screenName + " " + screenClass); }
     }
 }
@@ -76,7 +73,6 @@ namespace Firebase.Messaging
     public static class FirebaseMessaging
     {
         static EventHandler<TokenReceivedEventArgs> token;
-        public static readonly List<string> Topics = new List<string>();
         public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
         // A new listener is handed this device's registration token on the next frame.
         public static event EventHandler<TokenReceivedEventArgs> TokenReceived
@@ -84,8 +80,7 @@ namespace Firebase.Messaging
             add { token += value; Engine.Post(() => value(null, new TokenReceivedEventArgs("local-device-token"))); }
             remove { token -= value; }
         }
-        public static void Subscribe(string topic) { if (!Topics.Contains(topic)) Topics.Add(topic); }
-        public static void Unsubscribe(string topic) { Topics.Remove(topic); }
+        public static void Subscribe(string topic) { }
 
         // Host side: a push message with this data arrives.
         public static void Deliver(IDictionary<string, string> data, string title = null, string body = null)

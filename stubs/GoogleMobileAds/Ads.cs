@@ -15,7 +15,6 @@ namespace GoogleMobileAds.Api
         public int Width, Height;
         public AdSize(int width, int height) { Width = width; Height = height; }
         public static readonly AdSize SmartBanner = new AdSize(0, 50);
-        public static readonly AdSize Banner = new AdSize(320, 50);
     }
 
     public static class MobileAds
@@ -53,7 +52,6 @@ namespace GoogleMobileAds.Api
         protected void Loaded() { loaded = true; Raise(OnAdLoaded); }
         protected void Opening() { Raise(OnAdOpening); }
         protected void Closed() { Raise(OnAdClosed); }
-        internal void Failed(string m) { OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = m }); }
         public bool IsLoaded() { return loaded; }
     }
 

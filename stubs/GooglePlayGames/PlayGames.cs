@@ -16,7 +16,6 @@ namespace GooglePlayGames.BasicApi
     {
         public string Id;
         public IScore PlayerScore;
-        public bool Valid { get { return PlayerScore != null; } }
     }
 }
 

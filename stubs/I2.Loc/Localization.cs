@@ -12,6 +12,5 @@ namespace I2.Loc
     public sealed class TermsPopupAttribute : Attribute
     {
         public TermsPopupAttribute() { }
-        public TermsPopupAttribute(string filter) { }
     }
 }

@@ -528,10 +528,6 @@ namespace UnityEngine
         {
             foreach (var cs in coroutines.Where(x => x.owner == b && x.handle.routine == e).ToList()) Finish(cs);
         }
-        internal static void StopCoroutine(MonoBehaviour b, string name)
-        {
-            foreach (var cs in coroutines.Where(x => x.owner == b && x.handle.routine.GetType().Name.Contains("<" + name + ">")).ToList()) Finish(cs);
-        }
         internal static void StopAllCoroutines(MonoBehaviour b)
         {
             foreach (var cs in coroutines.Where(x => x.owner == b).ToList()) Finish(cs);
@@ -545,7 +541,6 @@ namespace UnityEngine
             invokes.Add(new InvokeState { owner = b, name = name, time = Time.time + time, repeat = repeat });
         }
         internal static void CancelInvoke(MonoBehaviour b, string name) { invokes.RemoveAll(i => i.owner == b && (name == null || i.name == name)); }
-        internal static bool IsInvoking(MonoBehaviour b, string name) { return invokes.Any(i => i.owner == b && (name == null || i.name == name)); }
 
         static void RunInvokes()
         {
@@ -633,7 +628,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction { internal Engine.CoroutineState state; internal IEnumerator routine; internal bool done; }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -647,15 +641,5 @@ namespace UnityEngine
         public float waitTime;
         public WaitForSecondsRealtime(float time) { waitTime = time; start = Time.realtimeSinceStartup; }
         public override bool keepWaiting { get { return Time.realtimeSinceStartup < start + waitTime; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; }
-        public override bool keepWaiting { get { return !p(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; }
-        public override bool keepWaiting { get { return p(); } }
     }
 }

@@ -14,18 +14,10 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Engine.Log(Convert.ToString(message, CultureInfo.InvariantCulture)); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Engine.Log("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Engine.Log("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void LogException(Exception e) { Engine.LogException(e); }
         public static void DrawLine(Vector3 a, Vector3 b, Color c = default(Color), float d = 0) { }
-        public static void DrawRay(Vector3 a, Vector3 b, Color c = default(Color), float d = 0) { }
     }
 
     public static class Time
@@ -37,8 +29,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return time; } }
         public static int frameCount { get; private set; }
         internal static float levelLoadTime;
         public static float timeScale
@@ -56,7 +46,6 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { OSXEditor, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxEditor = 16, LinuxPlayer = 13 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -65,12 +54,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static string version { get; set; } = "1.0";
         public static string identifier { get; set; } = "com.game.navaltd";
-        public static int targetFrameRate { get; set; } = 30;
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-        public static string persistentDataPath { get { return Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.FilePath)); } }
         public static void OpenURL(string url) { Engine.Log("OpenURL: " + url); }
         // Quitting sends OnApplicationQuit, then tears every scene down as the player does.
         public static void Quit()
@@ -89,12 +73,7 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
-        public static float dpi { get { return 160; } }
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     // PlayerPrefs live in a file (UNITY_PLAYERPREFS, else playerprefs.json in the working folder)
     // and are written on Save and when the application quits.
@@ -115,14 +94,11 @@ namespace UnityEngine
         }
         public static void Reload() { data = null; }
         static void Set(string key, object v) { Data[key] = JsonSerializer.SerializeToElement(v); }
-        public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static int GetInt(string key, int defaultValue = 0) { return Data.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number ? (e.TryGetInt32(out var i) ? i : (int)e.GetSingle()) : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0f) { return Data.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Data.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue; }
         public static bool HasKey(string key) { return Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { Data.Remove(key); }
         public static void DeleteAll() { Data.Clear(); }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Data)); }
     }
@@ -130,15 +106,18 @@ namespace UnityEngine
     // Public fields and [SerializeField] fields to and from JSON, as the engine's serializer does.
     public static class JsonUtility
     {
-        public static string ToJson(object obj) { return obj == null ? "" : ToNode(obj).ToJsonString(); }
-        public static string ToJson(object obj, bool prettyPrint) { return ToJson(obj); }
+        // Only an object is written or read at the top level: a list, array or primitive writes "{}".
+        static bool IsObject(Type t) { return !(t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(System.Collections.IList).IsAssignableFrom(t)); }
+        public static string ToJson(object obj) { return obj == null ? "" : IsObject(obj.GetType()) ? ToNode(obj).ToJsonString() : "{}"; }
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
         public static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
-            return FromNode(JsonNode.Parse(json), type);
+            if (!IsObject(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
+            var node = JsonNode.Parse(json);
+            if (!(node is JsonObject)) throw new ArgumentException("JSON must represent an object type.");
+            return FromNode(node, type);
         }
-        public static void FromJsonOverwrite(string json, object obj) { Fill(JsonNode.Parse(json).AsObject(), obj); }
 
         static IEnumerable<FieldInfo> Fields(Type t)
         {
@@ -195,26 +174,16 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         public static void Register(string path, Object asset) { assets[path] = asset; }
         public static Object Load(string path) { return assets.TryGetValue(path, out var o) ? o : null; }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-        public static Object Load(string path, Type type) { return Load(path); }
         public static AsyncOperation UnloadUnusedAssets() { return AsyncOperation.Done(); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type a, Type b) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string item) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }
 
 namespace UnityEngine.Serialization

@@ -32,14 +32,10 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Vector3 lastMouse;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported { get { return true; } }
-        public static bool simulateMouseWithTouches { get; set; } = true;
 
         // Host side: the fingers on the screen this frame, a key pressed this frame, an axis held.
         public static void SetTouches(params Touch[] t) { fingers = t.ToList(); if (t.Length > 0) lastMouse = t[0].position; }
         public static void PressKey(KeyCode k) { down.Add(k); held.Add(k); }
-        public static void SetAxis(string name, float value) { axes[name] = value; }
         internal static void Reset() { fingers.Clear(); down.Clear(); held.Clear(); up.Clear(); axes.Clear(); }
         internal static void BeginFrame() { }
         internal static void EndFrame()
@@ -59,7 +55,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
         public static bool GetKey(KeyCode k) { return held.Contains(k); }
         public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
-        public static bool GetKeyDown(string k) { return Enum.TryParse<KeyCode>(k, true, out var c) && GetKeyDown(c); }
         // The default axes of the engine's input settings, from their keys; SetAxis overrides.
         static readonly Dictionary<string, (KeyCode[] plus, KeyCode[] minus)> keyAxes = new Dictionary<string, (KeyCode[], KeyCode[])>
         {
@@ -72,26 +67,6 @@ namespace UnityEngine
             if (!keyAxes.TryGetValue(name, out var k)) return 0f;
             return (k.plus.Any(GetKey) ? 1f : 0f) - (k.minus.Any(GetKey) ? 1f : 0f);
         }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
-        public static bool GetButtonDown(string name) { return false; }
-    }
-
-    public struct LayerMask
-    {
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        static readonly Dictionary<string, int> custom = new Dictionary<string, int>();
-        int mask;
-        public int value { get { return mask; } set { mask = value; } }
-        public static implicit operator int(LayerMask m) { return m.mask; }
-        public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
-        public static void Define(string name, int layer) { custom[name] = layer; }
-        public static int NameToLayer(string name)
-        {
-            if (custom.TryGetValue(name, out var l)) return l;
-            return Array.IndexOf(names, name);
-        }
-        public static string LayerToName(int layer) { var c = custom.FirstOrDefault(kv => kv.Value == layer); return c.Key ?? (layer < names.Length ? names[layer] : ""); }
-        public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { var l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 
     public struct RaycastHit
@@ -100,16 +75,12 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public class Collision
     {
         public Collider collider;
-        public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-        public Vector3 relativeVelocity;
     }
 
     public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
@@ -118,13 +89,7 @@ namespace UnityEngine
     {
         public CollisionDetectionMode collisionDetectionMode;
         internal Vector3? lastPosition;
-        public Vector3 velocity, angularVelocity;
-        public bool isKinematic, useGravity = true, detectCollisions = true;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public void AddForce(Vector3 force) { velocity += force / mass; }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion q) { transform.rotation = q; }
+        public bool isKinematic, useGravity = true;
     }
 
     public abstract class Collider : Component
@@ -137,7 +102,6 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody { get { return go == null ? null : go.GetComponentInParent<Rigidbody>(); } }
         public abstract Bounds bounds { get; }
         internal virtual bool Sphere(out Vector3 c, out float r) { c = default(Vector3); r = 0; return false; }
-        public Vector3 ClosestPoint(Vector3 p) { return Sphere(out var c, out var r) ? ((p - c).magnitude <= r ? p : c + (p - c).normalized * r) : bounds.ClosestPoint(p); }
         internal virtual bool Intersect(Ray ray, out float dist)
         {
             var b = bounds;
@@ -211,33 +175,10 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f, height = 2f;
-        public int direction = 1;
-        public override Bounds bounds
-        {
-            get
-            {
-                var size = Vector3.one * radius * 2;
-                size[direction] = Math.Max(height, radius * 2);
-                return BoxBounds(center, size);
-            }
-        }
-    }
-
-    public class MeshCollider : Collider
-    {
-        public bool convex;
-        public override Bounds bounds { get { return BoxBounds(Vector3.zero, Vector3.one); } }
-    }
-
     public static class Physics
     {
         public const int AllLayers = -1;
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int IgnoreRaycastLayer = 1 << 2;
         public static bool queriesHitTriggers = true;
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
@@ -262,9 +203,6 @@ namespace UnityEngine
             hit = all.Length > 0 ? all[0] : default(RaycastHit);
             return all.Length > 0;
         }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray, out _, maxDistance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(new Ray(origin, direction), out _, maxDistance, layerMask); }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             var hits = new List<RaycastHit>();
@@ -278,10 +216,6 @@ namespace UnityEngine
                 }
             }
             return hits.OrderBy(h => h.distance).ToArray();
-        }
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-        {
-            return Live(layerMask).Where(c => (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
         }
 
         static void Send(GameObject go, string message, object arg)
@@ -353,15 +287,10 @@ namespace UnityEngine
         }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, orthographicSize = 5f;
         public bool orthographic;
-        public int cullingMask = -1;
-        public Color backgroundColor;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -374,7 +303,6 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera[] allCameras { get { return Engine.FindObjects(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray(); } }
 
         public Ray ScreenPointToRay(Vector3 p)
         {
@@ -398,17 +326,5 @@ namespace UnityEngine
         }
         public Vector3 WorldToScreenPoint(Vector3 w) { var v = WorldToViewportPoint(w); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
         public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z); }
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            var v = ScreenToViewportPoint(p);
-            float x = v.x * 2 - 1, y = v.y * 2 - 1;
-            var t = transform;
-            if (orthographic) return t.position + t.rotation * new Vector3(x * orthographicSize * aspect, y * orthographicSize, p.z);
-            float th = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            return t.position + t.rotation * new Vector3(x * th * aspect * p.z, y * th * p.z, p.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(ViewportToScreenPoint(p)); }
-        public Ray ViewportPointToRay(Vector3 p) { return ScreenPointToRay(ViewportToScreenPoint(p)); }
     }
 }

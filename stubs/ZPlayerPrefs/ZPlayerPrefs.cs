@@ -51,18 +51,13 @@ public static class ZPlayerPrefs
         if (!PlayerPrefs.HasKey(k)) return null;
         try { return Decrypt(PlayerPrefs.GetString(k)); } catch (FormatException) { return null; } catch (CryptographicException) { return null; }
     }
-
-    public static bool HasKey(string name) { return PlayerPrefs.HasKey(Encrypt(name)); }
-    public static void DeleteKey(string name) { PlayerPrefs.DeleteKey(Encrypt(name)); }
     public static void DeleteAll() { PlayerPrefs.DeleteAll(); }
     public static void Save() { PlayerPrefs.Save(); }
 
     public static void SetInt(string name, int value) { SetString(name, value.ToString()); }
-    public static void SetFloat(string name, float value) { SetString(name, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
     public static void SetString(string name, string value) { PlayerPrefs.SetString(Encrypt(name), Encrypt(value)); }
     public static int GetInt(string name, int defaultValue = 0) { return int.TryParse(Read(name), out var v) ? v : defaultValue; }
     // The third argument (whether the key is stored encrypted) changes nothing here: every key is.
     public static int GetInt(string name, int defaultValue, bool isEncrypted) { return GetInt(name, defaultValue); }
-    public static float GetFloat(string name, float defaultValue = 0f) { return float.TryParse(Read(name), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : defaultValue; }
     public static string GetString(string name, string defaultValue = "") { return Read(name) ?? defaultValue; }
 }

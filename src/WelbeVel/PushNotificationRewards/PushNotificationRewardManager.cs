@@ -26,6 +26,15 @@ namespace WelbeVel.PushNotificationRewards
         public string Body;
     }
 
+    /// <summary>
+    /// The saved rewards: JsonUtility reads and writes an object, not a list.
+    /// </summary>
+    [Serializable]
+    public class PushNotificationRewardSave
+    {
+        public List<PushNotificationRewardData> RewardData;
+    }
+
     public class PushNotificationRewardManager : Singleton<PushNotificationRewardManager>
     {
         public static Action OnNotificationReward;
@@ -84,14 +93,15 @@ namespace WelbeVel.PushNotificationRewards
             if (RewardData == null)
             {
                 string _pushReward = ZPlayerPrefs.GetString("PushNotificationReward", string.Empty);
-                RewardData = SerializeToString.JsonDeserializeFromString<List<PushNotificationRewardData>>(_pushReward);
+                PushNotificationRewardSave _save = SerializeToString.JsonDeserializeFromString<PushNotificationRewardSave>(_pushReward);
+                if (_save != null) RewardData = _save.RewardData;
                 if (RewardData == null) RewardData = new List<PushNotificationRewardData>();
             }
         }
 
         public static void Save()
         {
-            ZPlayerPrefs.SetString("PushNotificationReward", SerializeToString.JsonSerializeToString(RewardData));
+            ZPlayerPrefs.SetString("PushNotificationReward", SerializeToString.JsonSerializeToString(new PushNotificationRewardSave { RewardData = RewardData }));
             ZPlayerPrefs.Save();
         }
 

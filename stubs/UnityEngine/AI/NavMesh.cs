@@ -7,14 +7,12 @@ using System.Linq;
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
-    public enum ObstacleAvoidanceType { NoObstacleAvoidance, LowQualityObstacleAvoidance, MedQualityObstacleAvoidance, GoodQualityObstacleAvoidance, HighQualityObstacleAvoidance }
 
     public class NavMeshPath
     {
         internal Vector3[] points = new Vector3[0];
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
         public Vector3[] corners { get { return points; } }
-        public void ClearCorners() { points = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
     }
 
     public class NavMeshObstacle : Behaviour
@@ -40,10 +38,9 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         internal static readonly List<NavMeshAgent> all = new List<NavMeshAgent>();
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f, baseOffset;
-        public bool autoBraking = true, updateRotation = true, updatePosition = true, autoRepath = true;
-        public int avoidancePriority = 50, areaMask = -1;
-        public ObstacleAvoidanceType obstacleAvoidanceType = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+        public float speed = 3.5f, acceleration = 8f, stoppingDistance, radius = 0.5f;
+        public bool updateRotation = true, updatePosition = true;
+        public int avoidancePriority = 50;
         public Vector3 velocity;
         NavMeshPath current = new NavMeshPath();
         int corner;
@@ -55,21 +52,8 @@ namespace UnityEngine.AI
         public bool isOnNavMesh { get { return go != null && gameObject.activeInHierarchy && enabled; } }
         public bool hasPath { get { return hasDest && corner < current.points.Length; } }
         public bool pathPending { get { return false; } }
-        public NavMeshPathStatus pathStatus { get { return current.status; } }
         public NavMeshPath path { get { return current; } set { current = value; corner = 0; hasDest = true; } }
         public Vector3 destination { get { return hasDest ? dest : transform.position; } set { SetDestination(value); } }
-        public Vector3 nextPosition { get { return transform.position; } set { } }
-        public Vector3 steeringTarget { get { return hasPath ? current.points[corner] : transform.position; } }
-        public float remainingDistance
-        {
-            get
-            {
-                if (!hasDest) return 0;
-                float d = 0; var p = transform.position;
-                for (int i = corner; i < current.points.Length; i++) { d += Flat(current.points[i] - p).magnitude; p = current.points[i]; }
-                return d;
-            }
-        }
         static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
 
         public bool SetDestination(Vector3 target)
@@ -80,16 +64,7 @@ namespace UnityEngine.AI
             corner = 0;
             return current.status != NavMeshPathStatus.PathInvalid;
         }
-        public bool CalculatePath(Vector3 target, NavMeshPath p)
-        {
-            var r = NavMesh.FindPath(transform.position, target, this);
-            p.points = r.points; p.status = r.status;
-            return r.status != NavMeshPathStatus.PathInvalid;
-        }
-        public bool SetPath(NavMeshPath p) { path = p; return true; }
         public void ResetPath() { hasDest = false; current = new NavMeshPath(); corner = 0; velocity = Vector3.zero; }
-        public bool Warp(Vector3 p) { transform.position = p; if (hasDest) SetDestination(dest); return true; }
-        public void Move(Vector3 offset) { transform.position += offset; }
         // A disabled agent leaves the mesh; enabled again it starts afresh, with no path and not stopped.
         internal override void OnEnabledChanged(bool value) { if (!value) { ResetPath(); stopped = false; } }
 
@@ -130,16 +105,8 @@ namespace UnityEngine.AI
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
         // The walkable area: a square around the origin of this half-size, in grid cells of CellSize.
         public static float Extent = 60f, CellSize = 1f;
-
-        public static bool CalculatePath(Vector3 from, Vector3 to, int areaMask, NavMeshPath path)
-        {
-            var r = FindPath(from, to, null);
-            path.points = r.points; path.status = r.status;
-            return r.status != NavMeshPathStatus.PathInvalid;
-        }
 
         static bool Blocked(List<Bounds> obstacles, float x, float z, float pad)
         {

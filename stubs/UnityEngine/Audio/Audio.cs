@@ -7,7 +7,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length = 1f;
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip { name = name, length = (float)lengthSamples / frequency }; }
     }
 
     public class AudioListener : Behaviour { public static float volume = 1f; public static bool pause; }
@@ -15,21 +14,15 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, spatialBlend, time, minDistance = 1, maxDistance = 500;
-        public bool loop, mute, playOnAwake = true, ignoreListenerPause, bypassEffects, bypassReverbZones, bypassListenerEffects;
+        public float volume = 1f, pitch = 1f, spatialBlend;
+        public bool loop, playOnAwake = true, bypassEffects, bypassReverbZones, bypassListenerEffects;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         float playingUntil = -1f;
         public AudioClip lastPlayed;
-        public bool isPlaying { get { return enabled && playingUntil >= 0 && (loop || Time.unscaledTime < playingUntil); } }
         public void Play() { if (clip == null) return; lastPlayed = clip; playingUntil = Time.unscaledTime + clip.length; }
-        public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
         public void Stop() { playingUntil = -1f; }
-        public void Pause() { playingUntil = -1f; }
-        public void UnPause() { Play(); }
         public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
         public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) lastPlayed = c; }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
     }
 }
 
@@ -40,10 +33,8 @@ namespace UnityEngine.Audio
     public class AudioMixer : Object
     {
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
-        public AudioMixerGroup outputAudioMixerGroup;
         public bool SetFloat(string name, float value) { values[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
-        public bool ClearFloat(string name) { return values.Remove(name); }
         public AudioMixerGroup[] Groups = new AudioMixerGroup[0];
         public AudioMixerGroup[] FindMatchingGroups(string path) { return System.Array.FindAll(Groups, g => g.name.Contains(path)); }
     }

@@ -11,8 +11,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -26,29 +24,22 @@ namespace UnityEngine.EventSystems
     {
         public EventSystem currentInputModule;
         public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
-        public int index, depth;
+        public int index;
         public Vector2 screenPosition;
-        public bool isValid { get { return gameObject != null; } }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position, delta, pressPosition, scrollDelta;
-        public int pointerId, clickCount;
-        public float clickTime;
-        public bool dragging, eligibleForClick, useDragThreshold = true;
-        public InputButton button;
-        public GameObject pointerPress, pointerDrag, pointerEnter, rawPointerPress;
+        public Vector2 position, delta, pressPosition;
+        public int pointerId;
+        public bool dragging, eligibleForClick;
+        public GameObject pointerPress, pointerDrag, rawPointerPress;
         public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
     }
 
@@ -56,21 +47,10 @@ namespace UnityEngine.EventSystems
     {
         static EventSystem currentSystem;
         public static EventSystem current { get { return currentSystem != null ? currentSystem : null; } set { currentSystem = value; } }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public bool sendNavigationEvents = true;
         void OnEnable() { if (currentSystem == null) currentSystem = this; }
         void OnDisable() { if (currentSystem == this) currentSystem = null; }
-        public void SetSelectedGameObject(GameObject go) { currentSelectedGameObject = go; }
 
         public void RaycastAll(PointerEventData data, List<RaycastResult> results) { results.AddRange(Raycast(data.position)); }
-
-        public bool IsPointerOverGameObject() { return Input.touchCount > 0 && Raycast(Input.GetTouch(0).position).Any(); }
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            for (int i = 0; i < Input.touchCount; i++)
-                if (Input.GetTouch(i).fingerId == pointerId) return Raycast(Input.GetTouch(i).position).Any();
-            return false;
-        }
 
         // The graphics under a screen point, topmost (drawn last, highest canvas order) first.
         public static List<RaycastResult> Raycast(Vector2 point)
@@ -161,9 +141,4 @@ namespace UnityEngine.EventSystems
             }
         }
     }
-
-    public class BaseInputModule : UIBehaviour { }
-    public class StandaloneInputModule : BaseInputModule { }
-    public class BaseRaycaster : UIBehaviour { }
-    public class PhysicsRaycaster : BaseRaycaster { }
 }

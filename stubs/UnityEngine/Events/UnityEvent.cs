@@ -6,7 +6,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public abstract class UnityEventBase<TAction> where TAction : Delegate
@@ -15,8 +14,6 @@ namespace UnityEngine.Events
         public void AddListener(TAction call) { listeners.Add(call); }
         public void RemoveListener(TAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
-        public int ListenerCount { get { return listeners.Count; } }
     }
 
     [Serializable]
@@ -29,11 +26,5 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase<UnityAction<T0>>
     {
         public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase<UnityAction<T0, T1>>
-    {
-        public void Invoke(T0 a, T1 b) { foreach (var l in listeners.ToArray()) l(a, b); }
     }
 }

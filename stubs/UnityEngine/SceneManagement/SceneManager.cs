@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.SceneManagement: scenes are built by the host's registered builders and
-// load Single or Additive, at once or async with progress, and unload.
+// Stand-in for UnityEngine.SceneManagement: scenes are built by the host's registered builders, are
+// found by name ignoring case, and load Single or Additive, at once or async with progress, and unload.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,12 +8,10 @@ namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction
     {
-        internal Action complete;
         internal int framesLeft;
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Finish() { progress = 1f; isDone = true; completed?.Invoke(this); }
         internal static AsyncOperation Done() { var a = new AsyncOperation(); a.Finish(); return a; }
@@ -29,14 +27,8 @@ namespace UnityEngine.SceneManagement
         internal SceneData data;
         internal Scene(SceneData d) { data = d; }
         public string name { get { return data == null ? null : data.name; } }
-        public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
         public int handle { get { return data == null ? 0 : data.handle; } }
         public bool isLoaded { get { return data != null && data.loaded; } }
-        public bool IsValid() { return data != null; }
-        public int rootCount { get { return data == null ? 0 : data.roots.Count; } }
-        public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.Where(g => !g.destroyed).ToArray(); }
-        public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
-        public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
         public override bool Equals(object o) { return o is Scene s && s.data == data; }
         public override int GetHashCode() { return handle; }
     }
@@ -55,14 +47,11 @@ namespace UnityEngine.SceneManagement
         internal static void ResetState() { queue.Clear(); }
 
         public static int sceneCount { get { return Engine.scenes.Count; } }
-        public static int sceneCountInBuildSettings { get { return registry.Count; } }
         public static Scene GetActiveScene() { return new Scene(Engine.activeScene); }
-        public static bool SetActiveScene(Scene s) { if (s.data == null || !s.data.loaded) return false; Engine.activeScene = s.data; return true; }
         public static Scene GetSceneAt(int index) { return new Scene(Engine.scenes[index]); }
-        public static Scene GetSceneByName(string name) { return new Scene(Engine.scenes.FirstOrDefault(s => s.name == name)); }
-        public static Scene GetSceneByBuildIndex(int index) { return new Scene(Engine.scenes.FirstOrDefault(s => s.buildIndex == index)); }
+        public static Scene GetSceneByName(string name) { return new Scene(Engine.scenes.FirstOrDefault(s => string.Equals(s.name, name, StringComparison.OrdinalIgnoreCase))); }
 
-        static int IndexOf(string name) { return registry.FindIndex(r => r.name == name); }
+        static int IndexOf(string name) { return registry.FindIndex(r => string.Equals(r.name, name, StringComparison.OrdinalIgnoreCase)); }
 
         static bool Missing(int index, string name)
         {
@@ -86,7 +75,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
         public static AsyncOperation UnloadSceneAsync(string name) { return UnloadSceneAsync(GetSceneByName(name)); }
-        public static AsyncOperation UnloadSceneAsync(int index) { return UnloadSceneAsync(GetSceneByBuildIndex(index)); }
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             if (scene.data == null || !scene.data.loaded) throw new ArgumentException("Scene to unload is invalid");
