@@ -105,8 +105,9 @@ public class EventManager : MonoBehaviour
     /// <summary>
     /// Each raise method invokes its event directly, so at least one handler must be subscribed
     /// first; with none the event is null and the call throws NullReferenceException. The exceptions
-    /// are TransferScreenReady, ShowIAPScreen and IAPCurrencyChanged, raised while nothing may listen:
-    /// they invoke only when a handler is subscribed. Handlers run
+    /// are TransferScreenReady, ShowIAPScreen, IAPCurrencyChanged, and GameWon and GameDefeat (the
+    /// test level has no end screen), raised while nothing may listen: they invoke only when a
+    /// handler is subscribed. Handlers run
     /// synchronously in subscription order, and an exception in one skips the rest and propagates
     /// to the caller.
     /// </summary>
@@ -277,11 +278,11 @@ public class EventManager : MonoBehaviour
     // Summory
     public static void GameWon(int value, float value2, int value3)
     {
-        OnGameWon(value, value2, value3);
+        OnGameWon?.Invoke(value, value2, value3);
     }
     public static void GameDefeat(int value, float value2, int value3)
     {
-        OnGameDefeat(value, value2, value3);
+        OnGameDefeat?.Invoke(value, value2, value3);
     }
     public static void EndlessEnded(int value, float value2, int value3)
     {

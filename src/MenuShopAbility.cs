@@ -89,6 +89,7 @@ public class MenuShopAbility : MonoBehaviour
             }
             //Take ability cost from amount
             Account.instance.InGameCurrency -= costOfAbility;            
+            Account.instance.SaveData();
 
             EventManager.InGameCurrencyChanged();
             AbilityTypeOwned();

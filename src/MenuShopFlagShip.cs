@@ -136,6 +136,7 @@ public class MenuShopFlagShip : MonoBehaviour
 
             //Take flagship cost from amount
             Account.instance.InGameCurrency -= costOfFlagShip;
+            Account.instance.SaveData();
 
             EventManager.InGameCurrencyChanged();
             // Button text and interactable state are not refreshed here, so a first purchase still

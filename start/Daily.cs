@@ -56,6 +56,7 @@ namespace Start
             rewards.MaxDays = 5;
             rewards.CloseWindowAfterClaim = true;
             Button("CloseDailyRewards", window, () => window.gameObject.SetActive(false), "Close");
+            window.gameObject.SetActive(false);
             Obj("DailyRewardInitialize", canvas.transform).AddComponent<DailyRewardInitialize>().DailyRewardsUI = rewards;
 
             SpinWheels(spinPage);
@@ -89,7 +90,7 @@ namespace Start
             b.DayText = Text("Day", rt);
             b.ItemNameText = Text("ItemName", rt);
             b.ItemAmountText = Text("ItemAmount", rt);
-            b.CollectedText = Text("CollectedText", rt, "Collected");
+            b.CollectedText = Text("CollectedText", b.done.transform, "Collected");
             b.Glow = Image("Glow", rt);
             b.Icons = new[] { Image("Icon", rt) };
             b.Cross = Image("Cross", rt);

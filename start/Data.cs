@@ -36,6 +36,7 @@ namespace Start
         public static void Difficulty(LevelDifficulty d)
         {
             d.LevelAmount = Missions;
+            d.CurrentLevel = 1;
             d.MinimalWaves = 3; d.MaximalWaves = 20;
             d.MinimalCurrency = 300; d.MaximalCurrency = 1000;
             d.MinimalStartWeight = 2; d.MaximalStartWeight = 20;
@@ -45,7 +46,8 @@ namespace Start
             d.MinimalStartStatIncrese = 0.05f; d.MaximalStartStatIncrese = 0.2f;
             d.MinimalReward = 50; d.MaximalReward = 500;
             d.EndlessStartReward = 100; d.EndlessRewardIncrese = 50; d.EndlessRewardExponentional = 20;
-            d.LevelData = new LevelDifficultyInfo();
+            // Level 1's data, as GetDifficultyData leaves it: a level opened without a mission picked.
+            d.LevelData = new LevelDifficultyInfo { WaveAmount = 3, CurrencyAmount = 300, StartWeight = 3, WeightIncrese = 1, ExponentialWeightIncrese = 1, StartStat = 1, StatIncrese = 0.05f };
             d.RewardInformation.Add(new RewardData { StartLevel = 1, Endlevel = Missions + 1, BaseReward = 100, Multiplier = 1.1f });
         }
 

@@ -47,7 +47,8 @@ namespace Start
 
         public static void Frames(int n)
         {
-            for (int i = 0; i < n; i++) Engine.Frame();
+            // No frame runs once the application has quit.
+            for (int i = 0; i < n && !Application.quitting; i++) Engine.Frame();
         }
 
         public static void Quit()
@@ -84,7 +85,7 @@ namespace Start
             {
                 Engine.Log("Bad command: " + line.Trim());
             }
-            return true;
+            return !Application.quitting;
         }
 
         static IEnumerable<GameObject> Ordered()

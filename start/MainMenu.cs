@@ -22,8 +22,11 @@ namespace Start
             cameraObject.transform.position = new Vector3(0, 300, -100);
             cameraObject.transform.eulerAngles = new Vector3(60, 0, 0);
             var menuCamera = cameraObject.AddComponent<MenuCamera>();
-            menuCamera.StartPos = new Vector3(0, 300, -200);
-            menuCamera.EndPos = new Vector3(0, 300, 400);
+            // The drag runs from the first row of islands (z 0) to the last (z 360) in the view.
+            menuCamera.StartPos = new Vector3(0, 300, -175);
+            menuCamera.EndPos = new Vector3(0, 300, 190);
+            menuCamera.DRAGMULTIPLIER = 100;
+            menuCamera.DRAG_MAX = 50;
 
             var canvas = Canvas("MenuCanvas");
             var ui = Obj("UIMenuManager").AddComponent<UIMenuManager>();
@@ -142,6 +145,9 @@ namespace Start
             var shop = page.gameObject.AddComponent<MenuShopFlagShip>();
             var models = Obj("FlagShipModels");
             models.transform.position = new Vector3(0, -500, 0);
+            var rotator = Obj("ModelTurntable", models.transform).AddComponent<ObjectRotator>();
+            rotator.target = models.transform;
+            rotator.speed = new Vector3(0, 0.5f, 0);
             var ships = new[] { (SelectedFlagship.AirShip, "Airship", 400, "Flies over walls and bombs the ships below."), (SelectedFlagship.Submarine, "Submarine", 800, "Dives under the waves and torpedoes the ships."), (SelectedFlagship.PirateShip, "Pirate ship", 1200, "Boards the ships with its cannons blazing.") };
             foreach (var (ship, label, cost, info) in ships)
             {
@@ -150,7 +156,7 @@ namespace Start
                 {
                     FlagShip = ship, FlagShipButton = button, Cost = cost, FlagShipName = label, FlagShipInformation = info,
                     Selected = Image(ship + "Selected", button.transform), UnSelected = Image(ship + "UnSelected", button.transform),
-                    FlagShipInfo = Obj(ship + "Model", models.transform)
+                    FlagShipInfo = Obj(ship + "Model", rotator.transform)
                 });
             }
             shop.FlagShipData[0].FlagShipButton.onClick.AddListener(shop.AirShipSelected);
@@ -165,14 +171,12 @@ namespace Start
             shop.PrevBtn = Button("PrevFlagShip", page, "<");
             shop.NextBtn = Button("NextFlagShip", page, ">");
 
-            var rotator = Obj("ModelTurntable", models.transform).AddComponent<ObjectRotator>();
-            rotator.target = models.transform;
-            rotator.speed = new Vector3(0, 0.5f, 0);
             var shopCamera = Obj("ShopCamera", page);
             shopCamera.AddComponent<Camera>();
             var orbit = shopCamera.AddComponent<ShopCamera>();
             orbit.Target = models;
             orbit.CurrentCameraSettings = new CameraSetting { PositionOffset = new Vector3(0, 5, 0), RotationOffset = new Vector3(20, 0, 0), Offset = 30f };
+            orbit.currentOffset = orbit.CurrentCameraSettings.Offset;
             var panel = Panel("ShopTouchPanel", page).gameObject;
             panel.AddComponent<Image>().color = Color.clear;
             panel.AddComponent<CameraTouchPanel>().ShopCamera = orbit;
@@ -228,6 +232,7 @@ namespace Start
                 island.transform.position = new Vector3((i % 5) * 60 - 120, 0, (i / 5) * 60);
                 camera.islandPositions.Add(island.transform);
                 var button = Button("Mission" + i, page, i.ToString());
+                island.AddComponent<MenuLevelIconPos>().LevelIcon = button.gameObject;
                 int level = i;
                 button.onClick.AddListener(() => map.SelectLevel(level));
                 map.LevelButtons.Add(button);
@@ -244,6 +249,25 @@ namespace Start
             dailyButton.onClick.AddListener(map.SelectDailyMissions);
             map.SpecialLevelButtons.Add(arenaButton);
             map.SpecialLevelButtons.Add(dailyButton);
+            arena.AddComponent<MenuLevelIconPos>().LevelIcon = arenaButton.gameObject;
+            daily.AddComponent<MenuLevelIconPos>().LevelIcon = dailyButton.gameObject;
+
+            // Behind the buttons: a drag or pinch on the sea moves or zooms the map.
+            var touch = Panel("MapTouchPanel", page);
+            touch.gameObject.AddComponent<Image>().color = Color.clear;
+            touch.gameObject.AddComponent<MissionMapTouchPanel>();
+            touch.SetAsFirstSibling();
+            // The map's own camera, beside the menu camera so that it leaves the fly-in alone.
+            var mapCamera = Obj("MissionMapCamera");
+            mapCamera.transform.position = camera.transform.position;
+            mapCamera.transform.eulerAngles = camera.transform.eulerAngles;
+            mapCamera.AddComponent<Camera>();
+            var mapCameraScript = mapCamera.AddComponent<MissionMapCamera>();
+            mapCameraScript.Target = islands.transform;
+            mapCameraScript.MinOffset = mapCameraScript.MaxOffset = new Vector3(0, 0, -100);
+            mapCameraScript.DRAGMULTIPLIER = 100;
+            mapCameraScript.DRAG_MAX = 50;
+            Set(mapCameraScript, "DragSpeedCurve", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1)));
 
             map.MissionMenu = Panel("MissionMenu", page).gameObject;
             var box = Panel("MissionInfoBox", page, false);

@@ -42,7 +42,6 @@ namespace Start
             Add<FCMBridge>("FCMBridge");
             Add<PushNotificationRewardManager>("PushNotificationRewardManager");
 
-            Add<ZenmerexAudioManager>("ZenmerexAudioManager").MasterMixer = Data.Mixer;
             var audio = Obj("AudioManager");
             var audioCanvas = Canvas("AudioCanvas", audio.transform, 50);
             var options = Panel("AudioOptions", audioCanvas.transform, false);
@@ -54,6 +53,9 @@ namespace Start
             manager.SFXSlider.onValueChanged.AddListener(manager.SetSfxLevel);
             foreach (UISounds s in System.Enum.GetValues(typeof(UISounds)))
                 manager.UIclips.Add(new SoundClipsUI { Type = s, Clip = Clip(s.ToString()) });
+            // After AudioManager, so that its Start, which pushes the account's volumes, runs first
+            // and the channel volumes saved from Options are loaded over them.
+            Add<ZenmerexAudioManager>("ZenmerexAudioManager").MasterMixer = Data.Mixer;
 
             var loading = Obj("LoadingScreen");
             loading.AddComponent<ShowAdWhenLoaded>();

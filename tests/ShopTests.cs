@@ -8,14 +8,18 @@ namespace Tests
     {
         static Game MainMenu() { return Game.AtMainMenu(); }
 
-        // J4: a locked mission can't be picked; an open one shows its name and reward, and Play
-        // loads the battle's scenes.
+        // J4: a drag moves the map within its bounds and a pinch zooms; a locked mission can't be
+        // picked; a tap on an open one's island shows its name and reward, and Play loads the
+        // battle's scenes.
         [Fact]
         public void LockedMissionIsOffAndOpenOneLoadsTheBattle()
         {
             using (var game = MainMenu())
             {
-                var run = game.Run("click PlayTab", "click Mission2", "click Mission1", "wait 1", "show");
+                game.Run("click PlayTab", "drag 30 150 30 250", "pinch 2", "wait 1");
+                Assert.InRange(Camera.main.transform.position.z, -175f, -110f);
+                Assert.True(GameObject.Find("MissionMapCamera").GetComponent<Camera>().fieldOfView < 60);
+                var run = game.Run("click Mission2", "tap -60 0", "wait 1", "show");
                 Assert.Contains("Mission2 is not interactable", run);
                 Assert.Contains("text MissionName: Mission 1", run);
                 Assert.Contains("text MissionReward: 100", run);
@@ -27,8 +31,8 @@ namespace Tests
             }
         }
 
-        // J5: a charge costs its price and is there after a reload; short of currency the IAP
-        // screen is asked for and nothing is bought.
+        // J5: a charge costs its price and is there after the title screen reloads the save; short
+        // of currency the IAP screen is asked for and nothing is bought.
         [Fact]
         public void AbilityChargeCostsItsPriceAndIsKept()
         {
@@ -44,7 +48,7 @@ namespace Tests
                 game.Run("click BuyAbility");
                 Assert.True(iap);
                 Assert.Equal(5, Account.instance.AbilityData.ArtilleryAmount);
-                game.Restart();
+                game.Run("click OptionsTab", "click StartMenuButton", "wait 4", "click StartButton", "wait 4");
                 Assert.Equal(5, Account.instance.AbilityData.ArtilleryAmount);
                 Assert.Equal(0, Account.instance.InGameCurrency);
             }
@@ -80,12 +84,12 @@ namespace Tests
             {
                 Assert.Equal(0.8f, GameObject.Find("SFXSlider").GetComponent<UnityEngine.UI.Slider>().value, 3);
                 Assert.Equal(0.8f, Account.instance.audioValues.SFXVolumeSlider, 3);
-                game.Run("click OptionsTab", "slide VoiceVolume 0.3", "slide SFXSlider 0.4", "click PlayTab");
-                Assert.Equal(0.3f, ZenmerexAudioManager.Instance.GetVolume(SoundType.Voice), 3);
-                Assert.True(ZenmerexAudioManager.Instance.MasterMixer.GetFloat("Voice", out var db) && db < 0 && db > -80);
+                game.Run("click OptionsTab", "slide MusicVolume 0.3", "slide SFXSlider 0.4", "click PlayTab");
+                Assert.Equal(0.3f, ZenmerexAudioManager.Instance.GetVolume(SoundType.Music), 3);
+                Assert.True(ZenmerexAudioManager.Instance.MasterMixer.GetFloat("Music", out var db) && db < 0 && db > -80);
                 game.Restart();
                 game.Run("wait 0.1");
-                Assert.Equal(0.3f, ZenmerexAudioManager.Instance.GetVolume(SoundType.Voice), 3);
+                Assert.Equal(0.3f, ZenmerexAudioManager.Instance.GetVolume(SoundType.Music), 3);
                 Assert.Equal(0.4f, ZenmerexAudioManager.Instance.GetVolume(SoundType.FX), 3);
                 Assert.Equal(0.4f, GameObject.Find("SFXSlider").GetComponent<UnityEngine.UI.Slider>().value, 3);
             }

@@ -168,6 +168,9 @@ namespace UnityEngine
         internal static void ComponentAdded(Component c)
         {
             FillSerialized(c);
+            // A canvas at the top of the UI covers the screen, as an overlay canvas does: its
+            // centre sits at the middle of the screen, so UI positions are screen pixels.
+            if (c is UI.Canvas && !(c.transform.parent is RectTransform)) c.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
             if (c.go.isPrefab || !(c is MonoBehaviour b)) return;
             behaviours.Add(b);
             if (building) { builtBehaviours.Add(b); return; }

@@ -133,6 +133,7 @@ namespace UnityEngine
         public Rect ScreenRect()
         {
             var pr = parent as RectTransform;
+            if (pr == null && GetComponent<UI.Canvas>() != null) return new Rect(0, 0, Screen.width, Screen.height);
             var p = pr == null ? new Rect(0, 0, Screen.width, Screen.height) : pr.ScreenRect();
             var amin = new Vector2(p.x + p.width * anchorMin.x, p.y + p.height * anchorMin.y);
             var amax = new Vector2(p.x + p.width * anchorMax.x, p.y + p.height * anchorMax.y);

@@ -83,20 +83,14 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        // At the end of each frame the first queued operation advances; a load completes when its
-        // frames have passed and activation is allowed (held at 0.9 until then).
+        // At the end of each frame the queued operations load together in the background and are
+        // activated in order, all that are ready; a load is ready when its frames have passed and
+        // activation is allowed (held at 0.9 until then).
         internal static void Process()
         {
-            while (queue.Count > 0)
+            while (queue.Count > 0 && queue[0].op.framesLeft == 0 && queue[0].op.allowSceneActivation)
             {
                 var (op, index, mode, unload) = queue[0];
-                if (op.framesLeft > 0)
-                {
-                    op.framesLeft--;
-                    op.progress = Math.Min(0.9f, 0.9f * (LoadFrames - op.framesLeft) / LoadFrames);
-                    return;
-                }
-                if (!op.allowSceneActivation) { op.progress = 0.9f; return; }
                 queue.RemoveAt(0);
                 if (unload != null)
                 {
@@ -112,7 +106,11 @@ namespace UnityEngine.SceneManagement
                 if (mode == LoadSceneMode.Single) { Engine.activeScene = data; Time.levelLoadTime = Time.time; }
                 op.Finish();
                 sceneLoaded?.Invoke(new Scene(data), mode);
-                return;
+            }
+            foreach (var (op, _, _, _) in queue)
+            {
+                if (op.framesLeft > 0) op.framesLeft--;
+                op.progress = Math.Min(0.9f, 0.9f * (LoadFrames - op.framesLeft) / LoadFrames);
             }
         }
     }
