@@ -138,8 +138,8 @@ public class ChangeCameraView : MonoBehaviour
         if (ForceWatchFromAbove && IsOnActionView == false)
             return;
 
-        // Every state except ActionMiddle goes to the build view, so from the left or right action
-        // view a toggle goes up, not across.
+        // Every action view goes up to the build view, and the build view back to the last action
+        // view.
         if (currentPos == CameraPos.ActionMiddle || currentPos == CameraPos.ActionLeft || currentPos == CameraPos.ActionRight)
         {
             RotationTo = new Vector3(90, 0,0);
@@ -150,8 +150,6 @@ public class ChangeCameraView : MonoBehaviour
         }
         else
         {
-            // lastActionPos starts as BuildView by enum default, which matches no case, so the
-            // first return from above keeps zero position and rotation.
             switch (lastActionPos)
             {
                 case CameraPos.ActionMiddle:

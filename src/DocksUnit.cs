@@ -91,9 +91,9 @@ public class DocksUnit : MonoBehaviour
                 {
                     AttackTarget();
 
-                    // The enemy is stopped only once per approach, and released if it gets out of
-                    // range again.
-                    if (!targetStoped)
+                    // The enemy is stopped only once per approach, unless the hit just sank it, and
+                    // released if it gets out of range again.
+                    if (!targetStoped && targetHealth.Health > 0)
                     {
                         targetScript.StoppedByUnit(true, 1, health);
                         targetStoped = true;

@@ -69,7 +69,8 @@ public class EnemyBasis : MonoBehaviour
 
     /// <summary>
     /// Start runs only once per object, so pooled ships keep their first StartSpeed and avoidance
-    /// priority even when GetShip later changes CurrentSpeed or AvoidanceNumber.
+    /// priority even when GetShip later changes CurrentSpeed or AvoidanceNumber; GetShip sends a
+    /// pooled ship to the map fast again.
     /// </summary>
     private void Start()
     {

@@ -86,7 +86,7 @@ public class FlagShipBasis : MonoBehaviour
 
     public virtual void OnChildTriggerEnter(EnemyBasis enemy)
     {
-        if (!EnemiesInRange.Contains(enemy))
+        if (!EnemiesInRange.Contains(enemy) && enemy.Health.Health > 0)
         {
             EnemiesInRange.Add(enemy);
             // A new enemy only triggers targeting when nothing is being attacked yet.
@@ -127,9 +127,9 @@ public class FlagShipBasis : MonoBehaviour
         }
         else if (EnemiesInRange.Count > 0)
         {
-            // The most recently added enemy is picked; a destroyed entry is dropped and waits for
-            // the next call.
-            if (EnemiesInRange[EnemiesInRange.Count - 1] != null)
+            // The most recently added enemy is picked; a destroyed or sunk entry is dropped and
+            // waits for the next call.
+            if (EnemiesInRange[EnemiesInRange.Count - 1] != null && EnemiesInRange[EnemiesInRange.Count - 1].Health.Health > 0)
             {
                 CurrentTarget = EnemiesInRange[EnemiesInRange.Count - 1];
 

@@ -248,11 +248,11 @@ public class ShipDeath : MonoBehaviour
         if (Ship.position.y < -20)
         {
             startSink = false;
-            // The pooled ship comes back afloat and level.
-            Ship.position = new Vector3(Ship.position.x, startY, Ship.position.z);
-            Ship.localEulerAngles = new Vector3(0, Ship.localEulerAngles.y, 0);
             if (currentShip != null)
             {
+                // The pooled ship comes back afloat and level.
+                Ship.position = new Vector3(Ship.position.x, startY, Ship.position.z);
+                Ship.localEulerAngles = new Vector3(0, Ship.localEulerAngles.y, 0);
                 currentShip.ReturnToPool();
             }
             currentSideBank = 0;

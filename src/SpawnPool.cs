@@ -273,6 +273,7 @@ public class SpawnPool : MonoBehaviour
                             // NavMeshAgent destination needs an active agent.
                             LightEnemies[j].agent.enabled = true;
                             LightEnemies[j].SetDestination(TargetPos);
+                            LightEnemies[j].MoveToMapFast(true);
                             LightEnemies[j].AvoidanceNumber = AvoidanceNumber;
                             LightEnemies[j].enabled = true;
                             LightEnemies[j].WaveNum = WaveNum;
@@ -311,6 +312,7 @@ public class SpawnPool : MonoBehaviour
                             NormalEnemies[j].CurrentSpeed = MoveSpeed;
                             NormalEnemies[j].agent.enabled = true;
                             NormalEnemies[j].SetDestination(TargetPos);
+                            NormalEnemies[j].MoveToMapFast(true);
                             NormalEnemies[j].AvoidanceNumber = AvoidanceNumber;
                             NormalEnemies[j].enabled = true;
                             NormalEnemies[j].WaveNum = WaveNum;
@@ -347,6 +349,7 @@ public class SpawnPool : MonoBehaviour
                             HeavyEnemies[j].CurrentSpeed = MoveSpeed;
                             HeavyEnemies[j].agent.enabled = true;
                             HeavyEnemies[j].SetDestination(TargetPos);
+                            HeavyEnemies[j].MoveToMapFast(true);
                             HeavyEnemies[j].AvoidanceNumber = AvoidanceNumber;
                             HeavyEnemies[j].enabled = true;
                             HeavyEnemies[j].WaveNum = WaveNum;

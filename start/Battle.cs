@@ -10,31 +10,40 @@ namespace Start
 {
     public static partial class Scenes
     {
-        // Lays out buttons in a row along one edge of the screen, away from the map.
+        // Lays out buttons in a row or a column from a corner of the screen, away from the map:
+        // the first at 'first' from the corner, each next one 'step' further.
         sealed class Strip
         {
             readonly RectTransform rt;
-            float x = 60;
-            public Strip(string name, Transform parent, bool top)
+            readonly Vector2 corner, step;
+            Vector2 at;
+            public Strip(string name, Transform parent, Vector2 corner, Vector2 first, Vector2 step)
             {
-                rt = Panel(name, parent, false);
-                rt.anchorMin = new Vector2(0, top ? 1 : 0);
-                rt.anchorMax = new Vector2(1, top ? 1 : 0);
-                rt.pivot = new Vector2(0.5f, top ? 1 : 0);
-                rt.sizeDelta = new Vector2(0, 100);
+                rt = Panel(name, parent);
+                this.corner = corner; this.step = step; at = first;
             }
             public RectTransform Place(Component c)
             {
                 var t = (RectTransform)c.transform;
                 t.SetParent(rt, false);
-                t.anchorMin = t.anchorMax = new Vector2(0, 0.5f);
+                t.anchorMin = t.anchorMax = corner;
                 t.sizeDelta = new Vector2(90, 90);
-                t.anchoredPosition = new Vector2(x, 0);
-                x += 100;
+                t.anchoredPosition = at;
+                at += step;
                 return t;
             }
             public Button Button(string name, string label = null) { var b = Build.Button(name, rt, label); Place(b); return b; }
             public Text Text(string name, string text = "") { var t = Build.Text(name, rt, text); Place(t); return t; }
+        }
+
+        // Puts a button at an edge of the screen: 'pivot' says which of its sides 'x' is measured to.
+        static RectTransform AtEdge(Button b, Vector2 anchor, Vector2 pivot, Vector2 at)
+        {
+            var t = (RectTransform)b.transform;
+            t.anchorMin = t.anchorMax = anchor;
+            t.pivot = pivot;
+            t.anchoredPosition = at;
+            return t;
         }
 
         static void TDessentials() { Core(false); }
@@ -136,26 +145,30 @@ namespace Start
             touch.gameObject.AddComponent<Image>().color = Color.clear;
             touch.gameObject.AddComponent<MissionMapTouchPanel>();
 
-            var top = new Strip("TopBar", hud.transform, true);
+            // Down the left edge: the battle's info, the view and the speeds. Down the right: Start
+            // and the next wave, which slide in from off the screen.
+            var top = new Strip("TopBar", hud.transform, new Vector2(0, 1), new Vector2(60, -50), new Vector2(0, -100));
             var info = hud.gameObject.AddComponent<TDGameInfo>();
             info.Header = (RectTransform)top.Text("Header", "").transform;
             info.Currency = top.Text("Gold");
             info.HQHealth = top.Text("HQHealth");
             info.WaveInfo = top.Text("Wave");
-            info.CameraViewInfo = top.Text("CameraView", info.CameraFrontView);
-            info.StartButton = top.Button("StartButton", "Start");
+            info.CameraViewInfo = top.Text("CameraView", info.CameraTopView);
+            info.StartButton = Button("StartButton", hud.transform, "Start");
             info.StartButton.onClick.AddListener(info.StartGame);
-            var early = top.Button("NextWaveButton", "Next wave");
+            AtEdge(info.StartButton, Vector2.one, new Vector2(0, 0.5f), new Vector2(-100, -240));
+            var early = Button("NextWaveButton", hud.transform, "Next wave");
             early.onClick.AddListener(info.SpawnNextWaveEarly);
-            info.NextWaveEarlyButton = (RectTransform)early.transform;
+            info.NextWaveEarlyButton = AtEdge(early, Vector2.one, new Vector2(0, 0.5f), new Vector2(0, -240));
             var viewButton = top.Button("ViewButton", "View");
             viewButton.onClick.AddListener(() => info.ChangeCameraView(false));
-            var left = top.Button("RotateLeftButton", "<");
+            // The rotate buttons stand at the left and right edges and slide off them in the top view.
+            var left = Button("RotateLeftButton", hud.transform, "<");
             left.onClick.AddListener(() => info.ChangeCameraRotation(true));
-            var right = top.Button("RotateRightButton", ">");
+            var right = Button("RotateRightButton", hud.transform, ">");
             right.onClick.AddListener(() => info.ChangeCameraRotation(false));
-            info.CameraRotateLeftBtn = (RectTransform)left.transform;
-            info.CameraRotateRightBtn = (RectTransform)right.transform;
+            info.CameraRotateLeftBtn = AtEdge(left, new Vector2(0, 0.5f), new Vector2(0, 0.5f), new Vector2(0, -290));
+            info.CameraRotateRightBtn = AtEdge(right, new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(0, -290));
             info.FaseinfoObj = Panel("FaseInfoPanel", hud.transform, false).gameObject;
             info.FaseinfoObj.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
             info.FaseInfo = Text("FaseInfo", info.FaseinfoObj.transform);
@@ -164,9 +177,10 @@ namespace Start
 
             var speed = hud.gameObject.AddComponent<GameSpeed>();
             speed.SpeedSettings = new GameSpeed.GameSpeedConfig { Speed1 = 1, Speed2 = 2, Speed3 = 3 };
+            var speeds = new Strip("SpeedBar", hud.transform, new Vector2(0, 1), new Vector2(160, -50), new Vector2(0, -100));
             (Button, Image, Image) SpeedButton(string name, string label)
             {
-                var b = top.Button(name, label);
+                var b = speeds.Button(name, label);
                 var on = Image(name + "Active", b.transform); on.raycastTarget = false;
                 var off = Image(name + "UnActive", b.transform); off.raycastTarget = false; off.enabled = false;
                 on.enabled = false; off.enabled = true;
@@ -176,14 +190,16 @@ namespace Start
             (speed.GameSpeedBtn1, speed.GS1Active, speed.GS1UnActive) = SpeedButton("Speed1Button", "1x");
             (speed.GameSpeedBtn2, speed.GS2Active, speed.GS2UnActive) = SpeedButton("Speed2Button", "2x");
             (speed.GameSpeedBtn3, speed.GS3Active, speed.GS3UnActive) = SpeedButton("Speed3Button", "3x");
-            top.Button("ResumeButton", "Resume").onClick.AddListener(speed.UnPauze);
+            speeds.Button("ResumeButton", "Resume").onClick.AddListener(speed.UnPauze);
 
-            var bottom = new Strip("TowerBar", hud.transform, false);
+            var bottom = new Strip("TowerBar", hud.transform, Vector2.zero, new Vector2(60, 50), new Vector2(100, 0));
             info.TowerUIRect = (RectTransform)bottom.Text("TowerBarHandle").transform;
             var build = hud.gameObject.AddComponent<TowerBuildMenu>();
             foreach (var entry in Data.TowerPrefabs())
             {
                 build.TowerPrefabs.Add(new TowerBuildMenu.TowerObjectData { Type = entry.Type, Prefab = entry.Prefab });
+                // The HQ sails in and docks by itself: it has no build button.
+                if (entry.Type == TowerType.PlayerHQ) continue;
                 var b = bottom.Button(entry.Type + "Button", entry.Type.ToString());
                 int type = (int)entry.Type;
                 b.onClick.AddListener(() => build.CanBuildTower(type));
@@ -265,13 +281,14 @@ namespace Start
                 ((RectTransform)b.transform).anchoredPosition = at;
                 return b;
             }
-            ui.ArtilleryStrike = AbilityButton("ArtilleryStrikeButton", "Artillery", new Vector2(-300, -250));
+            // In a column at the right, off the map.
+            ui.ArtilleryStrike = AbilityButton("ArtilleryStrikeButton", "Artillery", new Vector2(740, 150));
             ui.ArtilleryStrike.onClick.AddListener(() => ui.CanUseAbility(1));
-            ui.Mines = AbilityButton("MinesButton", "Mines", new Vector2(-200, -250));
+            ui.Mines = AbilityButton("MinesButton", "Mines", new Vector2(740, 50));
             ui.Mines.onClick.AddListener(() => ui.CanUseAbility(2));
-            ui.SupportShips = AbilityButton("SupportShipsButton", "Support", new Vector2(-100, -250));
+            ui.SupportShips = AbilityButton("SupportShipsButton", "Support", new Vector2(740, -50));
             ui.SupportShips.onClick.AddListener(() => ui.CanUseAbility(3));
-            ui.ShipAbility = AbilityButton("ShipAbilityButton", null, new Vector2(0, -250));
+            ui.ShipAbility = AbilityButton("ShipAbilityButton", null, new Vector2(740, -150));
             ui.ShipAbility.onClick.AddListener(ui.CanUseShipAbility);
             ui.artillertyAmountText = Text("ArtilleryCount", ui.ArtilleryStrike.transform);
             ui.minesAmountText = Text("MinesCount", ui.Mines.transform);

@@ -116,6 +116,8 @@ namespace Start
             if (button == null && toggle == null) { Engine.Log("No button named " + name); return; }
             var selectable = (Selectable)button ?? toggle;
             if (!selectable.IsActive() || !selectable.IsInteractable()) { Engine.Log(name + " is not interactable"); return; }
+            // A finger can't reach a button slid off the screen.
+            if (!((RectTransform)go.transform).ScreenRect().Overlaps(new Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height))) { Engine.Log(name + " is off the screen"); return; }
             Engine.Guard(() => { if (button != null) button.Press(); else toggle.Press(); });
             Frames(1);
         }

@@ -133,16 +133,30 @@ namespace Start
             return bar.transform;
         }
 
-        public static GameObject FireFX()
+        // A pooled effect: SpawnPool shows it where it is fired and takes it back once it has played.
+        public static GameObject FireFX(string name = "FireFX")
         {
-            return Cached("firefx", () =>
+            return Cached("fx " + name, () =>
             {
-                var go = new GameObject("FireFX");
+                var go = new GameObject(name);
                 var ps = go.AddComponent<ParticleSystem>();
                 ps.duration = 0.2f; ps.lifetime = 0.2f;
                 go.AddComponent<FXObject>();
                 return go;
             });
+        }
+
+        // The effect an object shows as it is destroyed: off until then, gone two seconds after.
+        static ObjectHealth Health(GameObject go)
+        {
+            var health = go.AddComponent<ObjectHealth>();
+            var fx = new GameObject("DestroyFX");
+            fx.transform.SetParent(go.transform, false);
+            fx.AddComponent<ParticleSystem>().duration = 1;
+            fx.AddComponent<TimedDestroy>();
+            fx.SetActive(false);
+            health.DestroyFX = fx;
+            return health;
         }
 
         public static GameObject Effect(FX type)
@@ -166,7 +180,7 @@ namespace Start
             tower.Materials = new TowerMaterials { Standard = Mat(material), BuildAllowed = Mat("Green"), BuildNotOptimale = Mat("Yellow"), BuildNotAllowed = Mat("Red") };
             tower.FireSound = Clip(name + "Fire");
             tower.FireFX = FireFX();
-            var health = go.AddComponent<ObjectHealth>();
+            var health = Health(go);
             health.Type = ObjectType.Tower;
             health.DestroySound = Clip(name + "Destroyed");
             tower.mRenderer = Body(go, material);
@@ -251,12 +265,13 @@ namespace Start
                 go.tag = "Unit";
                 var agent = go.AddComponent<NavMeshAgent>();
                 agent.speed = 12; agent.radius = 0.5f;
-                var health = go.AddComponent<ObjectHealth>();
+                var health = Health(go);
                 health.Type = ObjectType.DocksSoldier;
                 health.MaxHealth = 40;
                 var unit = go.AddComponent<global::DocksUnit>();
                 Body(go, "Boat");
-                Box<BoxCollider>(go, new Vector3(1, 1, 2), new Vector3(0, 0.5f, 0));
+                // As high as the enemy shots aim, 10 over the unit.
+                Box<BoxCollider>(go, new Vector3(1, 12, 2), new Vector3(0, 6, 0));
                 go.AddComponent<Rigidbody>().isKinematic = true;
                 return go;
             });
@@ -382,6 +397,8 @@ namespace Start
                 var p = go.AddComponent<Projectile>();
                 p.Type = type; p.Speed = speed; p.MaxTimeAlive = 3;
                 p.HitClip = Clip(type + "Hit");
+                p.HitFX = FireFX("HitFX");
+                p.MisFX = FireFX("MisFX");
                 go.AddComponent<Rigidbody>().useGravity = false;
                 go.AddComponent<SphereCollider>().radius = 0.5f;
                 return go;
@@ -414,7 +431,7 @@ namespace Start
                 go.tag = "Enemy";
                 var agent = go.AddComponent<NavMeshAgent>();
                 agent.radius = 1; agent.acceleration = 8;
-                var health = go.AddComponent<ObjectHealth>();
+                var health = Health(go);
                 health.Type = ObjectType.Enemy;
                 health.DestroySound = Clip("ShipSunk");
                 var enemy = go.AddComponent<EnemyBasis>();
@@ -534,7 +551,7 @@ namespace Start
             go.tag = "Unit";
             var agent = go.AddComponent<NavMeshAgent>();
             agent.radius = 1;
-            var health = go.AddComponent<ObjectHealth>();
+            var health = Health(go);
             health.Type = ObjectType.FlagShip;
             var ship = go.AddComponent<T>();
             ship.Damage = data.Damage; ship.MaxHealth = data.Health; ship.AttackSpeed = data.AttackSpeed; ship.MovementSpeed = data.MovementSpeed;
@@ -550,7 +567,8 @@ namespace Start
             death.SinkSpeed = 40;
             var fire = new GameObject("FirePosition");
             fire.transform.SetParent(go.transform, false);
-            fire.transform.localPosition = new Vector3(0, 16, 0);
+            // High over the hull, so that its shots clear the hull wherever a target lies.
+            fire.transform.localPosition = new Vector3(0, 30, 0);
             ship.FirePosition = fire.transform;
             var tap = new GameObject("TapArea");
             tap.tag = "FlagShip";

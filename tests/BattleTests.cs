@@ -91,7 +91,8 @@ namespace Tests
             }
         }
 
-        // J16: the view button goes to the build view and back, and a swipe turns the action view.
+        // J16: the view button goes to the build view, where the rotate buttons slide away, and back;
+        // a swipe turns the action view.
         [Fact]
         public void ViewButtonAndSwipeMoveTheCamera()
         {
@@ -99,6 +100,7 @@ namespace Tests
             {
                 game.Run("click ViewButton", "wait 1.5");
                 Assert.Equal(90f, Camera.main.transform.eulerAngles.x, 1);
+                Assert.Contains("RotateLeftButton is off the screen", game.Run("click RotateLeftButton"));
                 Assert.Contains("text CameraView: Build View", game.Run("click ViewButton", "wait 1.5", "show"));
                 Assert.Equal(70f, Camera.main.transform.eulerAngles.x, 1);
                 game.Run("drag 10 30 30 30", "wait 1.5");

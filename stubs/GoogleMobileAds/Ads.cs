@@ -88,7 +88,9 @@ namespace GoogleMobileAds.Api
 
     public class RewardBasedVideoAd : AdBase
     {
-        public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
+        public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
+        // A new run of the program has a new ad client, with no listeners.
+        internal static void Reset() { Instance = new RewardBasedVideoAd(); }
         public event EventHandler<EventArgs> OnAdStarted, OnAdCompleted;
         public event EventHandler<Reward> OnAdRewarded;
         public void LoadAd(AdRequest request, string adUnitId) { Loaded(); }

@@ -51,6 +51,8 @@ namespace UnityEngine
             Input.Reset();
             SceneManager.ResetState();
             DG.Tweening.DOTween.KillAll();
+            GoogleMobileAds.Api.RewardBasedVideoAd.Reset();
+            main.Clear();
         }
 
         public static void Log(string line) { Out.WriteLine(line); Out.Flush(); }
@@ -577,6 +579,7 @@ namespace UnityEngine
                 }
             }
             internal int Count { get { lock (queue) return queue.Count; } }
+            internal void Clear() { lock (queue) queue.Clear(); }
         }
         static readonly MainThreadScheduler main = new MainThreadScheduler();
 

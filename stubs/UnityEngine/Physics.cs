@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's input, physics and camera: typed commands set the fingers and
-// keys; colliders are boxes, spheres and capsules whose bounds give raycasts, overlaps and
-// trigger/collision messages; the camera projects with its real position, rotation and field of view.
+// keys; colliders are boxes (turned with their transform) and spheres that give raycasts, overlaps
+// and trigger/collision messages; the camera projects with its real position, rotation and field of view.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -121,12 +121,14 @@ namespace UnityEngine
             dist = tmin;
             return true;
         }
+        internal virtual float SqrDistance(Vector3 p) { return (bounds.ClosestPoint(p) - p).sqrMagnitude; }
         internal bool Overlaps(Collider o)
         {
             bool s1 = Sphere(out var c1, out var r1), s2 = o.Sphere(out var c2, out var r2);
             if (s1 && s2) return (c1 - c2).sqrMagnitude <= (r1 + r2) * (r1 + r2);
-            if (s1) return (o.bounds.ClosestPoint(c1) - c1).sqrMagnitude <= r1 * r1;
-            if (s2) return (bounds.ClosestPoint(c2) - c2).sqrMagnitude <= r2 * r2;
+            if (s1) return o.SqrDistance(c1) <= r1 * r1;
+            if (s2) return SqrDistance(c2) <= r2 * r2;
+            if (this is BoxCollider a && o is BoxCollider b) return BoxCollider.Intersects(a, b);
             return bounds.Intersects(o.bounds);
         }
         protected Bounds BoxBounds(Vector3 center, Vector3 size)
@@ -140,11 +142,50 @@ namespace UnityEngine
         }
     }
 
+    // A box is tested as it lies, turned with its transform.
     public class BoxCollider : Collider
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
         public override Bounds bounds { get { return BoxBounds(center, size); } }
+
+        internal override bool Intersect(Ray ray, out float dist)
+        {
+            var t = transform;
+            var o = t.InverseTransformPoint(ray.origin);
+            var e = size * 0.5f;
+            return RayBox(o, t.InverseTransformPoint(ray.origin + ray.direction) - o, center - e, center + e, out dist);
+        }
+        internal override float SqrDistance(Vector3 p)
+        {
+            var l = transform.InverseTransformPoint(p);
+            var e = size * 0.5f;
+            var closest = new Vector3(Mathf.Clamp(l.x, center.x - e.x, center.x + e.x), Mathf.Clamp(l.y, center.y - e.y, center.y + e.y), Mathf.Clamp(l.z, center.z - e.z, center.z + e.z));
+            return (transform.TransformPoint(closest) - p).sqrMagnitude;
+        }
+        // The world centre and half-edges.
+        Vector3[] Frame(out Vector3 c)
+        {
+            var t = transform;
+            var e = size * 0.5f;
+            c = t.TransformPoint(center);
+            return new[] { t.TransformPoint(center + new Vector3(e.x, 0, 0)) - c, t.TransformPoint(center + new Vector3(0, e.y, 0)) - c, t.TransformPoint(center + new Vector3(0, 0, e.z)) - c };
+        }
+        // Separating axes: the faces of both boxes and the crossings of their edges.
+        internal static bool Intersects(BoxCollider a, BoxCollider b)
+        {
+            var ea = a.Frame(out var ca);
+            var eb = b.Frame(out var cb);
+            var axes = new List<Vector3>(ea.Concat(eb));
+            foreach (var u in ea) foreach (var v in eb) axes.Add(Vector3.Cross(u, v));
+            foreach (var axis in axes)
+            {
+                if (axis.sqrMagnitude < 1e-8f) continue;
+                float ra = ea.Sum(v => Math.Abs(Vector3.Dot(v, axis))), rb = eb.Sum(v => Math.Abs(Vector3.Dot(v, axis)));
+                if (Math.Abs(Vector3.Dot(cb - ca, axis)) > ra + rb) return false;
+            }
+            return true;
+        }
     }
 
     public class SphereCollider : Collider

@@ -111,12 +111,26 @@ namespace UnityEngine
         public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta = new Vector2(100, 100);
+        // The pivot's place from its anchors' reference point; localPosition is the same place from
+        // the parent's pivot.
         public Vector2 anchoredPosition
         {
-            get { return new Vector2(localPosition.x, localPosition.y); }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+            get { return new Vector2(localPosition.x, localPosition.y) - AnchorOffset(); }
+            set { var o = AnchorOffset(); localPosition = new Vector3(value.x + o.x, value.y + o.y, localPosition.z); }
         }
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+        public Vector3 anchoredPosition3D
+        {
+            get { var a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
+            set { anchoredPosition = value; localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
+        }
+        Vector2 AnchorOffset()
+        {
+            var pr = parent as RectTransform;
+            if (pr == null) return Vector2.zero;
+            var size = pr.ScreenRect();
+            var reference = anchorMin + Vector2.Scale(anchorMax - anchorMin, pivot);
+            return Vector2.Scale(new Vector2(size.width, size.height), reference - pr.pivot);
+        }
         public Vector2 offsetMin
         {
             get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }

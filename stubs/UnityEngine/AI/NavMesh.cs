@@ -48,7 +48,15 @@ namespace UnityEngine.AI
         bool stopped, hasDest;
         public NavMeshAgent() { all.Add(this); }
 
-        public bool isStopped { get { return stopped; } set { stopped = value; if (value) velocity = Vector3.zero; } }
+        public bool isStopped
+        {
+            get { return stopped; }
+            set
+            {
+                if (!isOnNavMesh) { Debug.LogError("\"isStopped\" can only be called on an active agent that has been placed on a NavMesh."); return; }
+                stopped = value; if (value) velocity = Vector3.zero;
+            }
+        }
         public bool isOnNavMesh { get { return go != null && gameObject.activeInHierarchy && enabled; } }
         public bool hasPath { get { return hasDest && corner < current.points.Length; } }
         public bool pathPending { get { return false; } }
