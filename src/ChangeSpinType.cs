@@ -140,9 +140,11 @@ public class ChangeSpinType : MonoBehaviour
         frontrotation = true;
         backrotation = false;
         nextRotation = false;
-        // Both buttons stay locked until Update ends the flip.
+        // Both buttons stay locked until Update ends the flip; Update keeps the Spin button in step
+        // with the new wheel from the next frame on.
         ChangeWheelBtn.Interactable = false;
         isSpinButtonInteracable = false;
+        isSpinButtonInteracableUpdate = true;
     }
 
     public void ShowExtraButtons(bool ShowIAPButtons)
@@ -224,7 +226,6 @@ public class ChangeSpinType : MonoBehaviour
                 // tween per flip.
                 front = frontWheel.transform.DORotate(new Vector3(0, -90, frontWheel.transform.rotation.z), 0.75f).SetUpdate(true);
                 frontrotation = false;
-                isSpinButtonInteracableUpdate = true;
             }
 
             // When the front tween ends, the wheels swap. nextRotation makes sure the swap happens

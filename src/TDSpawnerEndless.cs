@@ -100,11 +100,11 @@ public class TDSpawnerEndless : TDSpawner
 
     /// <summary>
     /// Ignored until CanSpawnNextWave is set, either by AllowNextWaveToBeSpawned or by
-    /// StartNextWaveEarly, and once the game has ended.
+    /// StartNextWaveEarly, while the spawner is disabled, and once the game has ended.
     /// </summary>
     public override void NextWave()
     {
-        if (CanSpawnNextWave && GM.Gstatus != GameStatus.GameFinishedFase)
+        if (CanSpawnNextWave && enabled && GM.Gstatus != GameStatus.GameFinishedFase)
         {
             EventManager.NextWaveButtonActive(false);
             // Budget grows by a step that itself grows each wave. Example: start 5, step 2,

@@ -248,7 +248,7 @@ namespace Start
             var spawner = manager.AddComponent<TDSpawnerEndless>();
             spawner.UI = healthBars.gameObject;
             spawner.SpawnBackDistance = 60;
-            spawner.StartWeight = 3; spawner.WeightIncreasePerLevel = 1; spawner.ExponentialWeightIncrease = 0.5f; spawner.StatsIncreasePerLevel = 5;
+            spawner.StartWeight = 3; spawner.WeightIncreasePerLevel = 1; spawner.ExponentialWeightIncrease = 0.25f; spawner.StatsIncreasePerLevel = 5;
             spawner.MiniWaveUnder10 = 3; spawner.MiniWaveUnder20 = 5; spawner.MiniWaveAbove20 = 8;
             spawner.MaxWaveTime = 45; spawner.AllowNextWaveEarlyTime = 10;
             spawner.Enemies = new[]

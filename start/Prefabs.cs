@@ -362,7 +362,7 @@ namespace Start
                 attackers.layer = IgnoreRaycast;
                 var sphere = attackers.AddComponent<SphereCollider>();
                 sphere.isTrigger = true;
-                sphere.radius = 25;
+                sphere.radius = 15;
                 attackers.AddComponent<ChildTrigger>().TriggerMode = ChildIsTriggerOf.HQ;
                 return t.gameObject;
             });

@@ -105,7 +105,7 @@ namespace Tests
         }
 
         // J24: a free spin lands on the picked item, pays it, and the count falls and is kept;
-        // the premium wheel has no spins and stays shut.
+        // the premium wheel has no spins and stays shut, however often the wheels are switched.
         [Fact]
         public void SpinPaysItsItemAndLowersTheCount()
         {
@@ -122,6 +122,7 @@ namespace Tests
                 Assert.Equal(item.Amount, Account.instance.InGameCurrency - cash + Account.instance.IAPGameCurrency - gold);
                 game.Run("click ChangeWheelButton", "wait 1");
                 Assert.Contains("button SpinButton (off)", game.Run("show"));
+                Assert.Contains("SpinButton is not interactable", game.Run("wait 1", "click ChangeWheelButton", "wait 2", "click ChangeWheelButton", "click SpinButton"));
             }
         }
 

@@ -41,8 +41,32 @@ namespace Tests
             }
         }
 
-        // J20: the Arena runs endless waves on map 31 with 200 gold; at wave 5 it pauses and pays
-        // the reward so far once; losing the HQ ends it, pays only what is left and posts the wave.
+        // J19: followed step by step, the tutorial holds its waves between its steps and is won at
+        // its last wave, once.
+        [Fact]
+        public void TutorialFollowedStepByStepIsWonAtItsLastWave()
+        {
+            using (var game = new Game())
+            {
+                game.Boot();
+                UnityEngine.Random.InitState(1);
+                game.Run("click StartButton", "wait 7", "click TutorialContinueButton", "click GunTowerButton", "wait 0.5",
+                         "tap 30 15", "click ConfirmButton", "wait 0.5", "click StartButton", "wait 25", "tap 30 15", "wait 0.5");
+                for (int i = 0; i < 11; i++) game.Run("click TutorialContinueButton");
+                Assert.Contains("text TutorialText: Now tap your HQ", game.Run("wait 60", "show"));
+                Assert.Equal(2, GM.CurrentWave);
+                int before = Account.instance.InGameCurrency;
+                game.Run("tap 20 0", "wait 1", "click ShipAbilityButton", "wait 1", "drag 20 30 20 50", "wait 0.3", "tap 20 50", "tap 20 50", "wait 2",
+                         "click TutorialContinueButton", "wait 60");
+                Assert.Equal(3, GM.CurrentWave);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.Output, "Tutorial Completed"));
+                Assert.Equal(before + 500, Account.instance.InGameCurrency);
+            }
+        }
+
+        // J20: the Arena runs endless waves on map 31 with 200 gold; a defence built from its own
+        // gold reaches wave 5, where it pauses and pays the reward so far once; losing the HQ ends
+        // it, pays only what is left and posts the wave that the end screen shows.
         [Fact]
         public void ArenaPausesAtWaveFiveAndPostsTheWaveReached()
         {
@@ -53,11 +77,12 @@ namespace Tests
                 Assert.True(GM.EndlessMode);
                 Assert.Equal(200, GM.GoldCurrency);
                 Assert.Equal("Level 31(Clone)", GM.TilesList[0].transform.root.name);
-                GM.GoldCurrency = 3000;
-                foreach (var at in new[] { "10 10", "30 10", "20 15", "10 40", "25 40", "40 40" })
-                    game.Run("click GunTowerButton", "tap " + at, "click ConfirmButton", "wait 0.6");
+                var spots = new System.Collections.Generic.Queue<string>(new[] { "15 10", "30 10", "20 20", "10 25", "35 25", "20 35" });
+                void Build() { while (spots.Count > 0 && GM.GoldCurrency >= 100) game.Run("click GunTowerButton", "tap " + spots.Dequeue(), "click ConfirmButton", "wait 0.2"); }
+                Build();
                 int before = Account.instance.InGameCurrency;
-                game.Run("click StartButton", "click Speed3Button", "wait 80");
+                game.Run("click StartButton", "click Speed3Button");
+                for (int i = 0; i < 80 && Time.timeScale > 0 && GM.Gstatus != GameStatus.GameFinishedFase; i++) { game.Run("wait 1"); Build(); }
                 Assert.Equal(0f, Time.timeScale);
                 var run = game.Run("show");
                 Assert.Contains("text NextWaveTarget: 10", run);
@@ -66,7 +91,7 @@ namespace Tests
                 game.Run("click ContinueButton", "wait 1");
                 Assert.Equal(3f, Time.timeScale);
                 GM.TargetHQ.Health.Health = 0;
-                game.Run("wait 3");
+                game.Run("wait 20");
                 Assert.Contains("Endless Finished Wave:", game.Output);
                 Assert.Equal(before + 220, Account.instance.InGameCurrency);
                 ((LocalUser)Social.localUser).SignOut();
@@ -75,7 +100,7 @@ namespace Tests
                 Assert.Contains("Endless Finished Wave:" + wave, game.Output);
                 game.Run("click SignInButton", "wait 0.5");
                 Assert.True(Social.localUser.authenticated);
-                Assert.True(LocalPlatform.Boards["LEADERBOARD_ID_PLACEHOLDER"]["local"] >= wave);
+                Assert.Equal(wave, LocalPlatform.Boards["LEADERBOARD_ID_PLACEHOLDER"]["local"]);
             }
         }
     }
