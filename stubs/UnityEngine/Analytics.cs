@@ -17,6 +17,7 @@ namespace UnityEngine.Analytics
 
 namespace UnityEngine.Rendering
 {
+    // The scripts name this namespace in their usings.
     public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 }
 

@@ -188,5 +188,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
+    // The scripts name this namespace in their usings.
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class FormerlySerializedAsAttribute : Attribute { public FormerlySerializedAsAttribute(string oldName) { } }
 }
