@@ -126,10 +126,13 @@ namespace UnityEngine
         Vector2 AnchorOffset()
         {
             var pr = parent as RectTransform;
-            if (pr == null) return Vector2.zero;
-            var size = pr.ScreenRect();
+            return pr == null ? Vector2.zero : AnchorOffset(pr, pr.ScreenRect());
+        }
+        // From the parent's pivot to this element's anchor reference point, in a parent of rect p.
+        Vector2 AnchorOffset(RectTransform pr, Rect p)
+        {
             var reference = anchorMin + Vector2.Scale(anchorMax - anchorMin, pivot);
-            return Vector2.Scale(new Vector2(size.width, size.height), reference - pr.pivot);
+            return Vector2.Scale(new Vector2(p.width, p.height), reference - pr.pivot);
         }
         public Vector2 offsetMin
         {
@@ -152,7 +155,9 @@ namespace UnityEngine
             var amin = new Vector2(p.x + p.width * anchorMin.x, p.y + p.height * anchorMin.y);
             var amax = new Vector2(p.x + p.width * anchorMax.x, p.y + p.height * anchorMax.y);
             var size = Vector2.Scale(amax - amin + sizeDelta, new Vector2(localScale.x, localScale.y));
-            var piv = amin + Vector2.Scale(amax - amin, pivot) + anchoredPosition;
+            // anchoredPosition, with the parent's rect already at hand.
+            var anchored = new Vector2(localPosition.x, localPosition.y) - (pr == null ? Vector2.zero : AnchorOffset(pr, p));
+            var piv = amin + Vector2.Scale(amax - amin, pivot) + anchored;
             return new Rect(piv.x - size.x * pivot.x, piv.y - size.y * pivot.y, size.x, size.y);
         }
     }
