@@ -105,8 +105,8 @@ public class TowerBuildTouch : MonoBehaviour
             }
         }
 
-        // close upgrade menu if clicked on an empty tile or on the ground transform
-        if (UpgradeActive && InputManager.LastSelectedObject.tag == "Tile" || UpgradeActive && InputManager.LastSelectedObject.tag == "Untagged")
+        // close upgrade menu if clicked on an empty tile, on the ground transform, on the HQ or on nothing (no selection)
+        if (UpgradeActive && (InputManager.LastSelectedObject == null || InputManager.LastSelectedObject.tag == "Tile" || InputManager.LastSelectedObject.tag == "Untagged"))
         {
             LastTowerToBeUpgraded = null;
             TowerBuildScript.TowerToBeUpgraded = null;

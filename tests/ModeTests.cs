@@ -61,6 +61,7 @@ namespace Tests
                 Assert.Equal(3, GM.CurrentWave);
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.Output, "Tutorial Completed"));
                 Assert.Equal(before + 500, Account.instance.InGameCurrency);
+                Assert.DoesNotContain("Exception", game.Output);
             }
         }
 
