@@ -226,9 +226,9 @@ public class TDGameManager : MonoBehaviour {
 				}
 			}
 
-            // This check has no else, so the win and loss checks can both run in the same frame.
-            // Gstatus leaves GameFase, so each check triggers only once.
-            if (PlayerHQHealth <= 0)
+            // Each check below also asks that Gstatus is still GameFase, so once one has ended the
+            // game no other can end it again in the same frame.
+            if (PlayerHQHealth <= 0 && Gstatus == GameStatus.GameFase)
 			{
 				Gstatus = GameStatus.GameFinishedFase;
 				EndTime = Time.time;
@@ -253,7 +253,7 @@ public class TDGameManager : MonoBehaviour {
 			}
 			
 			//Check if game won
-			if(!Tutorial && !EndlessMode)
+			if(!Tutorial && !EndlessMode && Gstatus == GameStatus.GameFase)
 			{
 				if (AmountOfWaves == CurrentWave && Spawner.AmountOfWaves == Spawner.fullWavesSpawned && CurrentEnemies.Count == 0)
 				{
@@ -270,7 +270,7 @@ public class TDGameManager : MonoBehaviour {
 					}
 				}
 			}
-			if (EndlessMode)
+			if (EndlessMode && Gstatus == GameStatus.GameFase)
 			{
 				// Pauses every 5 waves, e.g. at 5, then 10. The reward uses the wave after the
 				// increment, so the first pause pays GetReward(true, 10). Gstatus is not changed,

@@ -314,7 +314,7 @@ public class TowerBasis : MonoBehaviour
             }
             BuildMode = false;
         }
-        else if (CurrentTile.Status == TileStatus.Free || Type == TowerType.PlayerHQ)
+        else if (CurrentTile.Status == TileStatus.Free || CurrentTile.Status == TileStatus.Border || Type == TowerType.PlayerHQ)
         {
             BuildMode = false;
             CurrentTile.ChangeTileStatus(TileStatus.Used);

@@ -185,12 +185,17 @@ public class TowerBuildMenu : MonoBehaviour
     /// <param name="value"></param>
     public void CanBuildTower(int value)
     {
-        // Clicking another build button while a preview exists drops that preview and resets its
-        // tile highlight first.
-        if (IsPlacingTower)
+        // Clicking another build button while a preview exists drops that preview, with any row
+        // of walls dragged from it, and resets their tile highlights first. An HQ being moved is
+        // put back instead.
+        if (IsPlacingTower && ReplaceTower)
         {
-            Destroy(TowerToBePlaced);
-            TowerToBePlacedScript.CurrentTile.ChangeMaterial(true, false);
+            CancelTowerBuild();
+        }
+        else if (IsPlacingTower)
+        {
+            CancelTowerRowBuild();
+            buildTouch.BuildRowActive = false;
         }
 
         lastClickedButton = value;
@@ -229,6 +234,16 @@ public class TowerBuildMenu : MonoBehaviour
     /// </summary>
     public void CancelTowerBuild()
     {
+        // The HQ being moved never leaves its tiles, so it is put back on its own tile.
+        if (ReplaceTower)
+        {
+            TowerToBePlaced.transform.position = TowerToBePlacedScript.CurrentTile.transform.position;
+            TowerToBePlacedScript.Pos = TowerToBePlacedScript.CurrentTile.Pos;
+            ReplaceTowerEnd();
+            buildTouch.BuildActive = false;
+            return;
+        }
+
         canPlaceTower = false;
         PlaceTowerCanMove = false;
 
@@ -395,7 +410,8 @@ public class TowerBuildMenu : MonoBehaviour
 
         // Layer 10 is the placed-tower layer used in every finishing path here.
         TowerToBePlaced.layer = 10;
-        TowerToBePlaced.tag = "Tower";
+        // Only the HQ is ever moved, so it gets its own tag back.
+        TowerToBePlaced.tag = "HQ";
         TowerToBePlaced.GetComponent<Collider>().enabled = true;
         TowerToBePlacedScript.Place();
         InputManager.instance.ChangeCurrentAssignment(InputAssignment.None);
@@ -791,6 +807,7 @@ public class TowerBuildMenu : MonoBehaviour
         // The anchor tower joins the row so it is placed and counted together with the dragged
         // walls.
         TowerRow.Add(TowerToBePlaced);
+        int builtCount = 0;
 
         for (int i = 0; i < TowerRow.Count; i++)
         {
@@ -798,6 +815,7 @@ public class TowerBuildMenu : MonoBehaviour
 
             if (towerBasis.canBuild)
             {
+                builtCount++;
                 towerBasis.gameObject.layer = 10;
                 towerBasis.transform.tag = "Tower";
                 towerBasis.gameObject.GetComponent<Collider>().enabled = true;
@@ -811,10 +829,9 @@ public class TowerBuildMenu : MonoBehaviour
             }
         }
 
-        // The charge is for every entry still in the list, including walls just destroyed for
-        // being unbuildable. This call needs at least one entry, and the anchor added above
-        // guarantees it.
-        EventManager.CurrencySpent(GetTowerPrice(TowerRow.Count, TowerRow[0].GetComponent<TowerBasis>().Type));
+        // The charge is for the walls built, not those just destroyed for being unbuildable. The
+        // type is read from the first entry, and the anchor added above guarantees one.
+        EventManager.CurrencySpent(GetTowerPrice(builtCount, TowerRow[0].GetComponent<TowerBasis>().Type));
 
         // Clearing the list here matters because CancelTowerRowBuild and the next row drag both
         // read TowerRow.
@@ -822,6 +839,7 @@ public class TowerBuildMenu : MonoBehaviour
 
         InputManager.instance.ChangeCurrentAssignment(InputAssignment.None);
 
+        canPlaceTower = false;
         IsPlacingTower = false;
         TowerToBePlaced = null;
         CurrentTypeToBuild = TowerType.None;
@@ -875,8 +893,8 @@ public class TowerBuildMenu : MonoBehaviour
 
         TowerToBePlaced.layer = 10;
         // A free tower skips the charge once, and the flag is reset so the next build is paid
-        // again.
-        if (!FreeTower)
+        // again. The HQ spawn is never charged.
+        if (!FreeTower && !isHQ)
         {
             EventManager.CurrencySpent(GetTowerPrice(1, TowerToBePlacedScript.Type));
         }

@@ -72,6 +72,10 @@ public class HQTower : TowerBasis
             ZoneOverlay.SetActive(false);
             MoveInToMap();
         }
+        else
+        {
+            NavAgent.enabled = false;
+        }
 
         EventManager.HQSpawned(this);
     }

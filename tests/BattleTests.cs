@@ -44,6 +44,22 @@ namespace Tests
                 Assert.Equal(5, Game.Tagged("Tower").Length);
                 Assert.Equal(120, GM.GoldCurrency);
                 Assert.Contains("button ArtilleryTowerButton (off)", game.Run("wait 0.1", "show"));
+                game.Run("click WallButton", "tap 15 30", "wait 0.5", "click RowButton", "drag 15 30 35 30", "click ConfirmButton", "wait 0.1");
+                Assert.Equal(9, Game.Tagged("Tower").Length);
+                Assert.Equal(40, GM.GoldCurrency);
+            }
+        }
+
+        // J10: another build button pressed while a row of walls is dragged drops the row.
+        [Fact]
+        public void AnotherBuildButtonDropsADraggedRow()
+        {
+            using (var game = Game.InMission())
+            {
+                game.Run("click WallButton", "tap 10 45", "wait 0.5", "click RowButton", "drag 10 45 25 45",
+                         "click GunTowerButton", "tap 25 20", "wait 0.5", "click ConfirmButton", "wait 0.1");
+                Assert.Single(Game.Tagged("Tower"));
+                Assert.Equal(200, GM.GoldCurrency);
             }
         }
 

@@ -102,6 +102,25 @@ namespace Tests
         }
     
 
+        // J14: an HQ sunk in the frame the last wave is cleared ends the mission once, as a defeat.
+        [Fact]
+        public void HqSunkAsTheLastWaveClearsEndsOnceAsDefeat()
+        {
+            using (var game = Game.InMission())
+            {
+                int before = Account.instance.InGameCurrency;
+                game.Run("click StartButton", "wait 1");
+                GM.Spawner.CurrentWave = GM.AmountOfWaves - 1;
+                GM.Spawner.fullWavesSpawned = GM.Spawner.AmountOfWaves;
+                GM.CurrentEnemies.Clear();
+                GM.TargetHQ.Health.Health = 0;
+                var run = game.Run("wait 4", "show");
+                Assert.Contains("text Defeat: DEFEAT", run);
+                Assert.DoesNotContain("VICTORY", run);
+                Assert.Equal(before, Account.instance.InGameCurrency);
+            }
+        }
+
         // J14: after three ends the rate prompt asks; Rate opens the store page and it never
         // asks again.
         [Fact]
