@@ -60,6 +60,8 @@ public class DocksUnit : MonoBehaviour
         Target = target.gameObject;
         targetHealth = target.Health;
         targetScript = target;
+        // A new target has not been stopped yet, even if the last one was.
+        targetStoped = false;
         agent.destination = Target.transform.position;
         isAttacking = true;
         AssingedTower.Units[indexNumber].CurrentEnemy = target;

@@ -68,9 +68,9 @@ public class EnemyBasis : MonoBehaviour
     }
 
     /// <summary>
-    /// Start runs only once per object, so pooled ships keep their first StartSpeed and avoidance
-    /// priority even when GetShip later changes CurrentSpeed or AvoidanceNumber; GetShip sends a
-    /// pooled ship to the map fast again.
+    /// Start runs only once per object; a pooled ship takes the CurrentSpeed and AvoidanceNumber
+    /// that GetShip gives it in MoveToMapFast and OnEnable, and GetShip sends it to the map fast
+    /// again.
     /// </summary>
     private void Start()
     {
@@ -88,12 +88,12 @@ public class EnemyBasis : MonoBehaviour
         {
             // Triples speed and sets acceleration to match, so the ship reaches that speed in
             // about one second. For example, a speed of 4 becomes 12 with an acceleration of 12.
-            agent.speed = StartSpeed * 3;
+            agent.speed = CurrentSpeed * 3;
             agent.acceleration = agent.speed;
         }
         else
         {
-            agent.speed = StartSpeed;
+            agent.speed = CurrentSpeed;
             agent.acceleration = shipAcceleration;
         }
     }
@@ -101,6 +101,7 @@ public class EnemyBasis : MonoBehaviour
     public void OnEnable()
     {
         EventManager.OnMapUpdated += OnMapUpdated;
+        agent.avoidancePriority = AvoidanceNumber;
     }
 
     public void OnDisable()
@@ -181,6 +182,7 @@ public class EnemyBasis : MonoBehaviour
             {
                 ObjectToAttack = TDGameManager.instance.WallToAttack(path.corners[path.corners.Length - 1]);
                 isAttackingTower = true;
+                canAttackTower = false;
                 PosTarget = ObjectToAttack.transform.position;
                 targetHealth = ObjectToAttack.Health;
                 yield break;

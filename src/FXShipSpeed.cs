@@ -18,13 +18,12 @@ public class FXShipSpeed : MonoBehaviour
     {
         if (ship != null && ps != null)
         {
-            // At exactly Treshold the first branch wins, so the wake keeps playing and never stops
-            // at that speed.
+            // At exactly Treshold the wake keeps playing and never stops.
             if (ship.CurrentSpeed >= Treshold && !ps.isPlaying)
             {
                 ps.Play();
             }
-            else if (ship.CurrentSpeed <= Treshold && ps.isPlaying)
+            else if (ship.CurrentSpeed < Treshold && ps.isPlaying)
             {
                 ps.Stop();
             }

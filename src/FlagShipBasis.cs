@@ -59,8 +59,9 @@ public class FlagShipBasis : MonoBehaviour
     public virtual void OnFlagshipDied()
     {
         // The ship sinks through ShipDeath, and a held target is released before this script
-        // switches itself off.
+        // switches itself off and stops its attack.
         GetComponent<ShipDeath>().StartSinking();
+        StopAllCoroutines();
 
         if (CurrentTarget != null)
         {
@@ -127,8 +128,8 @@ public class FlagShipBasis : MonoBehaviour
         }
         else if (EnemiesInRange.Count > 0)
         {
-            // The most recently added enemy is picked; a destroyed or sunk entry is dropped and
-            // waits for the next call.
+            // The most recently added enemy is picked; a destroyed or sunk entry is dropped and the
+            // next one is tried.
             if (EnemiesInRange[EnemiesInRange.Count - 1] != null && EnemiesInRange[EnemiesInRange.Count - 1].Health.Health > 0)
             {
                 CurrentTarget = EnemiesInRange[EnemiesInRange.Count - 1];
@@ -142,6 +143,7 @@ public class FlagShipBasis : MonoBehaviour
             else
             {
                 EnemiesInRange.RemoveAt(EnemiesInRange.Count - 1);
+                AttackTarget();
             }
         }
     }

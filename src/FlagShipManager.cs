@@ -188,7 +188,7 @@ public class FlagShipManager : MonoBehaviour
             }
 
             //Enable / Disable firepos sprite
-            if (canMovefireRange && !firePosSprite.enabled)
+            if (canMovefireRange && !firePosSprite.enabled && flagShipHealth.Health > 0)
             {
                 firePosSprite.enabled = true;
             }

@@ -26,7 +26,9 @@ public class FlagShipSubmarine : FlagShipBasis
 
         this.transform.DOLookAt(pos, 1.0f);
 
-        StopCoroutine(Attack());
+        // The attack stops while the ship dives and starts again when the position is reached.
+        StopAllCoroutines();
+        isAttacking = true;
     }
 
     public void MoveTowards()

@@ -104,7 +104,11 @@ public class Projectile : MonoBehaviour
             {
                 if (!artilleryFired && !isPartOfArtillery)
                 {
-                    if (Target == null)
+                    if (Target == null && pool == null)
+                    {
+                        Destroy(gameObject);
+                    }
+                    else if (Target == null)
                     {
                         pool.ResetProjectile(this);
                         resetToPool = true;
@@ -238,6 +242,10 @@ public class Projectile : MonoBehaviour
                 if (pool != null)
                 {
                     pool.ResetProjectile(this);
+                }
+                else
+                {
+                    Destroy(gameObject);
                 }
             }
             else if (Tag == "Enemy")

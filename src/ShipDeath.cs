@@ -257,6 +257,8 @@ public class ShipDeath : MonoBehaviour
             }
             currentSideBank = 0;
             shipYside = 0;
+            shipYfrontandBack = 0;
+            rotate = true;
             isSubmerged = false;
         }
     }

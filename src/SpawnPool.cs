@@ -423,14 +423,14 @@ public class SpawnPool : MonoBehaviour
     }
 
     /// <summary>
-    /// The reuse scan matches only Rocket projectiles whatever type is passed, while the fallback
-    /// creates a projectile of the given type.
+    /// Uses the first idle projectile of the given type, otherwise grows the pool by one of that
+    /// type.
     /// </summary>
     public void FireProjectileAsArtillery(Vector3 StartPos, Vector3 endpos, ProjectileType type, float Damage)
     {
         for (int i = 0; i < SpawnedProjectiles.Count; i++)
         {
-            if (!SpawnedProjectiles[i].IsActive && SpawnedProjectiles[i].Type == ProjectileType.Rocket)
+            if (!SpawnedProjectiles[i].IsActive && SpawnedProjectiles[i].Type == type)
             {
                 SpawnedProjectiles[i].Damage = Damage;
                 SpawnedProjectiles[i].transform.position = StartPos;

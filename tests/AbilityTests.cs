@@ -55,7 +55,8 @@ namespace Tests
             }
         }
 
-        // J18: the selected flagship spawns, moves to a tapped point and sinks an enemy it engages.
+        // J18: the selected flagship spawns, moves to a tapped point and sinks an enemy it engages;
+        // sunk itself, it fires no more.
         [Fact]
         public void SelectedFlagShipMovesWhereTappedAndSinksAShip()
         {
@@ -72,6 +73,11 @@ namespace Tests
                 Assert.True(Vector3.Distance(ship.transform.position, new Vector3(20, 0, 40)) < 2);
                 game.Run("click StartButton", "wait 15");
                 Assert.True(GM.EnemiesDefeated > 0);
+                for (int k = 0; k < 40 && ship.CurrentTarget == null; k++) game.Run("wait 0.5");
+                Assert.NotNull(ship.CurrentTarget);
+                ship.GetComponent<ObjectHealth>().DoDamage(1000);
+                game.Run("wait 4");
+                Assert.DoesNotContain(SpawnPool.instance.SpawnedProjectiles, p => p.IsActive && p.IsFiredByTower);
             }
         }
 
