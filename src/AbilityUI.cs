@@ -452,11 +452,15 @@ public class AbilityUI : MonoBehaviour
     {
         ShipAbilityNotification.SetActive(true);
 
-        // Places the notification over the HQ's screen position. It grows for 1 s, then shrinks
-        // for 1 s, and the ship ability button is scaled to zero.
+        // Places the notification over the HQ's screen position. It grows from zero for 1 s, then
+        // shrinks for 1 s, and the ship ability button is scaled to zero unless the menu is open.
         Vector3 pos = Camera.main.WorldToScreenPoint(TDGameManager.instance.TargetHQ.transform.position);
         ShipAbilityNotification.transform.position = new Vector3(pos.x, pos.y, 0);
-        ShipAbility.transform.localScale = Vector3.zero;
+        ShipAbilityNotification.transform.localScale = Vector3.zero;
+        if (!ButtonsActive)
+        {
+            ShipAbility.transform.localScale = Vector3.zero;
+        }
         notificationTween = ShipAbilityNotification.transform.DOScale(1.0f, 1.0f);
         notificationTween.OnComplete( AbilityNotification2);
     }

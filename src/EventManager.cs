@@ -174,7 +174,7 @@ public class EventManager : MonoBehaviour
 
     public static void NullClicked()
     {
-        OnNullClicked();
+        OnNullClicked?.Invoke();
     }
 
     public static void FlagShipClicked(GameObject obj)

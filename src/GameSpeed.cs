@@ -153,6 +153,9 @@ public class GameSpeed : MonoBehaviour
         if (BtnNum != 0) //because when you press a button as last speed it will read it as last button and comes back to the button
         {
             lastButton = BtnNum;
+            // A speed button also ends a pause, so the pause highlight goes.
+            PauseActive.enabled = false;
+            PauseUnActive.enabled = true;
         }
 
         //last speeds

@@ -64,7 +64,7 @@ public class HealthBar : MonoBehaviour
         {
             HealthSlider.gameObject.SetActive(true);
         }
-        else if (objHealth.Health <= 0 || objHealth.Health > objHealth.MaxHealth)
+        else if (objHealth.Health <= 0 || objHealth.Health >= objHealth.MaxHealth)
         {
             HealthSlider.gameObject.SetActive(false);
         }

@@ -44,6 +44,7 @@ public class InputManager : MonoBehaviour
     private int clickAmount;
     private InputAssignment lastInputAssignment;
     private GameObject ObjectHit;
+    private bool hqHeld;
     private PointerEventData pointerData;
     private bool orderGiven;
 
@@ -176,6 +177,7 @@ public class InputManager : MonoBehaviour
         {
             ClickDown = false;
             leftClickDown = false;
+            hqHeld = false;
         }
 
         if (!UseTouch && Input.GetMouseButtonDown(1))
@@ -353,7 +355,7 @@ public class InputManager : MonoBehaviour
                             LastSelectedObject = Gresults[i];
                             break;
                         }
-                        else if (i == Gresults.Count)
+                        else if (i == Gresults.Count - 1)
                         {
                             LastSelectedObject = Gresults[0];
                         }
@@ -390,9 +392,16 @@ public class InputManager : MonoBehaviour
             }
         }
 
-        // The physics hit always replaces the UI choice here, so a UI selection does not survive
-        // to the tag switch.
-        LastSelectedObject = ObjectHit;
+        // A UI hit stands for this tap in place of the physics hit, so no hit of an earlier tap is
+        // taken for it.
+        if (LastSelectedObject == null)
+        {
+            LastSelectedObject = ObjectHit;
+        }
+        else
+        {
+            ObjectHit = LastSelectedObject;
+        }
 
         // While an ability is pending, tapping empty space cancels it and sends a null HQ click.
         if (ObjectHit == null)
@@ -432,10 +441,15 @@ public class InputManager : MonoBehaviour
                     EventManager.FlagShipClicked(LastSelectedObject);
                     break;
                 case "HQ":
-                    // An HQ tap switches to ability mode and clears the selection.
+                    // An HQ tap switches to ability mode and clears the selection; a finger held on
+                    // the HQ clicks it once, until it is lifted.
                     if (CurrentInputAssignment == InputAssignment.None || CurrentInputAssignment == InputAssignment.Ability)
                     {
-                        EventManager.HQClicked(LastSelectedObject, false);
+                        if (!hqHeld)
+                        {
+                            EventManager.HQClicked(LastSelectedObject, false);
+                        }
+                        hqHeld = true;
                         LastSelectedObject = null;
                         CurrentInputAssignment = InputAssignment.Ability;
                     }

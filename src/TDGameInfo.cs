@@ -142,8 +142,8 @@ public class TDGameInfo : MonoBehaviour
 			if (gm.PlayerHQHealth != lastHealth)
 			{
 				// The max is captured once, only when it is still the default 100 and the manager
-				// reports more; a later drop back to 100 or below is not picked up.
-				if (maxHealth == 100f && gm.PlayerHQMaxHealth > 100f)
+				// reports another; a later change back to 100 is not picked up.
+				if (maxHealth == 100f && gm.PlayerHQMaxHealth != 100f)
 				{
 					maxHealth = Mathf.FloorToInt(gm.PlayerHQMaxHealth);
 				}
@@ -272,6 +272,9 @@ public class TDGameInfo : MonoBehaviour
 
 	private void ShowSpawnButton(bool showBtn)
 	{
+		// Remembers a button shown while an early wave is allowed, so it is hidden once it no
+		// longer is.
+		showSpawnButton = showBtn && spawner.CanSpawnNextWave;
 		if (showBtn)
 		{
 			NextWaveEarlyButton.DOAnchorPosX(spawnbuttonEndX, 1f, true);

@@ -141,8 +141,8 @@ public class Tile : MonoBehaviour
 				break;
 		}
 
-		// The computed colour is never applied to a renderer here; only ShowStatusOnTile is set.
 		newColor.a = 0.5f;
+		mRenderer.material.color = newColor;
 	}
 
 	public void ChangeMaterial(bool ReturnToOriginal = false, bool isHQ = false)

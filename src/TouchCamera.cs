@@ -97,6 +97,8 @@ public class TouchCamera : MonoBehaviour
                 }
                 break;
             case 2:
+                // The first finger's place is kept, so a pan after the pinch starts from it.
+                lastPanPosition = Input.GetTouch(0).position;
                 if (touchPinch)
                 {
                     // Zooming

@@ -345,9 +345,8 @@ public class TowerBuildTouch : MonoBehaviour
     /// </summary>
     public void UpdateUpgradePrice(bool isUpgrade)
     {
-        // Returns early when no tower is selected for upgrade, even for a build price, so the
-        // build label keeps its previous value.
-        if (TowerToBeUpgraded == null)
+        // Returns early when no tower is selected for an upgrade price.
+        if (isUpgrade && TowerToBeUpgraded == null)
             return;
 
         TowerBasis tempTower;

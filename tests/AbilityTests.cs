@@ -55,6 +55,23 @@ namespace Tests
             }
         }
 
+        // J17: a finger held on the HQ clicks it once; a new tap clicks it again.
+        [Fact]
+        public void AFingerHeldOnTheHqClicksItOnce()
+        {
+            using (var game = Game.InMission())
+            {
+                int clicks = 0;
+                DubbleDelEvent<GameObject, bool> count = (o, b) => clicks++;
+                EventManager.OnHQClicked += count;
+                game.Run("drag 20 0 20 1", "wait 0.5");
+                Assert.Equal(1, clicks);
+                game.Run("tap 20 0", "wait 0.5");
+                EventManager.OnHQClicked -= count;
+                Assert.Equal(2, clicks);
+            }
+        }
+
         // J18: the selected flagship spawns, moves to a tapped point and sinks an enemy it engages;
         // sunk itself, it fires no more.
         [Fact]

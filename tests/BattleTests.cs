@@ -86,7 +86,8 @@ namespace Tests
             }
         }
 
-        // J15: pause stops game time, 3x runs it three times as fast, resume restores the speed.
+        // J15: pause stops game time, 3x runs it three times as fast and takes the pause highlight
+        // off, resume restores the speed.
         [Fact]
         public void PauseStopsTimeAndSpeedsScaleIt()
         {
@@ -97,6 +98,7 @@ namespace Tests
                 game.Run("wait 1");
                 Assert.Equal(t, Time.time);
                 game.Run("click Speed3Button");
+                Assert.False(GameObject.Find("PauseButtonActive").GetComponent<UnityEngine.UI.Image>().enabled);
                 t = Time.time;
                 game.Run("wait 1");
                 Assert.Equal(3f, Time.time - t, 1);
