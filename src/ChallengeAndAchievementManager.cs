@@ -106,43 +106,40 @@ public class ChallengeAndAchievementManager : MonoBehaviour
                 case ChallengesTypes.KillChallenge:
 
                     Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.minAmountOfKills, Data.MaxAmountOfKills + 1);
-                    // Integer division comes first: MaxAmountOfKills 30 gives 100/30 = 3, and a
-                    // target of 30 gives 90 percent, not 100.
-                    percentage = (100 / Data.MaxAmountOfKills) * Container.Challenges[i].TargetAmount;
-                    // MaxRewardAmount 250 gives 250/100 = 2, times 90 = 180, then clamped to the
-                    // min and max reward.
-                    Container.Challenges[i].RewardAmount = Mathf.Clamp((Data.MaxRewardAmount / 100) * percentage, Data.MinRewardAmount, Data.MaxRewardAmount);
+                    // Multiplying before dividing keeps the share whole: MaxAmountOfKills 30 and a
+                    // target of 30 give 100 percent.
+                    percentage = 100 * Container.Challenges[i].TargetAmount / Data.MaxAmountOfKills;
+                    // MaxRewardAmount 250 at 90 percent gives 225, then clamped to the min and max
+                    // reward.
+                    Container.Challenges[i].RewardAmount = Mathf.Clamp(Data.MaxRewardAmount * percentage / 100, Data.MinRewardAmount, Data.MaxRewardAmount);
 
                     break;
                 case ChallengesTypes.MissionChallenge:
 
                     Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.minAmountOfHealth, Data.MaxAmountOfHealth + 1);
-                    percentage = (100 / Data.MaxAmountOfHealth) * Container.Challenges[i].TargetAmount;
-                    Container.Challenges[i].RewardAmount = Mathf.Clamp((Data.MaxRewardAmount / 100) * percentage, Data.MinRewardAmount, Data.MaxRewardAmount);
+                    percentage = 100 * Container.Challenges[i].TargetAmount / Data.MaxAmountOfHealth;
+                    Container.Challenges[i].RewardAmount = Mathf.Clamp(Data.MaxRewardAmount * percentage / 100, Data.MinRewardAmount, Data.MaxRewardAmount);
 
                     break;
                 case ChallengesTypes.PlayNumberOfMissionsChallenge:
 
                     Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.MinAmountOfMissions, Data.MaxAmountOfMissions + 1);
-                    // Percentage here is taken against MaxAmountOfHealth although the target comes
-                    // from the mission range.
-                    percentage = (100 / Data.MaxAmountOfHealth) * Container.Challenges[i].TargetAmount;
-                    Container.Challenges[i].RewardAmount = Mathf.Clamp((Data.MaxRewardAmount / 100) * percentage, Data.MinRewardAmount, Data.MaxRewardAmount);
+                    percentage = 100 * Container.Challenges[i].TargetAmount / Data.MaxAmountOfMissions;
+                    Container.Challenges[i].RewardAmount = Mathf.Clamp(Data.MaxRewardAmount * percentage / 100, Data.MinRewardAmount, Data.MaxRewardAmount);
 
                     break;
                 case ChallengesTypes.UpgradeChallangeMenu:
 
                     Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.MinAmountOfMenuUpgrades, Data.MaxAmountOfMenuUpgrades + 1);
-                    percentage = (100 / Data.MaxAmountOfMenuUpgrades) * Container.Challenges[i].TargetAmount;
-                    Container.Challenges[i].RewardAmount = Mathf.Clamp((Data.MaxRewardAmount / 100) * percentage, Data.MinRewardAmount, Data.MaxRewardAmount);
+                    percentage = 100 * Container.Challenges[i].TargetAmount / Data.MaxAmountOfMenuUpgrades;
+                    Container.Challenges[i].RewardAmount = Mathf.Clamp(Data.MaxRewardAmount * percentage / 100, Data.MinRewardAmount, Data.MaxRewardAmount);
 
                     break;
                 case ChallengesTypes.UpgradeChallengeInGame:
 
-                    // The upper bound and the percentage use the menu-upgrade maximum.
-                    Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.MinAmountOfInGameUpgrades, Data.MaxAmountOfMenuUpgrades + 1);
-                    percentage = (100 / Data.MaxAmountOfMenuUpgrades) * Container.Challenges[i].TargetAmount;
-                    Container.Challenges[i].RewardAmount = Mathf.Clamp((Data.MaxRewardAmount / 100) * percentage, Data.MinRewardAmount, Data.MaxRewardAmount);
+                    Container.Challenges[i].TargetAmount = UnityEngine.Random.Range(Data.MinAmountOfInGameUpgrades, Data.MaxAmountOfInGameUpgrades + 1);
+                    percentage = 100 * Container.Challenges[i].TargetAmount / Data.MaxAmountOfInGameUpgrades;
+                    Container.Challenges[i].RewardAmount = Mathf.Clamp(Data.MaxRewardAmount * percentage / 100, Data.MinRewardAmount, Data.MaxRewardAmount);
 
                     break;
                 default:

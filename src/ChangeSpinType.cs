@@ -258,6 +258,15 @@ public class ChangeSpinType : MonoBehaviour
 
     public void ResetWheelOnExit()
     {
+        // A flip still running is stopped, and the buttons it locked are given back.
+        if (FlipWheel)
+        {
+            FlipWheel = false;
+            front.Kill();
+            back.Kill();
+            ChangeWheelBtn.Interactable = true;
+            isSpinButtonInteracable = true;
+        }
         // Forcing IAP makes OnChangeSpinType land on Free, so the screen reopens on the daily
         // wheel without animation.
         CurrentMode = WheelMode.IAP;

@@ -225,7 +225,7 @@ public class EndScreen : MonoBehaviour
 
         ParentObject.SetActive(true);
         VictoryOrDefeat(false);
-        PlayBackgroundMusic(true);
+        PlayBackgroundMusic(false);
         RewardVideo.gameObject.SetActive(false);
         MainMenuButton.gameObject.SetActive(false);
         EndlessLeaderBoardBtn.SetActive(false);

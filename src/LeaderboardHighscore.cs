@@ -104,12 +104,14 @@ public class LeaderboardHighscore : MonoBehaviour
     private void PostScore()
     {
         string leaderboardID = GetLeaderboardID();
+        // The best of this wave and the one stored while signed out is the score.
+        int score = Mathf.Max(TDGameManager.instance.CurrentWave, ZPlayerPrefs.GetInt("EndlessWaves"));
 
-        // When not signed in, the wave is stored locally so FetchScore can post it later, after
-        // sign-in.
+        // When not signed in, the best wave is stored locally so FetchScore can post it later,
+        // after sign-in.
         if (!Social.localUser.authenticated)
         {
-            ZPlayerPrefs.SetInt("EndlessWaves", TDGameManager.instance.CurrentWave);
+            ZPlayerPrefs.SetInt("EndlessWaves", score);
         }
 
         if (string.IsNullOrEmpty(leaderboardID))
@@ -118,7 +120,7 @@ public class LeaderboardHighscore : MonoBehaviour
         }
 
         // ReportScore is still attempted even when the ID is empty or the user is signed out.
-        Social.ReportScore(TDGameManager.instance.CurrentWave, leaderboardID, (success) => {
+        Social.ReportScore(score, leaderboardID, (success) => {
 
             Debug.Log("Post score success: " + success);
         });

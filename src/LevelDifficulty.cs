@@ -90,7 +90,7 @@ public class LevelDifficulty : MonoBehaviour
     {
 		CurrentLevel = level;
 		GetDifficultyData();
-		GetReward();
+		RewardAmount = GetReward();
 	}
 
 	public void IsEndless(bool value)

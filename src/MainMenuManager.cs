@@ -17,10 +17,10 @@ public class MainMenuManager : MonoBehaviour
 
     public void LoadTestLevel()
     {
-        // The current scene is unloaded and both scenes are then loaded additively, so that
-        // gameplay and the shared essentials run together.
-        SceneManager.UnloadSceneAsync(SceneManager.GetActiveScene().name);
-        SceneManager.LoadSceneAsync("TestScene", LoadSceneMode.Additive);
+        // The test scene replaces the current one, which may be the only scene loaded and so can't
+        // be unloaded, and the essentials are added on top, so that gameplay and the shared
+        // essentials run together.
+        SceneManager.LoadSceneAsync("TestScene");
         SceneManager.LoadSceneAsync("TDEssentials", LoadSceneMode.Additive);
     }
 

@@ -63,8 +63,9 @@ public class UIMenuManager : MonoBehaviour
 
         for (int i = 0; i < MenuDataInspector.Count; i = i + 1)
         {
-            // Second pass refreshes the scene object for entries already in the dictionary.
-            if (MenuData[MenuDataInspector[i].Type.ToString()].MenuSceneObject != MenuDataInspector[i].MenuSceneObject)
+            // Second pass refreshes the scene object for entries already in the dictionary; those
+            // the first pass skipped are skipped here too.
+            if (MenuData.ContainsKey(MenuDataInspector[i].Type.ToString()) && MenuData[MenuDataInspector[i].Type.ToString()].MenuSceneObject != MenuDataInspector[i].MenuSceneObject)
             {
                 MenuData[MenuDataInspector[i].Type.ToString()].MenuSceneObject = MenuDataInspector[i].MenuSceneObject;
             }

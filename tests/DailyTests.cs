@@ -52,7 +52,8 @@ namespace Tests
             }
         }
 
-        // J22: a new UTC day makes and saves a new set with its date; the same day reads it back.
+        // J22: a new UTC day makes and saves a new set with its date, each reward its target's
+        // share of its own kind's maximum; the same day reads it back.
         [Fact]
         public void ChallengesAreNewEachDayAndKeptWithinIt()
         {
@@ -65,10 +66,20 @@ namespace Tests
                 Assert.Equal(saved, SerializeToString.XmlSerializeToString(UnityEngine.Object.FindObjectOfType<ChallengeAndAchievementManager>().Container));
                 ZPlayerPrefs.SetString("ChallengesLastDate", SerializeToString.XmlSerializeToString(DateTime.UtcNow.AddDays(-1)));
                 UnityEngine.Random.InitState(99);
+                var data = UnityEngine.Object.FindObjectOfType<ChallengeAndAchievementManager>().Data;
+                data.MaxAmountOfInGameUpgrades = 8;
                 game.Restart();
                 game.Run("click StartButton", "wait 3");
+                data.MaxAmountOfInGameUpgrades = 5;
                 Assert.NotEqual(saved, ZPlayerPrefs.GetString("ChallengesData"));
                 Assert.Equal(DateTime.UtcNow.Date, ZPlayerPrefs.GetString("ChallengesLastDate").XmlDeserializeFromString<DateTime>().Date);
+                int[] max = { data.MaxAmountOfKills, data.MaxAmountOfHealth, data.MaxAmountOfMissions, data.MaxAmountOfMenuUpgrades, 8 };
+                foreach (var c in UnityEngine.Object.FindObjectOfType<ChallengeAndAchievementManager>().Container.Challenges)
+                {
+                    Assert.InRange(c.TargetAmount, 1, max[(int)c.Type]);
+                    int reward = Mathf.Clamp(data.MaxRewardAmount * c.TargetAmount / max[(int)c.Type], data.MinRewardAmount, data.MaxRewardAmount);
+                    Assert.InRange(c.RewardAmount, reward - 2, reward);
+                }
             }
         }
 
@@ -105,7 +116,8 @@ namespace Tests
         }
 
         // J24: a free spin lands on the picked item, pays it, and the count falls and is kept;
-        // the premium wheel has no spins and stays shut, however often the wheels are switched.
+        // the premium wheel has no spins and stays shut, however often the wheels are switched;
+        // the screen left during a switch reopens on the free wheel.
         [Fact]
         public void SpinPaysItsItemAndLowersTheCount()
         {
@@ -123,6 +135,10 @@ namespace Tests
                 game.Run("click ChangeWheelButton", "wait 1");
                 Assert.Contains("button SpinButton (off)", game.Run("show"));
                 Assert.Contains("SpinButton is not interactable", game.Run("wait 1", "click ChangeWheelButton", "wait 2", "click ChangeWheelButton", "click SpinButton"));
+                game.Run("click SpinBackButton", "wait 1", "click DailySpinTab", "wait 2");
+                Assert.True(wheel.gameObject.activeInHierarchy);
+                Assert.False(UnityEngine.Object.FindObjectOfType<ChangeSpinType>().IAPWheel.activeSelf);
+                Assert.DoesNotContain("ChangeWheelButton is not interactable", game.Run("click ChangeWheelButton"));
             }
         }
 

@@ -67,7 +67,8 @@ namespace Tests
 
         // J20: the Arena runs endless waves on map 31 with 200 gold; a defence built from its own
         // gold reaches wave 5, where it pauses and pays the reward so far once; losing the HQ ends
-        // it, pays only what is left and posts the wave that the end screen shows.
+        // it and pays only what is left; a sign-in posts the best wave kept while signed out, here
+        // an earlier run's.
         [Fact]
         public void ArenaPausesAtWaveFiveAndPostsTheWaveReached()
         {
@@ -96,12 +97,14 @@ namespace Tests
                 Assert.Contains("Endless Finished Wave:", game.Output);
                 Assert.Equal(before + 220, Account.instance.InGameCurrency);
                 ((LocalUser)Social.localUser).SignOut();
-                game.Run("click LeaderboardButton", "wait 0.5");
-                int wave = ZPlayerPrefs.GetInt("EndlessWaves");
+                int wave = GM.CurrentWave;
                 Assert.Contains("Endless Finished Wave:" + wave, game.Output);
+                ZPlayerPrefs.SetInt("EndlessWaves", wave + 5);
+                game.Run("click LeaderboardButton", "wait 0.5");
+                Assert.Equal(wave + 5, ZPlayerPrefs.GetInt("EndlessWaves"));
                 game.Run("click SignInButton", "wait 0.5");
                 Assert.True(Social.localUser.authenticated);
-                Assert.Equal(wave, LocalPlatform.Boards["LEADERBOARD_ID_PLACEHOLDER"]["local"]);
+                Assert.Equal(wave + 5, LocalPlatform.Boards["LEADERBOARD_ID_PLACEHOLDER"]["local"]);
             }
         }
     }

@@ -31,6 +31,19 @@ namespace Tests
             }
         }
 
+        // J4: the Test level opens in place of the menu, with the essentials.
+        [Fact]
+        public void TestLevelReplacesTheMenu()
+        {
+            using (var game = MainMenu())
+            {
+                game.Run("click OptionsTab", "wait 1", "click TestLevelButton", "wait 5");
+                Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("MainMenu").isLoaded);
+                Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("TestScene").isLoaded);
+                Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("TDessentials").isLoaded);
+            }
+        }
+
         // J5: a charge costs its price and is there after the title screen reloads the save; short
         // of currency the IAP screen is asked for and nothing is bought.
         [Fact]

@@ -6,8 +6,8 @@ namespace MissionMap
     public class MissionMapTouchPanel : MonoBehaviour, IDragHandler, IPointerUpHandler, IPointerDownHandler
     {
         /// <summary>
-        /// Stays true until release leaves one touch, so a finger left after a pinch does not drag
-        /// the map.
+        /// Stays true until the last finger lifts, so a finger left after a pinch does not drag the
+        /// map.
         /// </summary>
         private bool pinching = false;
 
@@ -32,7 +32,7 @@ namespace MissionMap
 
         public virtual void OnPointerUp(PointerEventData eventData)
         {
-            if (Input.touchCount == 1) pinching = false;
+            if (Input.touchCount == 1 || (Input.touchCount == 2 && Input.GetTouch(0).phase == TouchPhase.Ended && Input.GetTouch(1).phase == TouchPhase.Ended)) pinching = false;
             EventManager.MapRelease(eventData.position);
         }
     }

@@ -78,6 +78,11 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             if (scene.data == null || !scene.data.loaded) throw new ArgumentException("Scene to unload is invalid");
+            if (Engine.scenes.Count(s => s.loaded) < 2)
+            {
+                Debug.LogError("Unloading the last loaded scene " + scene.name + " is not supported. Use SceneManager.LoadScene() to switch to another scene.");
+                return null;
+            }
             var op = new AsyncOperation { framesLeft = 1 };
             queue.Add((op, -1, LoadSceneMode.Additive, scene.data));
             return op;
