@@ -44,6 +44,7 @@ public class AdMobHandler : AAdsHandler
     private RewardBasedVideoAd _rewardBasedVideoAd;
     private InterstitialAd _interstitialAd;
     private BannerView _bannerAd;
+    private bool _isBannerShown;
 
     /// <summary>
     /// Set by OnAdRewarded and read in the rewarded OnAdClosed handler to choose between the
@@ -160,16 +161,19 @@ public class AdMobHandler : AAdsHandler
     {
         _bannerAd.SetPosition(ConvertBannerPositionToAdPosition(position));
         _bannerAd.Show();
+        _isBannerShown = true;
     }
 
     public override void HideBannerAd()
     {
         _bannerAd.Hide();
+        _isBannerShown = false;
     }
 
     public override void DestroyBannerAd()
     {
         _bannerAd.Destroy();
+        _isBannerShown = false;
     }
 
     protected override void Init()
@@ -308,7 +312,7 @@ public class AdMobHandler : AAdsHandler
         //fetch fail
         _interstitialAd.OnAdFailedToLoad += (sender, args) =>
         {
-            SafelyCall(OnInterstitialAdFetchFailed, args.ToString());
+            SafelyCall(OnInterstitialAdFetchFailed, args.Message);
         };
 
         //Load
@@ -350,8 +354,11 @@ public class AdMobHandler : AAdsHandler
         {
             SafelyCall(OnBannerAdLoaded, args.ToString());
 
-            // The banner is hidden as soon as it loads, so it appears only after ShowBannerAd.
-            _bannerAd.Hide();
+            // A loaded banner stays hidden unless the game has asked for it with ShowBannerAd.
+            if (!_isBannerShown)
+            {
+                _bannerAd.Hide();
+            }
 
         };
 

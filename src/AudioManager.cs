@@ -79,9 +79,9 @@ public class AudioManager : MonoBehaviour
     {
         if (SetAudioLevels)
         {
-            // The stored slider value comes from the slider itself rather than from sfxlvl, so
-            // SFXSlider must be assigned.
-            Account.instance.audioValues.SFXVolumeSlider = Mathf.Clamp(SFXSlider.value, 0, 1);
+            // The stored slider value comes from the slider itself when one is assigned, else from
+            // sfxlvl.
+            Account.instance.audioValues.SFXVolumeSlider = Mathf.Clamp(SFXSlider != null ? SFXSlider.value : sfxlvl, 0, 1);
             Account.instance.audioValues.SFXVolume = sfxlvl;
 
             // The quartic ease-out maps 0..1 onto -80..0 dB; 0.5 eases to 0.9375, which is about
@@ -102,7 +102,7 @@ public class AudioManager : MonoBehaviour
     {
         if (SetAudioLevels)
         {
-            Account.instance.audioValues.MusicVolumeSlider = Mathf.Clamp(MusicSlider.value, 0, 1);
+            Account.instance.audioValues.MusicVolumeSlider = Mathf.Clamp(MusicSlider != null ? MusicSlider.value : musiclvl, 0, 1);
             Account.instance.audioValues.MusicVolume = musiclvl;
 
             MasterMixer.SetFloat("musicVol", Mathf.Lerp(-80, 0, EaseOut(musiclvl, 0, 1, 1)));

@@ -31,13 +31,24 @@ public class ChiefMediationHandler : MonoBehaviour {
 
     void Awake()
     {
-        // Each Awake overwrites Instance, so the newest copy is the one VideoAdHandler talks to.
+        // One copy is kept across scene loads; a later copy destroys itself, so the shared
+        // rewarded object is subscribed to only once.
+        if (Instance != null && Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         Instance = this;
         DontDestroyOnLoad(this.gameObject);
     }
 
     public void Start()
     {
+        // A copy that destroyed itself in Awake sets nothing up.
+        if (Instance != this)
+        {
+            return;
+        }
         // Initialize the Google Mobile Ads SDK.
         string appId = Android_App_id;
 
@@ -124,11 +135,11 @@ public class ChiefMediationHandler : MonoBehaviour {
 
     public void DestroyBanner()
     {
-        // Destroy leaves bannerView non-null, so after this ShowBanner takes its Show branch
-        // rather than RequestBanner.
+        // The destroyed view is dropped, so a later ShowBanner requests a new one.
         if (this.bannerView != null)
         {
             this.bannerView.Destroy();
+            this.bannerView = null;
         }
     }
 

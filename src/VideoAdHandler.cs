@@ -108,7 +108,8 @@ public class VideoAdHandler : MonoBehaviour {
     {
         ChiefMediationHandler.Instance.interstitial.OnAdFailedToLoad -= OnInterstitialFailed;
         ChiefMediationHandler.Instance.interstitial.OnAdClosed -= OnInterstitialClosed;
-        interstitialCallBack();
+        if (interstitialCallBack != null)
+            interstitialCallBack();
         ChiefMediationHandler.Instance.RequestInterstitial();
 
         print("VideAdhandler: -OnInterstitialCompleted");

@@ -46,7 +46,8 @@ namespace Tests
         }
 
         // J8: a load shows the banner, and every third load the interstitial instead; once ads
-        // are switched off no load shows either. (The title screen's own ad is not the loading's.)
+        // are switched off no load shows either; the title screen's ads are set up once, however
+        // often it opens. (The title screen's own ad is not the loading's.)
         [Fact]
         public void LoadingShowsAnInterstitialEveryThirdLoadAndNoAdsOnceSwitchedOff()
         {
@@ -55,6 +56,7 @@ namespace Tests
                 var second = game.Run("click OptionsTab", "wait 1", "click StartMenuButton", "wait 4");
                 Assert.Contains("Ads: banner shown", second);
                 Assert.DoesNotContain("show Interstital ad", second);
+                Assert.True(second.Split("HandleRewardBasedVideoLoaded").Length <= 2);
                 Assert.Contains("show Interstital ad", game.Run("click StartButton", "wait 4"));
                 Account.instance.CanShowAd = false;
                 var off = game.Run("click OptionsTab", "wait 1", "click StartMenuButton", "wait 4");

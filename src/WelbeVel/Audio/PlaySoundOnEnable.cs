@@ -61,7 +61,7 @@ namespace WelbeVel.Audio
                 case PlayType.Random:
                     // Random.value can be exactly 1, so the product can equal Length. Min keeps
                     // the index in range.
-                    var randomId = Mathf.Min(Mathf.RoundToInt(UnityEngine.Random.value * AudioClips.Length), AudioClips.Length - 1);
+                    var randomId = Mathf.Min(Mathf.FloorToInt(UnityEngine.Random.value * AudioClips.Length), AudioClips.Length - 1);
                     clip = AudioClips[randomId];
                     break;
                 default:
@@ -73,12 +73,13 @@ namespace WelbeVel.Audio
             if(RandomPitch.Enable) _audioSource.pitch = UnityEngine.Random.Range(RandomPitch.Min, RandomPitch.Max);
             if(RandomVolume.Enable) _audioSource.volume = UnityEngine.Random.Range(RandomVolume.Min, RandomVolume.Max);
 
-            _audioSource.PlayOneShot(clip);
+            // PlayType Off picks no clip, so nothing plays and the object is deactivated at once.
+            if (clip != null) _audioSource.PlayOneShot(clip);
 
             if (DisableOnComplete)
             {
                 // Deactivates the object after the clip's length in seconds.
-                Invoke(nameof(OnComplete), clip.length);
+                Invoke(nameof(OnComplete), clip != null ? clip.length : 0);
             }
         }
 

@@ -164,9 +164,9 @@ namespace WelbeVel.Audio
         {
             var audioSource = GetAudioSources(SoundType.Music);
 
-            // If this clip is already assigned, returns without restarting it, even when stopped,
-            // and leaves the volume unchanged.
-            if (audioSource.clip == clip) return;
+            // If this clip is already playing, returns without restarting it and leaves the volume
+            // unchanged; a stopped one plays again.
+            if (audioSource.clip == clip && audioSource.isPlaying) return;
 
             audioSource.volume = volume;
             audioSource.clip = clip;

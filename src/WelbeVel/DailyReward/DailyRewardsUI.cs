@@ -262,7 +262,7 @@ namespace WelbeVel.DailyReward
 				Canvas.ForceUpdateCanvases();
 				var contentSize = ScrollRect.content.sizeDelta;
 				var scrollAmount = Mathf.Clamp01( item.anchoredPosition.x/ Mathf.Abs(contentSize.x));
-				ScrollRect.normalizedPosition = new Vector2(1,0);
+				ScrollRect.normalizedPosition = new Vector2(scrollAmount, 0);
 			});
 		}
 

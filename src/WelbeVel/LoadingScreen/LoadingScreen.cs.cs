@@ -286,9 +286,12 @@ namespace WelbeVel.LoadingScreen
       if (ChiefMediationHandler.Instance != null)
         ChiefMediationHandler.Instance.HideBanner();
 
-      // ad is used here without a null check, so this path needs an IShowAd component.
-      ad.ClearCloseCallBack();
-      ad.ClearFailCallBack();
+      // Without an IShowAd component there are no ad callbacks to clear.
+      if (ad != null)
+      {
+        ad.ClearCloseCallBack();
+        ad.ClearFailCallBack();
+      }
 
       if (OnSafetyCloseEvent != null)
         OnSafetyCloseEvent.Invoke();

@@ -21,6 +21,7 @@ namespace UnityEngine
         public AudioClip lastPlayed;
         public void Play() { if (clip == null) return; lastPlayed = clip; playingUntil = Time.unscaledTime + clip.length; }
         public void Stop() { playingUntil = -1f; }
+        public bool isPlaying { get { return playingUntil >= 0 && (loop || Time.unscaledTime < playingUntil); } }
         public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
         public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) lastPlayed = c; }
     }

@@ -94,6 +94,8 @@ namespace WelbeVel.Pool.Impl
 
             // Fillup pool with new items
             for (var i = 0; i < _capacity; i++) { Push(ReturnNewItem()); }
+
+            Instantiated();
         }
 
         public override IPoolableItem Pop()
@@ -121,6 +123,7 @@ namespace WelbeVel.Pool.Impl
 
                 // Items are disabled in the queue and enabled only when taken out.
                 item.Enable();
+                Popped(item);
             }
 
             // An empty pool that cannot grow returns a new bare item that is not counted, never
@@ -165,6 +168,7 @@ namespace WelbeVel.Pool.Impl
             item.ResetState();
             item.Disable();
             _queue.Enqueue(item);
+            Pushed(item);
         }
 
         /**
@@ -184,10 +188,13 @@ namespace WelbeVel.Pool.Impl
         }
 
         /// <summary>
-        /// Destroys only queued items. Popped ones stay alive.
+        /// Destroys only queued items. Popped ones stay alive. A pool never instantiated has
+        /// nothing to clean.
         /// </summary>
         protected override void Clean()
         {
+            if (_queue == null) { return; }
+
             // Delete all the pool items
             foreach (IPoolableItem item in _queue)
             {
@@ -196,6 +203,8 @@ namespace WelbeVel.Pool.Impl
 
             // Clean the queue itself
             _queue.Clear();
+
+            Cleaned();
         }
 
         protected override void OnDestroy()
