@@ -59,7 +59,6 @@ public class EnemyBasis : MonoBehaviour
     private Vector3 LastShipPos;
     private bool ShipMayBeStuck = false;
     private IEnumerator coroutine;
-    private float StartSpeed = 0;
 
     void Awake()
     {
@@ -78,7 +77,6 @@ public class EnemyBasis : MonoBehaviour
         agent.speed = CurrentSpeed;
         agent.avoidancePriority = AvoidanceNumber;
         shipAcceleration = agent.acceleration;
-        StartSpeed = agent.speed;
         MoveToMapFast(true);
     }
 

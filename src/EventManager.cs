@@ -105,9 +105,9 @@ public class EventManager : MonoBehaviour
     /// <summary>
     /// Each raise method invokes its event directly, so at least one handler must be subscribed
     /// first; with none the event is null and the call throws NullReferenceException. The exceptions
-    /// are TransferScreenReady, ShowIAPScreen, IAPCurrencyChanged, and GameWon and GameDefeat (the
-    /// test level has no end screen), raised while nothing may listen: they invoke only when a
-    /// handler is subscribed. Handlers run
+    /// are TransferScreenReady, ShowIAPScreen, IAPCurrencyChanged, NullClicked, and GameWon and
+    /// GameDefeat (the test level has no end screen), raised while nothing may listen: they invoke
+    /// only when a handler is subscribed. Handlers run
     /// synchronously in subscription order, and an exception in one skips the rest and propagates
     /// to the caller.
     /// </summary>
