@@ -170,7 +170,7 @@ public class ArtilleryTower : TowerBasis {
     {
         if (EnemiesInRange.Count > rocketindex + 1)
         {
-            int loopedIndex = (int)Mathf.Clamp(rocketindex - 1, 0, EnemiesInRange.Count - 1);
+            int loopedIndex = Mathf.Clamp(rocketindex - 1, 0, EnemiesInRange.Count - 1);
             return EnemiesInRange[loopedIndex].transform.position;
         }
         else
@@ -206,8 +206,7 @@ public class ArtilleryTower : TowerBasis {
         if (FireRange.transform.localPosition != Vector3.zero)
         {
             target = FireRange.transform.position;
-            Quaternion b = Quaternion.LookRotation(target - RotationPoint.position);
-            angle = b.eulerAngles.y;
+            angle = Quaternion.LookRotation(target - RotationPoint.position).eulerAngles.y;
         }
         else
         {

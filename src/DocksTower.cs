@@ -138,10 +138,10 @@ public class DocksTower : TowerBasis
             var data = Database.instance.GetAbilityData(Ability.SupportShips.ToString());
             Damage = data.Damage;
 
-            float r = data.RadiusOfEffect;
-            float h = data.Health;
-            float m = data.MovementSpeed;
-            float a = data.AttackSpeed;
+            float radius = data.RadiusOfEffect;
+            float health = data.Health;
+            float movementSpeed = data.MovementSpeed;
+            float attackSpeed = data.AttackSpeed;
 
             // At level L > 1 each stat is multiplied L times, e.g. level 2 with damage 10 and
             // multiplier 1.5 gives 10 * 1.5 * 1.5 = 22.5.
@@ -150,10 +150,10 @@ public class DocksTower : TowerBasis
                 for (int i = 0; i < data.Level; i++)
                 {
                     Damage *= data.DamageMultiplier;
-                    r *= data.RadiusMultiplier;
-                    h *= data.HealthMultiplier;
-                    m *= data.MovementSpeedMultiplier;
-                    a *= data.AttackSpeedMultiplier;
+                    radius *= data.RadiusMultiplier;
+                    health *= data.HealthMultiplier;
+                    movementSpeed *= data.MovementSpeedMultiplier;
+                    attackSpeed *= data.AttackSpeedMultiplier;
                 }
             }
 
@@ -170,8 +170,8 @@ public class DocksTower : TowerBasis
                 newUnitScript.MoveToIdlePos();
                 newUnitScript.indexNumber = i;
                 newUnitScript.Damage = Damage;
-                newUnitScript.AttackSpeed = a;
-                newUnitScript.GetComponent<ObjectHealth>().MaxHealth = h;
+                newUnitScript.AttackSpeed = attackSpeed;
+                newUnitScript.GetComponent<ObjectHealth>().MaxHealth = health;
             }
         }
         else
@@ -248,9 +248,9 @@ public class DocksTower : TowerBasis
         // tile.
         if (manager.Tiles.ContainsKey("X:" + Pos.x + " Y:" + (Pos.y + 1)))
         {
-            Tile A = manager.Tiles["X:" + Pos.x + " Y:" + (Pos.y + 1)];
+            Tile frontTile = manager.Tiles["X:" + Pos.x + " Y:" + (Pos.y + 1)];
 
-            if (A.CurrentTower == null)
+            if (frontTile.CurrentTower == null)
             {
                 return UnitSpawnSide.Front;
             }
@@ -258,9 +258,9 @@ public class DocksTower : TowerBasis
 
         if (manager.Tiles.ContainsKey("X:" + Pos.x + " Y:" + (Pos.y - 1)))
         {
-            Tile B = manager.Tiles["X:" + Pos.x + " Y:" + (Pos.y - 1)];
+            Tile backTile = manager.Tiles["X:" + Pos.x + " Y:" + (Pos.y - 1)];
 
-            if (B.CurrentTower == null)
+            if (backTile.CurrentTower == null)
             {
                 return UnitSpawnSide.Back;
             }
@@ -268,9 +268,9 @@ public class DocksTower : TowerBasis
 
         if (manager.Tiles.ContainsKey("X:" + (Pos.x - 1) + " Y:" + (Pos.y)))
         {
-            Tile C = manager.Tiles["X:" + (Pos.x - 1) + " Y:" + (Pos.y)];
+            Tile leftTile = manager.Tiles["X:" + (Pos.x - 1) + " Y:" + (Pos.y)];
 
-            if (C.CurrentTower == null)
+            if (leftTile.CurrentTower == null)
             {
                 return UnitSpawnSide.Left;
             }
@@ -278,9 +278,9 @@ public class DocksTower : TowerBasis
 
         if (manager.Tiles.ContainsKey("X:" + (Pos.x + 1) + " Y:" + (Pos.y)))
         {
-            Tile D = manager.Tiles["X:" + (Pos.x + 1) + " Y:" + (Pos.y)];
+            Tile rightTile = manager.Tiles["X:" + (Pos.x + 1) + " Y:" + (Pos.y)];
 
-            if (D.CurrentTower == null)
+            if (rightTile.CurrentTower == null)
             {
                 return UnitSpawnSide.Right;
             }
@@ -325,13 +325,13 @@ public class DocksTower : TowerBasis
         }
 
         // Enemies already chased by some unit, including possibly this one's own current target.
-        List<EnemyBasis> Temp = new List<EnemyBasis>();
+        List<EnemyBasis> chasedEnemies = new List<EnemyBasis>();
 
         for (int i = 0; i < Units.Count; i++)
         {
             if (Units[i].CurrentEnemy != null)
             {
-                Temp.Add(Units[i].CurrentEnemy);
+                chasedEnemies.Add(Units[i].CurrentEnemy);
             }
         }
 
@@ -341,7 +341,7 @@ public class DocksTower : TowerBasis
         {
             for (int i = 0; i < EnemiesInRange.Count; i++)
             {
-                if (!Temp.Contains(EnemiesInRange[i]))
+                if (!chasedEnemies.Contains(EnemiesInRange[i]))
                 {
                     unit.GetTarget(EnemiesInRange[i]);
                     return;
@@ -354,7 +354,7 @@ public class DocksTower : TowerBasis
         {
             for (int i = 0; i < EnemiesInRange.Count; i++)
             {
-                if (!Temp.Contains(EnemiesInRange[i]))
+                if (!chasedEnemies.Contains(EnemiesInRange[i]))
                 {
                     unit.GetTarget(EnemiesInRange[i]);
                     return;

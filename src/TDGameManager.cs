@@ -395,8 +395,8 @@ public class TDGameManager : MonoBehaviour {
     
     void OnUpgradeTower(TowerBasis value)
     {
-		float Speed = 0;
-		float Damage = 0;
+		float damageMultiplier = 0;
+		float healthMultiplier = 0;
 		if (towerBuild == null)
 		{
 			towerBuild = FindObjectOfType<TowerBuildMenu>();
@@ -411,8 +411,8 @@ public class TDGameManager : MonoBehaviour {
 		{
 			GoldCurrency -= currencyToSpend;
 		}
-		towerBuild.GetTowerUpgradeStats(value.Type, ref Speed, ref Damage);
-		value.UpgradeTower(Speed,Damage);
+		towerBuild.GetTowerUpgradeStats(value.Type, ref damageMultiplier, ref healthMultiplier);
+		value.UpgradeTower(damageMultiplier, healthMultiplier);
     }
     
 	void OnSellTower(TowerBasis value)
@@ -422,8 +422,7 @@ public class TDGameManager : MonoBehaviour {
 			towerBuild = FindObjectOfType<TowerBuildMenu>();
 		}
 		// Selling refunds half the level-1 price, e.g. a price of 150 gives 75 (integer division).
-		int num = towerBuild.GetTowerPrice(1, value.Type) / 2;
-		GoldCurrency += num;
+		GoldCurrency += towerBuild.GetTowerPrice(1, value.Type) / 2;
 		// Fields are set directly here, and OnDeleteTower then calls ResetTile on the same tile.
 		value.CurrentTile.Status = TileStatus.Free;
 		value.CurrentTile.Type = TileType.Water;

@@ -113,13 +113,13 @@ public class TDSpawnerEndless : TDSpawner
             weightIncrease += ExponentialWeightIncrease;
             // Adds StatsIncreasePerLevel percent of base stats per wave, e.g. 5 adds 0.05. With 0
             // the division is 100/0, which gives infinity, so nothing is added.
-            statsModifier += ((1) * 1) / (100 / StatsIncreasePerLevel);
+            statsModifier += 1 / (100 / StatsIncreasePerLevel);
             CanSpawnNextWave = false;
             CurrentWave++;
 
             CalulateWave();
             WaveTimeCor = StartCoroutine(CountdownToNextWave(CurrentEndlessWave.WaveTime));
-            base.StartCoroutine(SpawnEndlessEnemies(CurrentEndlessWave));
+            StartCoroutine(SpawnEndlessEnemies(CurrentEndlessWave));
         }
     }
 
@@ -189,9 +189,8 @@ public class TDSpawnerEndless : TDSpawner
         }
         else if (Restamount >= 12)
         {
-            // The name is inverted: this is true when the count divides evenly by 3. Example: 15
-            // gives 5, 5, 5.
-            if (NumberHasDecimals(Restamount / 3))
+            // True when the count divides evenly by 3. Example: 15 gives 5, 5, 5.
+            if (IsWholeNumber(Restamount / 3))
             {
                 for (int i = 0; i < 3; i++)
                 {
@@ -202,7 +201,7 @@ public class TDSpawnerEndless : TDSpawner
             {
                 // Example: 16 needs Offset 1, giving 5, 5, 6; 17 needs Offset 2, giving 5, 5, 7.
                 int Offset = 1;
-                while (NumberHasDecimals((Restamount - Offset) / 3) == false)
+                while (IsWholeNumber((Restamount - Offset) / 3) == false)
                 {
                     Offset++;
                 }
@@ -224,7 +223,7 @@ public class TDSpawnerEndless : TDSpawner
     /// <summary>
     /// Returns true when the value is a whole number.
     /// </summary>
-    private bool NumberHasDecimals(float myFloat)
+    private bool IsWholeNumber(float myFloat)
     {
         return Mathf.Approximately(myFloat, Mathf.RoundToInt(myFloat));
     }

@@ -64,7 +64,7 @@ public class TowerBasis : MonoBehaviour
     public MeshRenderer mRenderer;
 
     [HideInInspector]
-    public List<Tile> towerSize = new List<Tile>();
+    public List<Tile> towerTiles = new List<Tile>();
 
     [HideInInspector]
     public bool canBuild;
@@ -165,7 +165,7 @@ public class TowerBasis : MonoBehaviour
             // missing one ends the check with CurrentTile set to null.
             if (TowerTileSize > 1)
             {
-                towerSize.Clear();
+                towerTiles.Clear();
 
                 // Offset of the start tile from Pos. For size 3 the center is 1, giving Pos-1 to
                 // Pos+1; for size 4 it is 2, giving Pos-2 to Pos+1, one more tile behind Pos than
@@ -198,7 +198,7 @@ public class TowerBasis : MonoBehaviour
                         Tile tileHolder = TDGameManager.instance.Tiles[Currenttile];
                         if (tileHolder.Status == TileStatus.Free)
                         {
-                            towerSize.Add(tileHolder);
+                            towerTiles.Add(tileHolder);
                         }
                         else
                         {
@@ -294,22 +294,22 @@ public class TowerBasis : MonoBehaviour
                     Tile tileHolder = TDGameManager.instance.Tiles[Currenttile];
                     // Tiles here are added whatever their status; the loop below only changes the
                     // Free ones.
-                    towerSize.Add(tileHolder);
+                    towerTiles.Add(tileHolder);
                 }
             }
         }
 
-        if (towerSize.Count > 0)
+        if (towerTiles.Count > 0)
         {
-            for (int i = 0; i < towerSize.Count; i++)
+            for (int i = 0; i < towerTiles.Count; i++)
             {
-                if (towerSize[i].Status == TileStatus.Free)
+                if (towerTiles[i].Status == TileStatus.Free)
                 {
-                    towerSize[i].ChangeTileStatus(TileStatus.Used);
+                    towerTiles[i].ChangeTileStatus(TileStatus.Used);
                 }
                 else if (Type == TowerType.PlayerHQ)
                 {
-                    towerSize[i].ChangeMaterial(false, true);
+                    towerTiles[i].ChangeMaterial(false, true);
                 }
             }
             BuildMode = false;

@@ -216,7 +216,7 @@ public class TowerBuildMenu : MonoBehaviour
                 BuildButtons[BuildButtons.Count - 1].GetComponentInChildren<UnityEngine.UI.Text>().text = "Replace HQ";
             }
             CurrentTypeToBuild = type;
-            OnPlaceTower((TowerType)value);
+            OnPlaceTower(type);
         }
 
         if (!InputManager.UseTouch)
@@ -336,7 +336,7 @@ public class TowerBuildMenu : MonoBehaviour
 
         // The spawn height is only temporary. PlaceTowerPosition moves the tower to the map height
         // on y, with trueY on z, from the next Update on.
-        TowerToBePlaced = Instantiate(TowerPrefabs[prefabIndex].Prefab, new Vector3(trueX, trueY, 0), Quaternion.identity) as GameObject;
+        TowerToBePlaced = Instantiate(TowerPrefabs[prefabIndex].Prefab, new Vector3(trueX, trueY, 0), Quaternion.identity);
         TowerToBePlaced.GetComponent<Collider>().enabled = false;
         TowerToBePlaced.tag = "BuildMode";
         TowerToBePlacedScript = TowerToBePlaced.GetComponent<TowerBasis>();
@@ -382,9 +382,9 @@ public class TowerBuildMenu : MonoBehaviour
         TowerToBePlaced.tag = "BuildMode";
         TowerToBePlacedScript = TowerToBePlaced.GetComponent<TowerBasis>();
         // Frees the tiles under the HQ so it can be moved back onto or across them.
-        for (int i = 0; i < TowerToBePlacedScript.towerSize.Count; i++)
+        for (int i = 0; i < TowerToBePlacedScript.towerTiles.Count; i++)
         {
-            TowerToBePlacedScript.towerSize[i].ChangeTileStatus(TileStatus.Free);
+            TowerToBePlacedScript.towerTiles[i].ChangeTileStatus(TileStatus.Free);
         }
 
         TowerToBePlacedScript.BuildMode = true;
@@ -427,7 +427,7 @@ public class TowerBuildMenu : MonoBehaviour
         if (PlaceTowerCanMove)
         {
             TowerToBePlaced.transform.position = new Vector3(trueX, towerYPos, trueY);
-            TowerToBePlacedScript.Pos = new Vector2((float)trueX / mapScaleSize, (float)trueY / mapScaleSize);
+            TowerToBePlacedScript.Pos = new Vector2(trueX / mapScaleSize, trueY / mapScaleSize);
         }
 
 
@@ -505,37 +505,35 @@ public class TowerBuildMenu : MonoBehaviour
             }
             else
             {
-                // The names are swapped compared with their use: ydirection is the middle x column
-                // and xdirection is the middle y row.
-                int ydirection = Mathf.RoundToInt((mapsize.x - 1) / 2);
-                int xdirection = Mathf.RoundToInt((mapsize.y - 1) / 2);
+                int middleColumn = Mathf.RoundToInt((mapsize.x - 1) / 2);
+                int middleRow = Mathf.RoundToInt((mapsize.y - 1) / 2);
 
-                for (int i = xdirection; i>0; i--)
+                for (int i = middleRow; i>0; i--)
                 {
-                    for (int j = 0; j < ydirection; j++)
+                    for (int j = 0; j < middleColumn; j++)
                     {
-                        if ((ydirection + j) <= mapsize.x-1)
+                        if ((middleColumn + j) <= mapsize.x-1)
                         {
-                            key = "X:" + (ydirection + j) + " Y:" + i;
+                            key = "X:" + (middleColumn + j) + " Y:" + i;
                             if (TDGameManager.instance.Tiles.ContainsKey(key))
                             {
                                 tile = TDGameManager.instance.Tiles[key];
                                 if (tile.Status == TileStatus.Free)
                                 {
-                                    LastBuildPos = new Vector2(ydirection + j, i);
+                                    LastBuildPos = new Vector2(middleColumn + j, i);
                                     return new Vector3(LastBuildPos.x, LastBuildPos.y, InputManager.lastInputPostion.z);
                                 }
                             }
 
-                            if ((ydirection - j) >= 0)
+                            if ((middleColumn - j) >= 0)
                             {
-                                key = "X:" + (ydirection - j) + " Y:" + i;
+                                key = "X:" + (middleColumn - j) + " Y:" + i;
                                 if (TDGameManager.instance.Tiles.ContainsKey(key))
                                 {
                                     tile = TDGameManager.instance.Tiles[key];
                                     if (tile.Status == TileStatus.Free)
                                     {
-                                        LastBuildPos = new Vector2(ydirection - j, i);
+                                        LastBuildPos = new Vector2(middleColumn - j, i);
                                         return new Vector3(LastBuildPos.x, LastBuildPos.y, InputManager.lastInputPostion.z);
                                     }
                                 }
@@ -761,7 +759,7 @@ public class TowerBuildMenu : MonoBehaviour
                 {
                     // New row walls start at x = 0 and z = 0 on the map height. The loop below
                     // moves them onto their row positions in the same call.
-                    GameObject tower = Instantiate(GetTower(spawnType), new Vector3(0, TDGameManager.instance.MapParent.position.y, 0), Quaternion.identity) as GameObject;
+                    GameObject tower = Instantiate(GetTower(spawnType), new Vector3(0, TDGameManager.instance.MapParent.position.y, 0), Quaternion.identity);
                     tower.GetComponent<Collider>().enabled = false;
                     TowerBasis script = tower.GetComponent<TowerBasis>();
                     script.BuildMode = true;
