@@ -1,4 +1,5 @@
 using DG.Tweening;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -25,20 +26,20 @@ public class AbilityArtillery : AbilityBasis
 		base.InitalizeData();
 	}
 
-	public override void FireAbility(GameObject prefab, Vector3 startPos, Vector3 endPos, System.Collections.Generic.List<GameObject> enemies)
+	public override void FireAbility(GameObject prefab, Vector3 startPos, Vector3 endPos, List<GameObject> enemies)
 	{
-		Vector3 normalized = (startPos - endPos).normalized;
+		Vector3 direction = (startPos - endPos).normalized;
 		// Ten shells per use, each with its own random offset inside Radius.
 		for (int i = 0; i < 10; i++)
 		{
-			GameObject gameObject = Object.Instantiate(prefab, startPos, Quaternion.identity);
-			Projectile component = gameObject.GetComponent<Projectile>();
+			GameObject shell = Instantiate(prefab, startPos, Quaternion.identity);
+			Projectile projectile = shell.GetComponent<Projectile>();
 			Vector2 insideUnitCircle = Random.insideUnitCircle;
-			Vector3 targetPos = new Vector3(endPos.x + normalized.x * 10f + insideUnitCircle.x * Radius, -10f, endPos.z + normalized.z * 10f + insideUnitCircle.y * Radius);
-			component.IsAbility = true;
-			component.Damage = Damage;
-			component.Speed = 400f;
-			component.Fire(targetPos, startPos);
+			Vector3 targetPos = new Vector3(endPos.x + direction.x * 10f + insideUnitCircle.x * Radius, -10f, endPos.z + direction.z * 10f + insideUnitCircle.y * Radius);
+			projectile.IsAbility = true;
+			projectile.Damage = Damage;
+			projectile.Speed = 400f;
+			projectile.Fire(targetPos, startPos);
 		}
 	}
 }

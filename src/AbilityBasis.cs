@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -34,7 +35,7 @@ public class AbilityBasis : MonoBehaviour
 		}
 	}
 
-	public virtual void OnAbilityUsed(Ability value, Vector3 startPos, Vector3 endPos, System.Collections.Generic.List<GameObject> enemies)
+	public virtual void OnAbilityUsed(Ability value, Vector3 startPos, Vector3 endPos, List<GameObject> enemies)
 	{
 		// Data loads on the first ability event of any type, so every enabled ability initializes
 		// at once.
@@ -49,7 +50,7 @@ public class AbilityBasis : MonoBehaviour
 		}
 	}
 
-	public virtual void FireAbility(GameObject prefab, Vector3 startPos, Vector3 endPos, System.Collections.Generic.List<GameObject> enemies)
+	public virtual void FireAbility(GameObject prefab, Vector3 startPos, Vector3 endPos, List<GameObject> enemies)
 	{
 	}
 

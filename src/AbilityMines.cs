@@ -1,4 +1,5 @@
 using DG.Tweening;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class AbilityMines : AbilityBasis
@@ -20,46 +21,46 @@ public class AbilityMines : AbilityBasis
 		base.InitalizeData();
 	}
 
-	public override void FireAbility(GameObject prefab, Vector3 startPos, Vector3 endPos, System.Collections.Generic.List<GameObject> enemies)
+	public override void FireAbility(GameObject prefab, Vector3 startPos, Vector3 endPos, List<GameObject> enemies)
 	{
-		Vector3 normalized = (startPos - endPos).normalized;
-		System.Collections.Generic.List<Vector3> list = new System.Collections.Generic.List<Vector3>();
+		Vector3 direction = (startPos - endPos).normalized;
+		List<Vector3> minePositions = new List<Vector3>();
 		for (int i = 0; i < 5; i++)
 		{
-			GameObject gameObject = Object.Instantiate(prefab, new Vector3(startPos.x, -10f, startPos.z), Quaternion.identity);
-			Mine component = gameObject.GetComponent<Mine>();
-			component.YPos = 1;
+			GameObject mine = Instantiate(prefab, new Vector3(startPos.x, -10f, startPos.z), Quaternion.identity);
+			Mine mineScript = mine.GetComponent<Mine>();
+			mineScript.YPos = 1;
 			Vector2 insideUnitCircle = Random.insideUnitCircle;
 			// Mines scatter over three times Radius, around the same offset point artillery uses.
-			Vector3 vector = new Vector3(endPos.x + normalized.x * 10f + insideUnitCircle.x * (Radius * 3f), 1f, endPos.z + normalized.z * 10f + insideUnitCircle.y * (Radius * 3f));
+			Vector3 minePos = new Vector3(endPos.x + direction.x * 10f + insideUnitCircle.x * (Radius * 3f), 1f, endPos.z + direction.z * 10f + insideUnitCircle.y * (Radius * 3f));
 			// From the second mine on, resample until the point lies more than 8 units from every
 			// mine placed so far.
-			if (list.Count > 0)
+			if (minePositions.Count > 0)
 			{
-				bool flag = false;
-				while (!flag)
+				bool farEnough = false;
+				while (!farEnough)
 				{
 					insideUnitCircle = Random.insideUnitCircle;
-					vector = new Vector3(endPos.x + normalized.x * 10f + insideUnitCircle.x * (Radius * 3f), 1f, endPos.z + normalized.z * 10f + insideUnitCircle.y * (Radius * 3f));
-					for (int j = 0; j < list.Count; j++)
+					minePos = new Vector3(endPos.x + direction.x * 10f + insideUnitCircle.x * (Radius * 3f), 1f, endPos.z + direction.z * 10f + insideUnitCircle.y * (Radius * 3f));
+					for (int j = 0; j < minePositions.Count; j++)
 					{
-						if (Vector3.Distance(list[j], vector) > 8f)
+						if (Vector3.Distance(minePositions[j], minePos) > 8f)
 						{
-							flag = true;
+							farEnough = true;
 						}
 						else
 						{
-							flag = false;
+							farEnough = false;
 							break;
 						}
 					}
 				}
 			}
-			list.Add(vector);
+			minePositions.Add(minePos);
 			// Placed at depth -10 while YPos is 1.
-			gameObject.transform.position = new Vector3(vector.x, -10f, vector.z);
+			mine.transform.position = new Vector3(minePos.x, -10f, minePos.z);
 			// Each of the five mines carries a fifth of Damage.
-			component.Damage = Damage / 5f;
+			mineScript.Damage = Damage / 5f;
 		}
 		// Enemies passed in take full Damage at once, and each root needs an ObjectHealth.
 		for (int k = 0; k < enemies.Count; k++)

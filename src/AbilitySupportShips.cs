@@ -63,7 +63,7 @@ public class AbilitySupportShips : AbilityBasis
 	/// <summary>
 	/// Skips the base lazy data load, so Damage and Radius keep their component values.
 	/// </summary>
-	public override void OnAbilityUsed(Ability value, Vector3 startPos, Vector3 endPos, System.Collections.Generic.List<GameObject> enemies)
+	public override void OnAbilityUsed(Ability value, Vector3 startPos, Vector3 endPos, List<GameObject> enemies)
 	{
 		if (value == Type)
 		{
@@ -72,16 +72,16 @@ public class AbilitySupportShips : AbilityBasis
 		}
 	}
 
-	public override void FireAbility(GameObject prefab, Vector3 startPos, Vector3 endPos, System.Collections.Generic.List<GameObject> enemies)
+	public override void FireAbility(GameObject prefab, Vector3 startPos, Vector3 endPos, List<GameObject> enemies)
 	{
 		// Locks the ability until UnitsAreDead reopens it.
-		EventManager.SupportsShipsAvalibe(value: false);
+		EventManager.SupportsShipsAvalibe(false);
 		RangeSupportships.transform.position = endPos;
 		SpawnPos = endPos;
-		tower = Object.Instantiate(DocksTower, SpawnPos, Quaternion.identity);
-		DocksTower component = tower.GetComponent<DocksTower>();
-		component.IsAbility = true;
-		component.AbilityScript = this;
+		tower = Instantiate(DocksTower, SpawnPos, Quaternion.identity);
+		DocksTower docksTower = tower.GetComponent<DocksTower>();
+		docksTower.IsAbility = true;
+		docksTower.AbilityScript = this;
 	}
 
 	/// <summary>
@@ -89,7 +89,7 @@ public class AbilitySupportShips : AbilityBasis
 	/// </summary>
 	public void UnitsAreDead()
 	{
-		EventManager.SupportsShipsAvalibe(value: true);
-		Object.Destroy(tower);
+		EventManager.SupportsShipsAvalibe(true);
+		Destroy(tower);
 	}
 }

@@ -16,8 +16,8 @@ public class FlagShipAirship : FlagShipBasis
     {
         // Travel time is distance divided by speed, so 20 units at speed 5 takes 4 seconds, always
         // at height YHeight.
-        base.transform.DOMove(new Vector3(pos.x, YHeight, pos.z), Vector3.Distance(transform.position, pos) / MovementSpeed);
-        base.transform.DOLookAt(new Vector3(pos.x,YHeight,pos.z), 1);
+        transform.DOMove(new Vector3(pos.x, YHeight, pos.z), Vector3.Distance(transform.position, pos) / MovementSpeed);
+        transform.DOLookAt(new Vector3(pos.x,YHeight,pos.z), 1);
     }
 
     public override void OnFlagshipDied()

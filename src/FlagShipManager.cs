@@ -167,7 +167,7 @@ public class FlagShipManager : MonoBehaviour
                         {
                             // With a mouse, a single click confirms the move to the marker's
                             // current position.
-                            FlagShipScript.MoveToPostion(new Vector3(MovePos.transform.position.x, MovePos.transform.position.y, MovePos.transform.position.z));
+                            FlagShipScript.MoveToPostion(MovePos.transform.position);
                             canMovefireRange = false;
                         }
 

@@ -216,7 +216,7 @@ public class Projectile : MonoBehaviour
             // object itself, the rest on their root.
             string Tag = collision.transform.tag;
 
-            if (Tag == "Tower" || Tag == "HQ" || Tag == "Tower" || Tag == "Wall" || Tag == "Unit")
+            if (Tag == "Tower" || Tag == "HQ" || Tag == "Wall" || Tag == "Unit")
             {
                 if (Tag == "Unit")
                 {

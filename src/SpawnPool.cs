@@ -70,31 +70,31 @@ public class SpawnPool : MonoBehaviour
     /// </summary>
     private void AddProjectiles(ProjectileType type, int amount)
     {
-        GameObject Object = BulletPrefab;
+        GameObject projectileObject = BulletPrefab;
         for (int i = 0; i < amount; i++)
         {
             switch (type)
             {
                 case ProjectileType.Bullets:
-                    Object = Instantiate(BulletPrefab, transform.position, Quaternion.identity, transform);
-                    Object.name = "Bullet";
+                    projectileObject = Instantiate(BulletPrefab, transform.position, Quaternion.identity, transform);
+                    projectileObject.name = "Bullet";
                     break;
                 case ProjectileType.Rocket:
-                    Object = Instantiate(RocketPrefab, transform.position, Quaternion.identity, transform);
-                    Object.name = "Rocket";
+                    projectileObject = Instantiate(RocketPrefab, transform.position, Quaternion.identity, transform);
+                    projectileObject.name = "Rocket";
                     break;
                 // Artillery reuses the rocket prefab and name, but keeps its Artillery type, so it
                 // only matches requests for that type.
                 case ProjectileType.Artillery:
-                    Object = Instantiate(RocketPrefab, transform.position, Quaternion.identity, transform);
-                    Object.name = "Rocket";
+                    projectileObject = Instantiate(RocketPrefab, transform.position, Quaternion.identity, transform);
+                    projectileObject.name = "Rocket";
                     break;
             }
-            Projectile projectile = Object.GetComponent<Projectile>();
+            Projectile projectile = projectileObject.GetComponent<Projectile>();
             SpawnedProjectiles.Add(projectile);
             projectile.pool = this;
             projectile.Type = type;
-            Object.SetActive(false);
+            projectileObject.SetActive(false);
             LastSpawnedProjectile = projectile;
         }
     }
@@ -153,11 +153,11 @@ public class SpawnPool : MonoBehaviour
 
     private void AddFX(ProjectileType type, GameObject prefab)
     {
-        GameObject Object = Instantiate(prefab, transform.position, Quaternion.identity, transform);
-        FXObject fx = Object.GetComponent<FXObject>();
+        GameObject fxObject = Instantiate(prefab, transform.position, Quaternion.identity, transform);
+        FXObject fx = fxObject.GetComponent<FXObject>();
         SpawnedFX.Add(fx);
         fx.Type = type;
-        Object.SetActive(false);
+        fxObject.SetActive(false);
         LastSpawnedFX = fx;
     }
 
