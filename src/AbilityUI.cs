@@ -54,7 +54,7 @@ public class AbilityUI : MonoBehaviour
     private Vector2 mapsize;
     private float mapScaleSize;
     private bool ButtonsActive = false;
-    private Vector3 fireRangeStartPos = new Vector3(0, 0, 0);
+    private Vector3 fireRangeStartPos = Vector3.zero;
 
     private Tween lastTween;
     private Tween notificationTween;
@@ -346,8 +346,8 @@ public class AbilityUI : MonoBehaviour
                     ObjectHealth targetHQRepair = TDGameManager.instance.TargetHQ.Health;
                     // Restores a fifth of max health, capped at max. With 1000 max and 900
                     // current, health becomes 1000.
-                    float value = targetHQRepair.MaxHealth / 5;
-                    targetHQRepair.Health = Mathf.Clamp(targetHQRepair.Health += value, 0, targetHQRepair.MaxHealth);
+                    float repairAmount = targetHQRepair.MaxHealth / 5;
+                    targetHQRepair.Health = Mathf.Clamp(targetHQRepair.Health + repairAmount, 0, targetHQRepair.MaxHealth);
                     break;
                 case HQAbility.Turret:
                     EventManager.BuildFreeTower();
@@ -462,10 +462,10 @@ public class AbilityUI : MonoBehaviour
             ShipAbility.transform.localScale = Vector3.zero;
         }
         notificationTween = ShipAbilityNotification.transform.DOScale(1.0f, 1.0f);
-        notificationTween.OnComplete( AbilityNotification2);
+        notificationTween.OnComplete( HideAbilityNotification);
     }
 
-    public void AbilityNotification2()
+    public void HideAbilityNotification()
     {
         notificationTween = ShipAbilityNotification.transform.DOScale(0.0f, 1f);
     }

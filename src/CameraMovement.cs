@@ -60,7 +60,7 @@ public class CameraMovement : MonoBehaviour
 
 		// Zoom is held within zoomClamp. The default camZoom of -100 lies outside -50..-1, so the
 		// first Update pulls it to -50.
-		camZoom = Mathf.Clamp (camZoom += zoomFloat * zoomSpeed * Time.deltaTime, zoomClamp.x, zoomClamp.y);
+		camZoom = Mathf.Clamp (camZoom + zoomFloat * zoomSpeed * Time.deltaTime, zoomClamp.x, zoomClamp.y);
 		transform.localEulerAngles = new Vector3 (0, rotation.y, 0);
 		hinge.localEulerAngles = new Vector3 (rotation.x, 0, 0);
 		cameraObject.localPosition = new Vector3 (0, 0, camZoom);

@@ -48,7 +48,7 @@ public class CameraTouchPanel : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         float x = !Invert ? force.x : -force.x;
 
         // Yaw accumulates on every call; only the y axis ever rotates.
-        rotation = Quaternion.Euler(0, x + rotation.eulerAngles.y, + 0);
+        rotation = Quaternion.Euler(0, x + rotation.eulerAngles.y, 0);
 
         return rotation;
     }

@@ -1,7 +1,4 @@
 using System;
-using Quaternion = UnityEngine.Quaternion;
-using Random = UnityEngine.Random;
-using Vector3 = UnityEngine.Vector3;
 
 /// <summary>
 /// Unity saves enum fields by their integer value. Add members at the end, since inserting or

@@ -38,18 +38,15 @@ public class FeedBackManager : MonoBehaviour
         if(info.Type == FeedBackInfo.FeedBackType.None)
             return;
         
-        IEnumerator mIEnumerator  = null;
         switch (info.Type)
         {
             case FeedBackInfo.FeedBackType.None:
                 break;
             case FeedBackInfo.FeedBackType.Gold:
-                mIEnumerator = _instance.spawnCurrencyFeedbackTimed(info, _instance.goldPosition, _instance.goldSprite);
-                _instance.StartCoroutine(mIEnumerator);
+                _instance.StartCoroutine(_instance.spawnCurrencyFeedbackTimed(info, _instance.goldPosition, _instance.goldSprite));
                 break;
             case FeedBackInfo.FeedBackType.Cash:
-                mIEnumerator = _instance.spawnCurrencyFeedbackTimed(info, _instance.cashPosition, _instance.cashSprite);
-                _instance.StartCoroutine(mIEnumerator);
+                _instance.StartCoroutine(_instance.spawnCurrencyFeedbackTimed(info, _instance.cashPosition, _instance.cashSprite));
                 break;
             default:
                 break;
@@ -146,7 +143,7 @@ public class FeedBackManager : MonoBehaviour
         GameObject obj = (_pool.Pop(_position, Quaternion.identity, handleAutomatic:true) as FeedBackObject).gameObject;
         obj.transform.SetParent(_parent);
         obj.GetComponent<Image>().sprite = _sprite;
-        obj.transform.localScale = new Vector3(1,1,1);
+        obj.transform.localScale = Vector3.one;
         
         obj.GetComponent<FeedBackObject>().addCallbacks(_feedbackInfo.OnDeploy, _feedbackInfo.OnTravel, _feedbackInfo.OnArrive);
         return obj;

@@ -44,7 +44,7 @@ public class FeedBackObject : PoolableItem
                 // Arrival handlers run before the credit and before the icon is readied for reuse.
                 if (OnArrive != null)
                 {
-                    OnArrive.Invoke(GetComponent<FeedBackObject>());
+                    OnArrive.Invoke(this);
                 }
                 addCurrency();
                 _move = false;

@@ -18,11 +18,11 @@ public class GameSpeed : MonoBehaviour
         public int Speed3;
     }
 
-    [HeaderAttribute("Data")]
+    [Header("Data")]
     public GameSpeedConfig SpeedSettings;
 
 
-    [HeaderAttribute("Buttons")]
+    [Header("Buttons")]
     public Button PauseBtn;
     public Image PauseActive;
     public Image PauseUnActive;
@@ -145,10 +145,9 @@ public class GameSpeed : MonoBehaviour
     }
 
     /// <summary>
-    /// The lastSpeed parameter is a button index (0 to 3), not a speed, and hides the field of the
-    /// same name.
+    /// BtnNum and LastBtnNum are button indexes, 0 (pause) to 3.
     /// </summary>
-    public void SetButtonColor(int BtnNum, int lastSpeed)
+    public void SetButtonColor(int BtnNum, int LastBtnNum)
     {
         if (BtnNum != 0) //because when you press a button as last speed it will read it as last button and comes back to the button
         {
@@ -159,7 +158,7 @@ public class GameSpeed : MonoBehaviour
         }
 
         //last speeds
-        switch (lastSpeed)
+        switch (LastBtnNum)
         {
             case 0:
                 PauseActive.enabled = false;

@@ -63,7 +63,7 @@ public class InputManager : MonoBehaviour
     public static Vector3 DragPosition;
     public static Vector3 DragDelta;
 
-    private List<GameObject> Gresults = new List<GameObject>();
+    private List<GameObject> uiHits = new List<GameObject>();
     private List<RaycastResult> results = new List<RaycastResult>();
 
     public static bool OverrideAssingment;
@@ -328,42 +328,41 @@ public class InputManager : MonoBehaviour
             lastInputPostion = Input.mousePosition;
         }
 
-        Gresults.Clear();
+        uiHits.Clear();
         results.Clear();
 
         EventSystem.current.RaycastAll(pointerData, results);
 
         for (int i = 0; i < results.Count; i++)
         {
-            RaycastResult primo = results[i];
-            if (primo.gameObject.layer == 5)
+            if (results[i].gameObject.layer == 5)
             {
-                Gresults.Add(results[i].gameObject);
+                uiHits.Add(results[i].gameObject);
             }
         }
 
-        if (Gresults.Count > 0)
+        if (uiHits.Count > 0)
         {
-            if (Gresults[0] != null)
+            if (uiHits[0] != null)
             {
-                if (Gresults.Count > 1)
+                if (uiHits.Count > 1)
                 {
-                    for (int i = 0; i < Gresults.Count; i++)
+                    for (int i = 0; i < uiHits.Count; i++)
                     {
-                        if (Gresults[i].GetComponent<Button>())
+                        if (uiHits[i].GetComponent<Button>())
                         {
-                            LastSelectedObject = Gresults[i];
+                            LastSelectedObject = uiHits[i];
                             break;
                         }
-                        else if (i == Gresults.Count - 1)
+                        else if (i == uiHits.Count - 1)
                         {
-                            LastSelectedObject = Gresults[0];
+                            LastSelectedObject = uiHits[0];
                         }
                     }
                 }
                 else
                 {
-                    LastSelectedObject = Gresults[0];
+                    LastSelectedObject = uiHits[0];
                 }
 
             }
@@ -540,10 +539,8 @@ public class InputManager : MonoBehaviour
     {
         pinching = true;
         Vector3 dir = item1.position - item2.position;
-        float touchIsDownAngle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
         // Rotation is stored as an absolute angle in degrees for the current frame.
-        float pinchIsDown = Mathf.DeltaAngle(touchIsDownAngle, PinchRotation);
-        PinchRotation = touchIsDownAngle;
+        PinchRotation = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
     }
 
     void OnMapDrag(Vector3 item1, Vector3 item2)

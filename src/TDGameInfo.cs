@@ -1,4 +1,5 @@
 using DG.Tweening;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -132,12 +133,12 @@ public class TDGameInfo : MonoBehaviour
 
 	private void Update()
 	{
-		if ((bool)gm)
+		if (gm)
 		{
 			if (gm.GoldCurrency != lastCurrency)
 			{
 				lastCurrency = gm.GoldCurrency;
-				Currency.text = string.Empty + lastCurrency;
+				Currency.text = lastCurrency.ToString();
 			}
 			if (gm.PlayerHQHealth != lastHealth)
 			{
@@ -157,8 +158,7 @@ public class TDGameInfo : MonoBehaviour
 					lastHealth = gm.PlayerHQHealth;
 				}
 				// Percentage of max: 100 / 250 * 125 gives 50, shown as "50%".
-				float num = 100f / maxHealth * lastHealth;
-				HQHealth.text = string.Empty + Mathf.RoundToInt(num) + "%";
+				HQHealth.text = Mathf.RoundToInt(100f / maxHealth * lastHealth) + "%";
 			}
 			if (gm.CurrentWave != lastWave)
 			{
@@ -220,7 +220,7 @@ public class TDGameInfo : MonoBehaviour
 		// slide off the right edge.
 		if (moveText)
 		{
-			Vector3 vector = Camera.main.ScreenToViewportPoint(FaseInfo.transform.position);
+			Vector3 bannerViewportPos = Camera.main.ScreenToViewportPoint(FaseInfo.transform.position);
 			if (firstMove)
 			{
 				if (!firstTween)
@@ -230,10 +230,10 @@ public class TDGameInfo : MonoBehaviour
 					tween = FaseInfo.transform.DOMove(middlePos, FaseShowTime / 3f, true);
 					firstTween = true;
 				}
-				Vector3 vector2 = Camera.main.ScreenToViewportPoint(middlePos);
+				Vector3 middleViewportPos = Camera.main.ScreenToViewportPoint(middlePos);
 				// A leg counts as done within 0.1 viewport units of its target, so the tween needs
 				// no exact arrival.
-				if (Vector3.Distance(vector, vector2) < 0.1)
+				if (Vector3.Distance(bannerViewportPos, middleViewportPos) < 0.1)
 				{
 					firstMove = false;
 					StartCoroutine(SlowText());
@@ -241,13 +241,13 @@ public class TDGameInfo : MonoBehaviour
 			}
 			else if (secondMove)
 			{
-				Vector3 vector3 = Camera.main.ScreenToViewportPoint(endPos);
+				Vector3 endViewportPos = Camera.main.ScreenToViewportPoint(endPos);
 				if (!secondTween)
 				{
 					tween = FaseInfo.transform.DOMove(endPos, FaseShowTime / 3f, false);
 					secondTween = true;
 				}
-				if (Vector3.Distance(vector, vector3) < 0.1)
+				if (Vector3.Distance(bannerViewportPos, endViewportPos) < 0.1)
 				{
 					moveText = false;
 					secondMove = false;
@@ -257,7 +257,7 @@ public class TDGameInfo : MonoBehaviour
 			}
 		}
 		// Start is only clickable in the build phase while the HQ is not in build mode.
-		if (lastStatus == GameStatus.BuildingFase && (bool)gm.TargetHQ)
+		if (lastStatus == GameStatus.BuildingFase && gm.TargetHQ)
 		{
 			if (gm.TargetHQ.BuildMode)
 			{
@@ -301,10 +301,10 @@ public class TDGameInfo : MonoBehaviour
 		sHeight = Screen.height;
 		// The banner starts and ends 60% of a screen width off-screen; at 1920 px that is 1152 px
 		// left and right of the edges.
-		float num = sWidth / 100f * precentageOutiseOfScreen;
-		startPos = new Vector2(0f - num, sHeight / 2f);
+		float offScreenDistance = sWidth / 100f * precentageOutiseOfScreen;
+		startPos = new Vector2(-offScreenDistance, sHeight / 2f);
 		middlePos = new Vector2(sWidth / 2f, sHeight / 2f);
-		endPos = new Vector2(sWidth + num, sHeight / 2f);
+		endPos = new Vector2(sWidth + offScreenDistance, sHeight / 2f);
 		// Completing the previous tween first stops it moving the banner after it is reset to the
 		// start position.
 		tween.Complete();
@@ -316,7 +316,7 @@ public class TDGameInfo : MonoBehaviour
 		firstMove = true;
 	}
 
-	private System.Collections.IEnumerator SlowText()
+	private IEnumerator SlowText()
 	{
 		yield return new WaitForSeconds(1f);
 		secondMove = true;
@@ -329,9 +329,9 @@ public class TDGameInfo : MonoBehaviour
 			EventManager.NextTutorialStep(3);
 		}
 		gm.Gstatus = GameStatus.GameFase;
-		RectTransform component = StartButton.GetComponent<RectTransform>();
+		RectTransform startButtonRect = StartButton.GetComponent<RectTransform>();
 		// Reuses the early-wave button's start X for the start button.
-		component.DOAnchorPosX(spawnButtonStartX, 1f, true);
+		startButtonRect.DOAnchorPosX(spawnButtonStartX, 1f, true);
 		gm.StartGame();
 	}
 

@@ -92,8 +92,7 @@ public class TDTutorial : MonoBehaviour
 	private void GetAllButtons()
 	{
 		// Only buttons active at Start are found; buttons created later are not locked.
-		Button[] array = UnityEngine.Object.FindObjectsOfType<Button>();
-		allButtons = array.ToList();
+		allButtons = FindObjectsOfType<Button>().ToList();
 		for (int i = 0; i < AlwaysActiveButtons.Count; i++)
 		{
 			allButtons.Remove(AlwaysActiveButtons[i]);
@@ -192,9 +191,9 @@ public class TDTutorial : MonoBehaviour
 		{
 			HandPointer.gameObject.SetActive(false);
 		}
-		// 0 is taken here as the ContinueButton value, so this hides the continue button for any
-		// other mode.
-		if (lastStep.nextStep != 0)
+		// Every mode but RequiresActionToContinue hides the continue button; ContinueButton shows it
+		// again below.
+		if (lastStep.nextStep != TutContinue.RequiresActionToContinue)
 		{
 			ContinueButton.gameObject.SetActive(false);
 		}

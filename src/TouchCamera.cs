@@ -103,8 +103,7 @@ public class TouchCamera : MonoBehaviour
                 {
                     // Zooming
                     var newPositions = new Vector2[] { Input.GetTouch(0).position, Input.GetTouch(1).position };
-                    Touch t = Input.GetTouch(0);
-                    Debug.Log(t.position + " " + Input.GetTouch(1).position);
+                    Debug.Log(Input.GetTouch(0).position + " " + Input.GetTouch(1).position);
                     // The first pinch frame only records positions, so the zoom starts from a zero
                     // delta.
                     if (!wasZoomingLastFrame)
