@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using XMLDATA.Serialize;
 
 [Serializable]
 public class ChallengeInformation
@@ -44,7 +45,7 @@ public class ChallengeAndAchievementManager : MonoBehaviour
         {
             if (ZPlayerPrefs.GetInt("ChallengesSet", 0, true) == 1)
             {
-                lastDate = XMLDATA.Serialize.SerializeToString.XmlDeserializeFromString<System.DateTime>(ZPlayerPrefs.GetString("ChallengesLastDate"));
+                lastDate = SerializeToString.XmlDeserializeFromString<DateTime>(ZPlayerPrefs.GetString("ChallengesLastDate"));
 
                 if (today.Date == lastDate.Date)
                 {
@@ -150,12 +151,12 @@ public class ChallengeAndAchievementManager : MonoBehaviour
         // Date and data are saved together so that Initialize reloads this list only on the same
         // UTC day.
         ZPlayerPrefs.SetInt("ChallengesSet", 1);
-        ZPlayerPrefs.SetString("ChallengesLastDate", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(today));
-        ZPlayerPrefs.SetString("ChallengesData", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(Container));
+        ZPlayerPrefs.SetString("ChallengesLastDate", SerializeToString.XmlSerializeToString(today));
+        ZPlayerPrefs.SetString("ChallengesData", SerializeToString.XmlSerializeToString(Container));
     }
 
     private void LoadCreatedChallenges()
     {
-        Container = XMLDATA.Serialize.SerializeToString.XmlDeserializeFromString<ChallengeContainer>(ZPlayerPrefs.GetString("ChallengesData"));
+        Container = SerializeToString.XmlDeserializeFromString<ChallengeContainer>(ZPlayerPrefs.GetString("ChallengesData"));
     }
 }

@@ -125,13 +125,13 @@ public class ChangeSpinType : MonoBehaviour
 
         if (CurrentMode == WheelMode.Free)
         {
-            frontWheel = FreeWheel.gameObject;
-            backWheel = IAPWheel.gameObject;
+            frontWheel = FreeWheel;
+            backWheel = IAPWheel;
         }
         else if (CurrentMode == WheelMode.IAP)
         {
-            frontWheel = IAPWheel.gameObject;
-            backWheel = FreeWheel.gameObject;
+            frontWheel = IAPWheel;
+            backWheel = FreeWheel;
         }
 
         // The back wheel starts edge-on at -90° Y so it can turn in to 0 after the swap.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using XMLDATA.Serialize;
 
 [Serializable]
 public class DailyMissions
@@ -85,7 +86,7 @@ public class DailyMissionManager : MonoBehaviour
         // Missions stored under a different UTC date are replaced by a new set.
         if (ZPlayerPrefs.GetInt("DailyMissionsSet", 0, true) == 1)
         {
-            lastDate = XMLDATA.Serialize.SerializeToString.XmlDeserializeFromString<System.DateTime>(ZPlayerPrefs.GetString("DailyMissionsLastDate"));
+            lastDate = SerializeToString.XmlDeserializeFromString<DateTime>(ZPlayerPrefs.GetString("DailyMissionsLastDate"));
 
             if (today.Date == lastDate.Date)
             {
@@ -143,8 +144,8 @@ public class DailyMissionManager : MonoBehaviour
         Missions = missions;
         Missions.RefreshedByAdCounter = 0;
         ZPlayerPrefs.SetInt("DailyMissionsSet", 1);
-        ZPlayerPrefs.SetString("DailyMissionsLastDate", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(today));
-        ZPlayerPrefs.SetString("DailyMissionsData", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(missions));
+        ZPlayerPrefs.SetString("DailyMissionsLastDate", SerializeToString.XmlSerializeToString(today));
+        ZPlayerPrefs.SetString("DailyMissionsData", SerializeToString.XmlSerializeToString(missions));
 
         firstInitDone = true;
         playerReachedMinimumLevel = true;
@@ -162,7 +163,7 @@ public class DailyMissionManager : MonoBehaviour
     private void LoadCreatedMissions()
     {
 
-        Missions = XMLDATA.Serialize.SerializeToString.XmlDeserializeFromString<DailyMissions>(ZPlayerPrefs.GetString("DailyMissionsData"));
+        Missions = SerializeToString.XmlDeserializeFromString<DailyMissions>(ZPlayerPrefs.GetString("DailyMissionsData"));
 
         firstInitDone = true;
         playerReachedMinimumLevel = true;
@@ -190,7 +191,7 @@ public class DailyMissionManager : MonoBehaviour
             }
         }
 
-        ZPlayerPrefs.SetString("DailyMissionsData", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(Missions));
+        ZPlayerPrefs.SetString("DailyMissionsData", SerializeToString.XmlSerializeToString(Missions));
 
     }
 
@@ -226,7 +227,7 @@ public class DailyMissionManager : MonoBehaviour
                 Missions.Mission[num].MissionCompleted = false;
             }
         }
-        ZPlayerPrefs.SetString("DailyMissionsData", XMLDATA.Serialize.SerializeToString.XmlSerializeToString(Missions));
+        ZPlayerPrefs.SetString("DailyMissionsData", SerializeToString.XmlSerializeToString(Missions));
         UI.Initialize();
 
     }

@@ -67,7 +67,7 @@ public class DailyMissionUI : MonoBehaviour
 
         for (int i = 0; i < MissionBoxes.Count; i++)
         {
-            int num = 0;
+            int missionIndex = 0;
             MissionBoxes[i].MissionNameText.text = "MISSION " + CurrentMissions.Mission[i].MissionNum;
             LevelDifficulty.instance.SetCurrentLevel(CurrentMissions.Mission[i].MissionNum);
             // Daily reward is the level's base reward times 1.5, rounded: 100 gives 150.
@@ -80,23 +80,23 @@ public class DailyMissionUI : MonoBehaviour
                     // The ad button shares the activate handler, which decides between starting an
                     // ad and selecting.
                     MissionBoxes[i].AdRefresh.onClick.AddListener(ActivateDailyMission1);
-                    num = 0;
+                    missionIndex = 0;
                     break;
                 case 1:
                     MissionBoxes[i].StartBtn.onClick.AddListener(ActivateDailyMission2);
                     MissionBoxes[i].AdRefresh.onClick.AddListener(ActivateDailyMission2);
-                    num = 1;
+                    missionIndex = 1;
                     break;
                 case 2:
                     MissionBoxes[i].StartBtn.onClick.AddListener(ActivateDailyMission3);
                     MissionBoxes[i].AdRefresh.onClick.AddListener(ActivateDailyMission3);
-                    num = 2;
+                    missionIndex = 2;
                     break;
                 default:
                     break;
             }
 
-            if (!CurrentMissions.Mission[num].MissionCompleted)
+            if (!CurrentMissions.Mission[missionIndex].MissionCompleted)
             {
                 MissionBoxes[i].Status = DailyMissionStatus.Open;
                 MissionBoxes[i].StartBtn.interactable = true;

@@ -14,7 +14,7 @@ public class Database : MonoBehaviour
         public List<TowerData> towerData = new List<TowerData>();
         public List<EnemyData> enemyData = new List<EnemyData>();
         public List<AbilityData> abilityData = new List<AbilityData>();
-        public List<FlagShipData> FlagShipData = new List<global::FlagShipData>();
+        public List<FlagShipData> FlagShipData = new List<FlagShipData>();
         public List<GameObject> Projectiles = new List<GameObject>();
         public List<GameObject> ParticleEffects =new List<GameObject>();
         public List<GameObject> Abilities= new List<GameObject>();

@@ -11,13 +11,13 @@ using DG.Tweening;
 /// </summary>
 public class EndScreen : MonoBehaviour
 {
-    [HeaderAttribute("Standard Objects")]
+    [Header("Standard Objects")]
     public GameObject ParentObject;                     //Parent Object of the EndScreen Screen
     public GameObject VictoryText;                      //Victory text + texture
     public GameObject DefeatText;                       //Defeat text + texture
     public GameObject EndlessText;                      //Endless text + texture
 
-    [HeaderAttribute("Normal Info")]
+    [Header("Normal Info")]
     public GameObject NormalInfo;
     public Text GameTime;                               //Time passed tijdens het level
     public Text EnemiesDefeated;                        //Enemies defeated tijdens het level
@@ -25,7 +25,7 @@ public class EndScreen : MonoBehaviour
     public Color DubbleRewardTextColor;
 
 
-    [HeaderAttribute("Endless Info")]
+    [Header("Endless Info")]
     public GameObject EndlessLeaderBoardBtn;
     public GameObject EndlessLeaderBoardWindow;
     public GameObject EndlessInfo;
@@ -34,19 +34,19 @@ public class EndScreen : MonoBehaviour
     public Text NextWaveTarget;
     public Text NextReward;
 
-    [HeaderAttribute("Buttons")]
+    [Header("Buttons")]
     public Button RewardVideo;                          //Button for Reward Video
     public Button ContineAndReplayBtn;                  //Button which is used to contine or replay
     public Text ContineAndReplayText;                   //Text from the Button that is used to contine
     public Button MainMenuButton;                       //Button to return to main menu
 
-    [HeaderAttribute("Backgrounds")]
+    [Header("Backgrounds")]
     public RawImage VictoryBG;
     public RawImage neutralBG1;
     public RawImage neutralBG2;
     public RawImage defeatBG;
 
-    [HeaderAttribute("Audio")]
+    [Header("Audio")]
     public AudioClip VictoryMusic;                      //Music played when you win
     public AudioClip DefeatMusic;                       //Music played when you loose
 
@@ -143,7 +143,7 @@ public class EndScreen : MonoBehaviour
         // The last level has no next level, so the continue button is disabled instead of wired.
         if (LevelDifficulty.instance.LevelAmount != TDGameManager.instance.LevelNum)
         {
-            ContineAndReplayBtn.onClick.AddListener(ContinueToNextLevel); ;
+            ContineAndReplayBtn.onClick.AddListener(ContinueToNextLevel);
             ContineAndReplayText.text = "CONTINUE";
         }
         else

@@ -16,15 +16,12 @@ public class LoadingScreenTips : MonoBehaviour
     /// Static, so the previous tip is remembered across every loading screen instance.
     /// </summary>
     private static int lastTip = -1;
-    public UnityEngine.UI.Text text;
+    public Text text;
     private int adCounter;
 
     private void OnEnable()
     {
-        string tip = string.Empty;
-
-        tip = GetTip();
-        text.text = tip;
+        text.text = GetTip();
     }
 
     public static string GetTip()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
@@ -33,8 +34,8 @@ public class MenuCamera : MonoBehaviour
 
     [Header("island zoom function")]
     public MenuMissionManager MissionManager;
-    public System.Collections.Generic.List<Transform> islandPositions = new System.Collections.Generic.List<Transform>();
-    public System.Collections.Generic.List<Transform> SpecialPositions = new System.Collections.Generic.List<Transform>();
+    public List<Transform> islandPositions = new List<Transform>();
+    public List<Transform> SpecialPositions = new List<Transform>();
 
     private Vector3 dragFactor;
     private Vector3 targetPos;

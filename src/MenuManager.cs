@@ -40,8 +40,8 @@ public class MenuManager : MonoBehaviour
             LevelManager.instance.LoadTutorial();
         }
 
-        // The value 2 is cast to CurrentMenu and used as the opening tab.
-        ChangeMenu(2);
+        // The flagship tab opens first.
+        ChangeMenu((int)CurrentMenu.FlagShip);
         CloseTutorial.onClick.AddListener(TutorialSwitch);
     }
 

@@ -182,7 +182,7 @@ public class MenuMissionManager : MonoBehaviour
         {
             MissionInfoBox.transform.localScale = Vector3.zero;
             MissionInfoBox.transform.gameObject.SetActive(true);
-            MissionInfoBox.transform.DOScale(new Vector3(1f, 1f, 1f), .3f);
+            MissionInfoBox.transform.DOScale(Vector3.one, .3f);
         }
     }
 
@@ -201,13 +201,13 @@ public class MenuMissionManager : MonoBehaviour
             {
                 MissionInfoBox.transform.localScale = Vector3.zero;
                 MissionInfoBox.transform.gameObject.SetActive(true);
-                MissionInfoBox.transform.DOScale(new Vector3(1f, 1f, 1f), .3f);
+                MissionInfoBox.transform.DOScale(Vector3.one, .3f);
             }
             else if(specialLocation == SpecialLocation.DailyMissions)
             {
 				DailyMissionsBox.transform.localScale = Vector3.zero;
 				dailyMissionUI.OpenWindow ();
-				DailyMissionsBox.transform.DOScale(new Vector3(1f, 1f, 1f), .3f);
+				DailyMissionsBox.transform.DOScale(Vector3.one, .3f);
             }
         }
     }
@@ -223,7 +223,7 @@ public class MenuMissionManager : MonoBehaviour
         {
 			// The box is deactivated only after the shrink tween ends, so it stays visible while
 			// it animates.
-			MissionInfoBox.transform.DOScale (new Vector3 (0f, 0f, 0f), .3f).OnComplete (DisableMenu);
+			MissionInfoBox.transform.DOScale (Vector3.zero, .3f).OnComplete (DisableMenu);
         }
     }
 
@@ -238,12 +238,12 @@ public class MenuMissionManager : MonoBehaviour
         {
             if (specialLocation == SpecialLocation.Mystery)
             {
-                MissionInfoBox.transform.DOScale(new Vector3(0f, 0f, 0f), .3f).OnComplete(DisableMenu);
+                MissionInfoBox.transform.DOScale(Vector3.zero, .3f).OnComplete(DisableMenu);
             }
             else if (specialLocation == SpecialLocation.DailyMissions)
             {
 				// The daily box only shrinks and is never deactivated here.
-				DailyMissionsBox.transform.DOScale(new Vector3(0f, 0f, 0f), .3f);
+				DailyMissionsBox.transform.DOScale(Vector3.zero, .3f);
 
             }
         }

@@ -33,8 +33,8 @@ public class MenuShopFlagShip : MonoBehaviour
         CanBuy();        
         PurchaseButton.onClick.AddListener(BuyOrUpgradeFlagShip);
         SelectButton.onClick.AddListener(SetFlagShip);
-        PrevBtn.onClick.AddListener(PrevAbility);
-        NextBtn.onClick.AddListener(NextAbility);
+        PrevBtn.onClick.AddListener(PrevShip);
+        NextBtn.onClick.AddListener(NextShip);
     }
 
     /// <summary>
@@ -266,12 +266,9 @@ public class MenuShopFlagShip : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Named like the ability shop's handlers but cycles ships.
-    /// </summary>
-    public void PrevAbility() { ShowShip(false); }
+    public void PrevShip() { ShowShip(false); }
 
-    public void NextAbility() { ShowShip(true); }
+    public void NextShip() { ShowShip(true); }
 
     /// <summary>
     /// Order going forward is Airship, Submarine, Pirate Ship, then back to Airship.

@@ -22,7 +22,7 @@ public class RateScreen : MonoBehaviour
             // The prompt opens once AskToRate reaches 3 or more.
             if (ZPlayerPrefs.GetInt("AskToRate", 0, true) >= 3)
             {
-                Screen.gameObject.SetActive(true);
+                Screen.SetActive(true);
             }
         }
     }
@@ -58,7 +58,7 @@ public class RateScreen : MonoBehaviour
 
     void Close()
     {
-        Screen.gameObject.SetActive(false);
+        Screen.SetActive(false);
     }
 
 }

@@ -11,7 +11,7 @@ public class ShowLeaderboardsUI : MonoBehaviour
         UIButton.onClick.AddListener(OnClick);
 
         // Play Games must be activated before any Social call so that it answers those calls.
-        GooglePlayGames.PlayGamesPlatform.Activate();
+        PlayGamesPlatform.Activate();
 
 
     }

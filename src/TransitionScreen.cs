@@ -27,10 +27,10 @@ public class TransitionScreen : MonoBehaviour
     public void Awake()
     {
         //Posisi yang ada di MenuAnim
-        endPosition1 = LeftSide.GetComponent<MenuAnim>().endPos;
+        endPosition1 = LeftSide.endPos;
         // Copies each half's closed position so the inspector fields mirror the MenuAnim end
         // positions.
-        endPosition2 = RightSide.GetComponent<MenuAnim>().endPos;
+        endPosition2 = RightSide.endPos;
         // Looked up by name in Awake, so the unload later needs a loaded scene called
         // "TransitionScreen".
         tranistionScene = SceneManager.GetSceneByName("TransitionScreen");
@@ -97,10 +97,10 @@ public class TransitionScreen : MonoBehaviour
     public void FinishedLoading()
     {
         //Memposisikan ke akhi animasi
-        LeftSide.transform.localPosition = new Vector3(LeftSide.endPos.x, LeftSide.endPos.y, LeftSide.endPos.z);
+        LeftSide.transform.localPosition = LeftSide.endPos;
         // Snaps both halves to the closed position with no animation, so the screen is covered
         // from the first frame.
-        RightSide.transform.localPosition = new Vector3(RightSide.endPos.x, RightSide.endPos.y, RightSide.endPos.z);
+        RightSide.transform.localPosition = RightSide.endPos;
         //Memunculkan screen
         Screen.SetActive(true);
         //Logika untuk animasi

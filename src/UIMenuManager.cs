@@ -105,7 +105,7 @@ public class UIMenuManager : MonoBehaviour
     {
         // Throws if the name has no entry, so the dictionary must be filled before any menu is
         // opened.
-        Menu temp = MenuData[value];
+        Menu menu = MenuData[value];
         if (ActiveMenu != null)
         {
             // The previous menu is hidden before the new one shows.
@@ -114,9 +114,9 @@ public class UIMenuManager : MonoBehaviour
 
         //Mengaktifkan menu
 
-        temp.MenuSceneObject.SetActive(true);
+        menu.MenuSceneObject.SetActive(true);
 
-        ActiveMenu = temp;
+        ActiveMenu = menu;
 
         if (MenuData[value].Type == MenuType.TowerBuildMenu || MenuData[value].Type == MenuType.TowerUpgradeMenu)
         {

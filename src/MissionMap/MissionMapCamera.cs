@@ -76,18 +76,18 @@ namespace MissionMap
         {
             Vector2 tOne = cam.ScreenToViewportPoint(touchOne.position);
             Vector2 tTwo = cam.ScreenToViewportPoint(touchTwo.position);
-            Vector2 ppOne = cam.ScreenToViewportPoint(touchOne.deltaPosition);
-            Vector2 ppTwo = cam.ScreenToViewportPoint(touchTwo.deltaPosition);
+            Vector2 deltaOne = cam.ScreenToViewportPoint(touchOne.deltaPosition);
+            Vector2 deltaTwo = cam.ScreenToViewportPoint(touchTwo.deltaPosition);
 
-            Vector2 touchDeltaOne = tOne - ppOne;
-            Vector2 touchDeltaTwo = tTwo - ppTwo;
+            Vector2 prevOne = tOne - deltaOne;
+            Vector2 prevTwo = tTwo - deltaTwo;
 
-            float currentLegth = (touchDeltaOne - touchDeltaTwo).magnitude;
-            float prevLength = (tOne - tTwo).magnitude;
+            float prevLength = (prevOne - prevTwo).magnitude;
+            float currentLength = (tOne - tTwo).magnitude;
 
-            float diff = currentLegth - prevLength;
-            // touchDeltaOne/Two hold last frame's positions, so diff is the old finger spacing
-            // minus the new one. Spreading the fingers makes it negative and narrows the FOV.
+            float diff = prevLength - currentLength;
+            // diff is the old finger spacing minus the new one. Spreading the fingers makes it
+            // negative and narrows the FOV.
             // Example: spacing grows by 0.05 viewport, so FOV drops 20 degrees, clamped to 25..90.
             fovTarget = Mathf.Clamp(fovTarget + (diff * FOV_MULTIPLIER), FOV_MIN, FOV_MAX);
         }
