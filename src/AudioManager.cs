@@ -118,12 +118,9 @@ public class AudioManager : MonoBehaviour
 
     protected float EaseOut(float t, float b, float c, float d)
     {
-        float a = -c;
         // This is quartic ease-out: with b=0, c=1 and d=1 it returns 1-(t-1)^4, which is 0 at t=0
         // and 1 at t=1.
-        float num = t / d - 1;
-
-        return a * ((t = num) * t * t * t - 1) + b;
+        return -c * ((t = t / d - 1) * t * t * t - 1) + b;
 
     }
 

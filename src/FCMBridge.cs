@@ -20,12 +20,12 @@ public class FCMBridge : MonoBehaviour
     /// </summary>
     public static bool CheckNotificationReceivedFlag() 
     {
-        var tmp = isNotificationReceived;
+        var wasReceived = isNotificationReceived;
         if(isNotificationReceived) 
         {
             isNotificationReceived = false;
         }
-        return tmp;
+        return wasReceived;
     }
     
     private static bool isNotificationReceived = false;
@@ -40,10 +40,10 @@ public class FCMBridge : MonoBehaviour
         DontDestroyOnLoad(this);
         // Handlers are registered only after Firebase reports its dependencies as available; the
         // continuation can run off the main thread.
-        Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(
+        FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(
             task => {
                 dependencyStatus = task.Result;
-                if (dependencyStatus == Firebase.DependencyStatus.Available) 
+                if (dependencyStatus == DependencyStatus.Available) 
                 {
                     Register();
                 }
@@ -81,10 +81,10 @@ public class FCMBridge : MonoBehaviour
     private static void OnMessageReceived(object sender, MessageReceivedEventArgs messageReceivedEvent) 
     {
         Debug.Log("FCMBridge: Message callback received !!");
-        Firebase.Messaging.FirebaseMessage msg = messageReceivedEvent.Message;
+        FirebaseMessage msg = messageReceivedEvent.Message;
         if(null != msg) 
         {
-            Firebase.Messaging.FirebaseNotification n = messageReceivedEvent.Message.Notification;
+            FirebaseNotification n = messageReceivedEvent.Message.Notification;
             if(null != n) 
             {
                 string title = n.Title;

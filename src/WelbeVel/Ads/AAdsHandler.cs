@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 public enum BannerPosition
@@ -69,7 +70,7 @@ public abstract class AAdsHandler : MonoBehaviour
         StartCoroutine(NextFrame(action));
     }
 
-    private System.Collections.IEnumerator NextFrame(Action action)
+    private IEnumerator NextFrame(Action action)
     {
         yield return null;
         action();

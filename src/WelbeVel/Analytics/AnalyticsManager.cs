@@ -45,7 +45,7 @@ namespace WelbeVel.Analytics
 
 		public static void CreateScreen(string Name)
 		{
-            Firebase.Analytics.FirebaseAnalytics.SetCurrentScreen(string.Empty, Name);
+            FirebaseAnalytics.SetCurrentScreen(string.Empty, Name);
         }
 
 		/// <summary>

@@ -90,7 +90,7 @@ namespace WelbeVel.Audio
             }
         }
 
-        protected float EaseOut(float t, float b, float c, float d) { float a = (-c); return a * (((t = (t / d - 1)) * t * t * t) - 1) + b; }
+        protected float EaseOut(float t, float b, float c, float d) { return -c * ((t = t / d - 1) * t * t * t - 1) + b; }
 
         protected void SetVolume(string name, float volume)
 		{
@@ -140,9 +140,8 @@ namespace WelbeVel.Audio
             var audioSettings = GetAudioSettings(id, SoundType.Music);
             if (audioSettings.Count == 0) return;
 
-            // Integer Random.Range excludes the max, so the index is 0..Count-1 and rounding
-            // changes nothing.
-            int randomId = Mathf.RoundToInt(UnityEngine.Random.Range(0, audioSettings.Count));
+            // Integer Random.Range excludes the max, so the index is 0..Count-1.
+            int randomId = UnityEngine.Random.Range(0, audioSettings.Count);
             PlayMusic(audioSettings[randomId].AudioClip, volume);
         }
 
@@ -151,7 +150,7 @@ namespace WelbeVel.Audio
             var audioSettings = GetAudioSettings(id, SoundType.Music);
             if (audioSettings.Count == 0) return;
 
-            int randomId = Mathf.RoundToInt(UnityEngine.Random.Range(0, audioSettings.Count));
+            int randomId = UnityEngine.Random.Range(0, audioSettings.Count);
             PlayMusic(audioSettings[randomId]);
         }
 
@@ -197,7 +196,7 @@ namespace WelbeVel.Audio
 		public void PlayRandomOneShot(AudioClip[] audioClip, float volume = 1, SoundType soundType = SoundType.FX)
 		{
 			// An empty array throws here.
-			int randomId = Mathf.RoundToInt(UnityEngine.Random.Range(0, audioClip.Length));
+			int randomId = UnityEngine.Random.Range(0, audioClip.Length);
 			PlayOneShot(audioClip[randomId], volume, soundType);
 		}
 
@@ -206,7 +205,7 @@ namespace WelbeVel.Audio
             var audioSettings = GetAudioSettings(id, soundType);
             if (audioSettings.Count == 0) return;
             
-            int randomId = Mathf.RoundToInt(UnityEngine.Random.Range(0, audioSettings.Count));
+            int randomId = UnityEngine.Random.Range(0, audioSettings.Count);
             PlayOneShot(audioSettings[randomId], soundType);
         }
 

@@ -37,7 +37,7 @@ namespace WelbeVel.DailyReward {
 				_showOnlyOnes = true;
 				// SetUpdate(true) runs the delay on unscaled time, so a paused time scale does not
 				// hold it back.
-				_openMenuDelay = DOVirtual.DelayedCall(1f, () =>
+				_openMenuDelay = DOVirtual.DelayedCall(DelayTime, () =>
 				{
 					if(ZenmerexMenuManager.Instance != null)
 					{

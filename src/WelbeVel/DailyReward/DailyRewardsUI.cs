@@ -178,10 +178,10 @@ namespace WelbeVel.DailyReward
 
 			for(int i=0; i<MaxDays; i++)
 			{
-				_collectButtons[i] = Instantiate(CollectButtonPrefab, new Vector3(0, 0, 0), Quaternion.identity, SpawnParent);
-				_collectButtons[i].gameObject.transform.localScale = new Vector3(1,1,1);
-				var currentPosition = _collectButtons[i].GetComponent<RectTransform>();
-				_collectButtons[i].GetComponent<RectTransform>().localPosition = new Vector3(currentPosition.localPosition.x, currentPosition.localPosition.y, 0f);
+				_collectButtons[i] = Instantiate(CollectButtonPrefab, Vector3.zero, Quaternion.identity, SpawnParent);
+				_collectButtons[i].transform.localScale = Vector3.one;
+				var rectTransform = _collectButtons[i].GetComponent<RectTransform>();
+				rectTransform.localPosition = new Vector3(rectTransform.localPosition.x, rectTransform.localPosition.y, 0f);
 				SetupButton(i);
 			}
 				

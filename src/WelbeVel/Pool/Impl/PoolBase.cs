@@ -65,7 +65,7 @@ namespace WelbeVel.Pool.Impl
         /// </summary>
         protected IPoolableItem HandleNullPrefab()
         {
-            return new GameObject().AddComponent<Impl.PoolableItem>();
+            return new GameObject().AddComponent<PoolableItem>();
         }
 
         protected abstract IPoolableItem ReturnNewItem();
