@@ -2,14 +2,13 @@ using UnityEngine;
 using System;
 
 using GoogleMobileAds.Api;
+using WelbeVel;
 
 /// <summary>
 /// Survives scene loads and exposes its ad objects publicly, and VideoAdHandler subscribes to them
 /// directly. Only the Android ids are used, whatever the platform.
 /// </summary>
-public class ChiefMediationHandler : MonoBehaviour {
-
-    public static ChiefMediationHandler Instance;
+public class ChiefMediationHandler : Singleton<ChiefMediationHandler> {
 
     public BannerView bannerView;
     public InterstitialAd interstitial;
@@ -29,22 +28,10 @@ public class ChiefMediationHandler : MonoBehaviour {
     }
     static string outputMessage = "";
 
-    void Awake()
-    {
-        // One copy is kept across scene loads; a later copy destroys itself, so the shared
-        // rewarded object is subscribed to only once.
-        if (Instance != null && Instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        Instance = this;
-        DontDestroyOnLoad(this.gameObject);
-    }
-
     public void Start()
     {
-        // A copy that destroyed itself in Awake sets nothing up.
+        // Singleton keeps one copy across scene loads; a later copy destroyed itself in Awake and
+        // sets nothing up, so the shared rewarded object is subscribed to only once.
         if (Instance != this)
         {
             return;
